@@ -1,0 +1,88 @@
+using System.Windows.Forms;
+using LibVLCSharp.Shared;
+using LibVLCSharp.WinForms;
+
+namespace Bramevel.Controls;
+
+public class FormClipHoverPreview : Form
+{
+    /// <summary>
+    /// The preview opens only after 350 ms of hovering. QueuePlayback restarts the count, so moving
+    /// to another clip resets the delay.
+    /// </summary>
+    private Timer hoverDelayTimer = new Timer{Interval = 350};
+    private Panel backgroundPanel = new Panel { BackColor = System.Drawing.Color.RoyalBlue };
+    private LibVLC vlc;
+    private MediaPlayer player;
+    public ClipView? Clip;
+    public FormClipHoverPreview(LibVLC _vlc)
+    {
+        StartPosition = FormStartPosition.Manual;
+        FormBorderStyle = FormBorderStyle.None;
+        ShowInTaskbar = false;
+        Size = new System.Drawing.Size(328, 188);
+        ControlBox = false;
+
+        vlc = _vlc;
+        player = new MediaPlayer(vlc)
+        {
+            EnableHardwareDecoding = true
+        };
+        backgroundPanel.Size = Size;
+        Controls.Add(backgroundPanel);
+        // Inset 4 px on every side, leaving a RoyalBlue frame: 328x188 gives a 320x180 view.
+        var vv = new VideoView
+        {
+            Size = new System.Drawing.Size(Size.Width - 8, Size.Height - 8),
+            Location = new System.Drawing.Point(4, 4),
+            Margin = new Padding(0, 0, 0, 0)
+        };
+        vv.MediaPlayer = player;
+        Controls.Add(vv);
+        vv.BringToFront();
+        hoverDelayTimer.Tick += (_, _) =>
+        {
+            Play();
+        };
+    }
+
+    public void QueuePlayback(ClipView clip, System.Drawing.Point location)
+    {
+        if(clip == null) return;
+        if(player is null) return;
+        hoverDelayTimer.Stop();
+        this.Clip = clip;
+        Location = location;
+        hoverDelayTimer.Start();
+    }
+
+    public void Play()
+    {
+        hoverDelayTimer.Stop();
+        // The form is shown even when no clip is set.
+        Show();
+        if(Clip is null) return;
+        // The previous media is disposed before it is replaced, so each clip's media is released.
+        if (player.Media != null)
+            player.Media.Dispose();
+        player.Media = new Media(vlc, "clips\\" + Clip.FileName);
+
+        // Hover previews always play muted.
+        player.Media.AddOption(":no-audio");
+        player.Media.Parse(MediaParseOptions.ParseLocal);
+        player.Play();
+    }
+
+    public void Stop()
+    {
+        if (player is null) return;
+        hoverDelayTimer.Stop();
+        Hide();
+        // Stop is called only while playing. The media is disposed in every case.
+        if (player.State == VLCState.Playing)
+            player.Stop();
+
+        if (player.Media != null)
+            player.Media.Dispose();
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace Bramevel
+{
+    class DrawingControl
+    {
+        /// <summary>
+        /// WM_SETREDRAW: wParam false stops painting, true restarts it.
+        /// </summary>
+        private const Int32 WM_SETREDRAW = 11;
+
+        [DllImport("user32.dll", EntryPoint = "SendMessage")]
+        public static extern Int32 SendMessage(IntPtr hWnd, Int32 wMsg, bool wParam, Int32 lParam);
+
+        /// <summary>
+        /// Stops the re-drawing of a control. Used primarily for updating GUI that will be 
+        /// positively impacted and appear smoother by using this.
+        /// <para>NOTE: Must be sure to also call <c>ResumeDrawing</c> on the same control when done.</para>
+        /// </summary>
+        /// <param name="parent">The parent control from which you're drawing from.</param>
+        public static void SuspendDrawing(Control parent)
+        {
+            // Suspend is marshalled to the UI thread, but ResumeDrawing is not, so it must be
+            // called from the UI thread.
+            parent.InvokeIfRequired(() => SendMessage(parent.Handle, WM_SETREDRAW, false, 0));
+        }
+
+        /// <summary>
+        /// Resumes the re-drawing of a control.
+        /// </summary>
+        /// <param name="parent">The parent control from which you're drawing from.</param>
+        public static void ResumeDrawing(Control parent)
+        {
+            SendMessage(parent.Handle, WM_SETREDRAW, true, 0);
+            // Re-enabling redraw does not repaint what changed meanwhile, so Refresh forces a full
+            // repaint.
+            parent.Refresh();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Windows.Forms;
+
+namespace Bramevel
+{
+    public static class ExtensionMethods
+    {
+        /// <summary>
+        /// Off the owning thread the change is queued and the caller does not wait for it.
+        /// </summary>
+        public static void InvokeIfRequired(this Control target, Action action)
+        {
+            if (target.InvokeRequired)
+                target.BeginInvoke(action);
+            else
+                action();
+        }
+        public static void SetEnabled(this Control target, bool x) => InvokeIfRequired(target, () => target.Enabled = x);
+        public static void SetVisible(this Control target, bool x) => InvokeIfRequired(target, () => target.Visible = x);
+        public static void SetText(this Control target, string text) => InvokeIfRequired(target, () => target.Text = text);
+        public static void InvokeHide(this Control target) => InvokeIfRequired(target, target.Hide);
+    }
+}

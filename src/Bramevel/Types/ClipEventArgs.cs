@@ -1,0 +1,42 @@
+using System;
+using System.Drawing;
+
+namespace Bramevel.Types
+{
+    /// <summary>
+    /// Each constructor fills only its own fields. The rest stay null or an empty Point.
+    /// </summary>
+    public class ClipEventArgs : EventArgs
+    {
+        public Clip Clip { get; }
+
+        public Point Location { get; }
+
+        public Category OldCategory { get; }
+
+        public Category ClearedCategory { get; }
+
+        public ClipEventArgs(Clip clip)
+        {
+            Clip = clip;
+        }
+
+        public ClipEventArgs(Clip clip, Point location)
+        {
+            Clip = clip;
+            Location = location;
+        }
+
+        public ClipEventArgs(Clip clip, Category _oldCategory)
+        {
+            Clip = clip;
+            OldCategory = _oldCategory;
+        }
+
+        public ClipEventArgs(Category _category)
+        {
+            // Clip is null for a cleared category.
+            ClearedCategory = _category;
+        }
+    }
+}
