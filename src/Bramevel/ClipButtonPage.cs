@@ -110,8 +110,8 @@ public class ClipButtonPage : FlowLayoutPanel
         // Any mode other than Details falls back to thumbnails.
         return _viewMode switch
         {
-            ViewMode.Details => clip.TextView,
-            ViewMode.Thumbnails => clip.ImageView,
+            ViewMode.List => clip.TextView,
+            ViewMode.Image => clip.ImageView,
             _ => clip.ImageView
         };
     }

@@ -110,7 +110,7 @@ public class ClipList : RxList<Clip>
 
     public void ReplaceDeletedCategory(Category category)
     {
-        ToList().Where(clip => clip.Category == category).ForEach(clip =>
+        this.ToList().Where(clip => clip.Category == category).ForEach(clip =>
         {
             clip.Category = _categories!.First();
         });
@@ -120,7 +120,7 @@ public class ClipList : RxList<Clip>
 
     public void ReplaceDeletedTag(Tag tag)
     {
-        ToList().Where(clip => clip.Tag == tag).ForEach(clip =>
+        this.ToList().Where(clip => clip.Tag == tag).ForEach(clip =>
         {
             clip.ClearTag();
         });
@@ -132,7 +132,7 @@ public class ClipList : RxList<Clip>
     public void DeleteAllInCategory(Category category)
     {
         // ToList snapshots the clips because RemoveClip changes the list while it is being walked.
-        ToList().Where(clip => clip.Category == category).ForEach(RemoveClip);
+        this.ToList().Where(clip => clip.Category == category).ForEach(RemoveClip);
         WriteToDisk();
     }
 

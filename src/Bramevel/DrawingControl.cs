@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace Bramevel
 {
-    class DrawingControl
+    static class DrawingControl
     {
         /// <summary>
         /// WM_SETREDRAW: wParam false stops painting, true restarts it.
@@ -20,7 +20,7 @@ namespace Bramevel
         /// <para>NOTE: Must be sure to also call <c>ResumeDrawing</c> on the same control when done.</para>
         /// </summary>
         /// <param name="parent">The parent control from which you're drawing from.</param>
-        public static void SuspendDrawing(Control parent)
+        public static void SuspendDrawing(this Control parent)
         {
             // Suspend is marshalled to the UI thread, but ResumeDrawing is not, so it must be
             // called from the UI thread.
@@ -31,7 +31,7 @@ namespace Bramevel
         /// Resumes the re-drawing of a control.
         /// </summary>
         /// <param name="parent">The parent control from which you're drawing from.</param>
-        public static void ResumeDrawing(Control parent)
+        public static void ResumeDrawing(this Control parent)
         {
             SendMessage(parent.Handle, WM_SETREDRAW, true, 0);
             // Re-enabling redraw does not repaint what changed meanwhile, so Refresh forces a full

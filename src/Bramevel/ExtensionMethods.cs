@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace Bramevel
@@ -19,5 +20,6 @@ namespace Bramevel
         public static void SetVisible(this Control target, bool x) => InvokeIfRequired(target, () => target.Visible = x);
         public static void SetText(this Control target, string text) => InvokeIfRequired(target, () => target.Text = text);
         public static void InvokeHide(this Control target) => InvokeIfRequired(target, target.Hide);
+        public static void DisposeWith(this IDisposable disposable, List<IDisposable> disposables) => disposables.Add(disposable);
     }
 }

@@ -45,14 +45,14 @@ namespace Bramevel
         /// <summary>
         /// Colours alternate by child index (z-order), not by position on screen.
         /// </summary>
-        public static void ApplyStriping(Control.ControlCollection controls)
+        public static void ApplyStriping(this Control.ControlCollection controls)
         {
             foreach (Control control in controls)
             {
                 control.BackColor = LocalColor.Stripe(controls.GetChildIndex(control));
             }
         }
-        public static void ApplyStriping(Control control)
+        public static void ApplyStriping(this Control control)
         {
             if (control.Parent == null)
                 return;

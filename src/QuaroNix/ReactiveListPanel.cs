@@ -5,7 +5,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Forms;
 using Bramevel;
-using Bramevel.GlobalStatic;
+using static Bramevel.GlobalStatic;
 using MoreLinq.Extensions;
 using ReactiveUI;
 
@@ -74,7 +74,7 @@ namespace QuaroNix
             void OnRemove(MouseEventArgs _) => DataSource.Remove(item);
             // Clicking the row's remove button removes the item from the list; the Removed stream
             // then drops the panel.
-            itemPanel.RemoveButton.Events().MouseClick.Where(CanRemove).Subscribe(OnRemove);
+            itemPanel.RemoveButton?.Events().MouseClick.Where(CanRemove).Subscribe(OnRemove);
 
             _itemPanels.Add(itemPanel);
             Controls.Add(itemPanel);

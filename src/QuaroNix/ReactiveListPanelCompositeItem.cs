@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Bramevel.Components.ExtendedControls;
 using ReactiveUI;
 using System.Reactive.Subjects;
 using MoreLinq.Extensions;
@@ -10,7 +9,7 @@ namespace QuaroNix
     /// <summary>
     /// Base row panel holding one item, its remove button and a stream of selections.
     /// </summary>
-    public class ReactiveListPanelCompositeItem<T> : FlowLayoutPanel
+    public class ReactiveListPanelCompositeItem<T> : Panel
         where T : ReactiveObject
     {
         protected T _item;

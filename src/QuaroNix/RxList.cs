@@ -18,7 +18,12 @@ namespace QuaroNix
         public IObservable<T> Removed;
         public IObservable<(T item, int index)> OrderChanged;
         public IObservable<Unit> Changed;
-        public RxList() : base()
+        public RxList() : this(null) { }
+
+        /// <summary>
+        /// Starts with the given items; null starts empty.
+        /// </summary>
+        public RxList(IEnumerable<T> collection) : base(collection ?? Enumerable.Empty<T>())
         {
             collectionChanged = Observable.FromEventPattern<NotifyCollectionChangedEventArgs>(this, "CollectionChanged").Select(x => x.EventArgs);
             // Only the first new item of each change is sent, so a change adding several items

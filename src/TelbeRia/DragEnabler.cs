@@ -20,7 +20,7 @@ public class DragEnabler
         control.MouseUp += MouseUp;
     }
 
-    public void EnableDragging(Control[] controls)
+    public void EnableDragging(params Control[] controls)
     {
         foreach (Control c in controls)
             EnableDragging(c);

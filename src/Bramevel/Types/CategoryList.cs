@@ -12,7 +12,7 @@ namespace Bramevel.Types
 
         public const int MaxCount = 9;
 
-        public CategoryList(System.Collections.Generic.IEnumerable<Category>? collection) : base(collection)
+        public CategoryList(System.Collections.Generic.IEnumerable<Category>? collection = null) : base(collection)
         {
         }
 

@@ -177,7 +177,7 @@ namespace Bramevel.Types
                 Date = DateTime.Now,
                 FileName = Path.GetFileName(clipFullPath),
                 FullPath = clipFullPath,
-                FileLocation = CopyImportedFiles ? FileLocation.Library : FileLocation.Source
+                FileLocation = CopyImportedFiles ? FileLocation.Internal : FileLocation.External
             };
 
             clips.AddClip(clip);

@@ -82,7 +82,7 @@ namespace Bramevel.Types
                 return false;
             }
 
-            var duration = Types.FfmpegMethods.GetDuration(sequence.Path);
+            var duration = FfmpegMethods.GetDuration(sequence.Path);
 
             sequence.Encoded = true;
             sequence.Duration = duration;

@@ -50,6 +50,20 @@ namespace Bramevel.Types
         public readonly Subject<Unit> PlaybackPreviewShown      = new Subject<Unit>();
         public readonly Subject<Unit> PlaybackPreviewHidden     = new Subject<Unit>();
 
+        public IObservable<SequenceItem>              ItemAdded           => Items.Added;
+        public IObservable<SequenceItem>              ItemRemoved         => Items.Removed;
+        public IObservable<(SequenceItem item, int index)> ItemMoved      => Items.OrderChanged;
+        public IObservable<Unit>                      Cleared             => Items.Changed.Where(_ => !Items.Any());
+        /// <summary>
+        /// True while processing; also raised on every change of the items, which can change
+        /// whether there is anything to encode.
+        /// </summary>
+        public IObservable<bool>                      EncodeStatusUpdated => this.WhenAnyValue(x => x.Processing, x => x.Encoded, (processing, _) => processing)
+                                                                                 .Merge(Items.Changed.Select(_ => Processing));
+        public IObservable<int>                       ItemCountUpdated    => Items.Changed.Select(_ => Items.Count);
+        public IObservable<TimeSpan>                  DurationUpdated     => this.WhenAnyValue(x => x.Duration, x => x.Encoded, (duration, _) => duration);
+        public IObservable<bool>                      Saving              => this.WhenAnyValue(x => x.Saved);
+
         public Sequence()
         {
             // Any list change invalidates the encode, recomputes the duration and renumbers Index

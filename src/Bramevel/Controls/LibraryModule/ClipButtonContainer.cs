@@ -9,7 +9,6 @@ using QuaroNix;
 using TelbeRia;
 using System.Reactive.Subjects;
 using System.Reactive;
-using UrzForms;
 
 namespace Bramevel.Controls.LibraryModule
 {

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Reactive.Linq;
 using System.Windows.Forms;
 
-using GlobalStatic;
+using static Bramevel.GlobalStatic;
 
 using ReactiveUI;
 

@@ -8,6 +8,15 @@ namespace Bramevel.Controls.OutputModule;
 /// </summary>
 public class OutputProcessButton : Button
 {
+    public enum OutputProcessStatus
+    {
+        Off,
+        Ready,
+        Processing
+    }
+
+    public OutputProcessButton(OutputProcessStatus status) : this((int)status) { }
+
     public OutputProcessButton(int state = 0)
     {
         InitializeAppearance();

@@ -21,6 +21,29 @@ namespace Bramevel.Controls.OutputModule
 
         public Guid OutputId => _output.Id;
 
+        public ReplayPanel(ReplayOutput output, SceneSelectorFactory sceneSelectorFactory)
+        {
+            _output = output;
+            BackColor = GlobalStatic.LocalColor.HeaderInactive;
+
+            var sceneSelector = sceneSelectorFactory.Create(output.PlaybackScene);
+            sceneSelector.SelectItem(output.PlaybackScene);
+            var durationLabel = new Label { Location = new(0, sceneSelector.Bottom + 4), Size = new(60, 24), ForeColor = GlobalStatic.LocalColor.Text };
+            var playButton = new ModButton("▶️", false) { Location = new(durationLabel.Right + 4, durationLabel.Top), Size = new(32, 28) };
+            Controls.AddRange(new Control[] { sceneSelector, durationLabel, playButton });
+
+            sceneSelector.ItemSelected.Subscribe(OnPlaybackSceneChanged);
+            playButton.Events().MouseEnter.Subscribe(OnEnterPlayback);
+            playButton.Events().MouseLeave.Subscribe(OnLeavePlayback);
+            playButton.Events().MouseClick.Subscribe(OnReplayPlayback);
+
+            // The duration shows only while the sequence has items; the play button follows it.
+            var duration = _output.Sequence.WhenAnyValue(x => x.Duration);
+            duration.Where(CanDisplay).Subscribe(_ => durationLabel.SetText(string.Empty));
+            duration.Where(CanDisplayItems).Subscribe(x => durationLabel.SetText(x.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT)));
+            duration.Select(CanDisplayItems).Subscribe(playButton.SetEnabled);
+        }
+
         /// <summary>
         /// CanDisplay and CanDisplayItems are exact opposites, so exactly one holds for any
         /// sequence state.

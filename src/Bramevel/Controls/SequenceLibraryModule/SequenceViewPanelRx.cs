@@ -1,4 +1,4 @@
-using GlobalStatic;
+using static Bramevel.GlobalStatic;
 
 using System;
 using System.Drawing;
@@ -11,6 +11,8 @@ using ReactiveUI;
 using QuaroNix.WinForms;
 
 using RalleRa;
+
+using Bramevel.Controls.OutputModule;
 
 using static Bramevel.Controls.OutputModule.OutputProcessButton;
 

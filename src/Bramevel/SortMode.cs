@@ -1,0 +1,9 @@
+namespace Bramevel;
+
+public enum SortMode
+{
+	Newest,
+	Oldest,
+	Name,
+	Tag
+}

@@ -1,0 +1,7 @@
+namespace Bramevel;
+
+public enum ViewMode
+{
+	List,
+	Image
+}

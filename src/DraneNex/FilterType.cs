@@ -1,0 +1,7 @@
+namespace DraneNex;
+
+public enum FilterType
+{
+	Video,
+	Audio
+}
