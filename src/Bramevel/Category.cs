@@ -11,7 +11,7 @@ namespace Bramevel
     public class Category : ReactiveObject
     {
         [DataMember]
-        public Guid Id { get; set; } = new();
+        public Guid Id { get; set; } = Guid.NewGuid();
 
         private IOutput _output;
 

@@ -91,7 +91,7 @@ namespace Bramevel
 
         [DataMember]
         [Reactive]
-        public RxList<TrimSet> TrimSets { get; set; }
+        public RxList<TrimSet> TrimSets { get; set; } = new();
 
         [DataMember]
         [Reactive]
@@ -138,7 +138,7 @@ namespace Bramevel
         {
             // The path is relative to the working directory. Disposing the source bitmap after the
             // 128x72 copy is made releases the file lock.
-            using (var img = new Bitmap($@"clips\thumbnails\{Path.GetFileNameWithoutExtension(FileName)}.png"))
+            using (var img = new Bitmap(GlobalStatic.THUMBNAIL_DIRECTORY + Path.GetFileNameWithoutExtension(FileName) + ".png"))
             {
                 Thumbnail = new Bitmap(img, new Size(128, 72));
             }

@@ -144,14 +144,14 @@ namespace Bramevel
             {
                 // Thumbnails are named after the clip's base name, so only clips without one are
                 // encoded.
-                if (!System.IO.File.Exists(@"clips\thumbnails\" + Path.GetFileNameWithoutExtension(clip.FileName) + ".png"))
-                    GenerateThumbnail(@"clips\" + clip.FileName);
+                if (!System.IO.File.Exists(GlobalStatic.THUMBNAIL_DIRECTORY + Path.GetFileNameWithoutExtension(clip.FileName) + ".png"))
+                    GenerateThumbnail(clip.FullPath);
             }
         }
 
         public static void GenerateThumbnail(string inputPath)
         {
-            string outputPath = $@"clips\thumbnails\{Path.GetFileNameWithoutExtension(inputPath)}";
+            string outputPath = GlobalStatic.THUMBNAIL_DIRECTORY + Path.GetFileNameWithoutExtension(inputPath);
             // Takes only the first frame, scaled to 640x360.
             FfmpegRun("-i " + '\"' + inputPath + '\"' + " -vframes 1 -s 640x360 " + '\"' + outputPath + ".png" + '\"');
         }
@@ -167,7 +167,7 @@ namespace Bramevel
             }
 
             // The preview path is fixed, so concurrent calls overwrite each other.
-            string outputPath = @"output\preview.png";
+            string outputPath = "output/preview.png";
             FfmpegRun("-i " + '\"' + inputPath + '\"' + " -vframes 1 -s 640x360 " + outputPath);
 
             Image img;
@@ -192,7 +192,7 @@ namespace Bramevel
             {
                 StartInfo = new ProcessStartInfo()
                 {
-                    FileName = "bin\\ffmpeg.exe",
+                    FileName = DraneNex.Methods.ffmpegPath,
                     WindowStyle = ProcessWindowStyle.Hidden,
                     Arguments = "-i " + '\"' + inputPath + '\"',
                     UseShellExecute = false,
@@ -223,7 +223,7 @@ namespace Bramevel
             {
                 StartInfo = new ProcessStartInfo()
                 {
-                    FileName = "bin\\ffmpeg.exe",
+                    FileName = DraneNex.Methods.ffmpegPath,
                     WindowStyle = ProcessWindowStyle.Hidden,
                     Arguments = arg,
                     UseShellExecute = false,

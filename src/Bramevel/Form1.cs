@@ -181,8 +181,10 @@ namespace Bramevel{
             #region Misc
 
             // LibVLC's native libraries must be located before the first LibVLC instance is
-            // created. The path is relative to the working directory.
-            Core.Initialize(@"bin\libvlc");
+            // created. On Windows the path is relative to the working directory; elsewhere the
+            // system's libvlc is used.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT) Core.Initialize(@"bin\libvlc");
+            else Core.Initialize();
 
             this.vlc = new LibVLC();
 
@@ -227,6 +229,11 @@ namespace Bramevel{
 
                 this.settingsModule = new Controls.SettingsModule.SettingsModule();
                 this.settingsModule.Initialize(this.settings, this.obsSceneSwitcher, this.commandHandler);
+
+                // WinForms keeps the form at or above its MinimumSize of 948 x 600, so a smaller
+                // saved size is raised to that. The size is set before the modules are placed, so
+                // their anchors keep them where they are placed whatever the designer's scaling.
+                this.Size = this.settings.MainWindowSize;
 
                 // A height fixed at 44 by MinimumSize and MaximumSize puts the module's Bottom at
                 // 7 + 44 = 51. That matches the designer's 51-pixel title panel, so the library
@@ -501,10 +508,6 @@ namespace Bramevel{
                 {
                     this.CheckForUpdates();
                 });
-
-                // WinForms keeps the form at or above its MinimumSize of 948 x 600, so a smaller
-                // saved size is raised to that.
-                this.Size = this.settings.MainWindowSize;
             }
             #endregion
 

@@ -21,23 +21,23 @@ namespace Bramevel;
 public class Settings : ReactiveObject
 {
     private const string FILE_PATH = "settings.json";
-    [DataMember] [Reactive] public bool CheckForUpdates { get; set; }
-    [DataMember] [Reactive] public Size MainWindowSize { get; set; }
+    [DataMember] [Reactive] public bool CheckForUpdates { get; set; } = true;
+    [DataMember] [Reactive] public Size MainWindowSize { get; set; } = new(948, 600);
     [DataMember] [Reactive] public bool EditorOpen { get; set; }
-    [DataMember] public bool EditorAutoplay { get; set; }
+    [DataMember] public bool EditorAutoplay { get; set; } = true;
     [DataMember] public bool OutputByTab { get; set; }
-    [DataMember] [Reactive] public bool CopyImportedFiles { get; set; }
-    [DataMember] [Reactive] public bool LibraryPreviewEnabled { get; set; }
-    [DataMember] public RxList<InputPath> ReplayWatcherPaths { get; set; } = null!;
-    [DataMember] public CategoryList? Categories;
-    [DataMember] public TagList? Tags;
-    [DataMember] public List<Bramevel.UrzHotkey.Hotkey>? Hotkeys;
-    [DataMember] public RxList<UserCommand>? UserCommands;
-    [DataMember] public EncoderArgs Encoder { get; set; } = null!;
-    [DataMember] public OutputList<PlaylistOutput> Outputs { get; set; } = null!;
+    [DataMember] [Reactive] public bool CopyImportedFiles { get; set; } = true;
+    [DataMember] [Reactive] public bool LibraryPreviewEnabled { get; set; } = true;
+    [DataMember] public RxList<InputPath> ReplayWatcherPaths { get; set; } = new();
+    [DataMember] public CategoryList? Categories = new();
+    [DataMember] public TagList? Tags = new();
+    [DataMember] public List<Bramevel.UrzHotkey.Hotkey>? Hotkeys = new();
+    [DataMember] public RxList<UserCommand>? UserCommands = new();
+    [DataMember] public EncoderArgs Encoder { get; set; } = new();
+    [DataMember] public OutputList<PlaylistOutput> Outputs { get; set; } = new();
     [DataMember] public ReplayOutput ReplayOutput { get; set; } = null!;
-    [DataMember] public ObsWebsocketArgs ObsWebsocket { get; set; } = null!;
-    [DataMember] public PlaybackArgs Playback { get; set; } = null!;
+    [DataMember] public ObsWebsocketArgs ObsWebsocket { get; set; } = new();
+    [DataMember] public PlaybackArgs Playback { get; set; } = new();
 
     [DataMember]
     [Reactive]

@@ -190,8 +190,10 @@ namespace DraneNex
 
     public static class Methods
     {
-        private const string ffprobePath = "ffprobe.exe";
-        private const string ffmpegPath = "bin\\ffmpeg.exe";
+        // Windows has ffmpeg beside the program; elsewhere ffmpeg and ffprobe come from PATH.
+        private static readonly bool onWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+        private static readonly string ffprobePath = onWindows ? "ffprobe.exe" : "ffprobe";
+        internal static readonly string ffmpegPath = onWindows ? "bin\\ffmpeg.exe" : "ffmpeg";
 
         public static async Task<bool> FFmpegProcessMedia(
             List<InputFile> inputs,
@@ -424,7 +426,7 @@ namespace DraneNex
         {
             // The path is relative to the working directory; the thumbnail uses the input's file
             // name with a .png extension.
-            var outputPath = "clips\\thumbnails\\" + Path.GetFileNameWithoutExtension(inputPath);
+            var outputPath = "clips/thumbnails/" + Path.GetFileNameWithoutExtension(inputPath);
             await Command.RunAsync(ffmpegPath, $" -i \"{inputPath}\" -vframes 1 -s 640x360 -y \"{outputPath}.png\"", createNoWindow: true);
         }
 

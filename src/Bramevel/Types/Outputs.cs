@@ -201,9 +201,10 @@ namespace Bramevel.Types
     public abstract class OutputBase: ReactiveObject, IOutput
     {
         /// <summary>
-        /// A plain field, so replacing it raises no change notification.
+        /// A plain field, so replacing it raises no change notification. Each output starts with an
+        /// empty sequence to queue into; a playlist replaces it through LoadSequence.
         /// </summary>
-        public Sequence Sequence;
+        public Sequence Sequence = new();
 
         public readonly Subject<Unit> ProcessingRequested = new();
         public readonly Subject<Unit> PlaybackRequested = new();
@@ -217,7 +218,7 @@ namespace Bramevel.Types
         public abstract string Path { get; }
 
         [DataMember]
-        public Guid Id { get; set; }
+        public Guid Id { get; set; } = Guid.NewGuid();
 
         [DataMember]
         [Reactive]
@@ -229,7 +230,7 @@ namespace Bramevel.Types
 
         [DataMember]
         [Reactive]
-        public OutputArgs Args { get; set; }
+        public OutputArgs Args { get; set; } = new();
 
         [DataMember]
         [Reactive]

@@ -22,7 +22,7 @@ namespace Bramevel.Types
             Color.Sienna,
         };
 
-        public TagList(IEnumerable<Tag>? collection) : base(collection)
+        public TagList(IEnumerable<Tag>? collection = null) : base(collection)
         {
         }
 
