@@ -81,7 +81,7 @@ namespace Bramevel
             {
                 viewPanel, viewPanel.NameLabel, viewPanel.DateLabel, viewPanel.DurationLabel,
                 viewPanel.HeaderPanel, viewPanel.ThumbnailPictureBox, viewPanel.InPointLabel, viewPanel.OutPointLabel,
-            }.ForEach(c =>
+            }.FindAll(c => c is not null).ForEach(c =>
                 c.Events().MouseClick.Where(e => e is not null)
                     .Subscribe(e =>
                     {
@@ -116,9 +116,9 @@ namespace Bramevel
 
             // Image panel preview sits 100 px left of and 189 px above the panel's screen
             // position; the text panel uses +90 instead.
-            viewPanel.ThumbnailPictureBox.Events().MouseEnter.Subscribe(b =>
+            viewPanel.ThumbnailPictureBox?.Events().MouseEnter.Subscribe(b =>
             PreviewRequested.OnNext((this, new Point(viewPanel.Parent.PointToScreen(viewPanel.Location).X - 100, viewPanel.Parent.PointToScreen(viewPanel.Location).Y - 189))));
-            viewPanel.ThumbnailPictureBox.Events().MouseLeave.Subscribe(b =>
+            viewPanel.ThumbnailPictureBox?.Events().MouseLeave.Subscribe(b =>
             PreviewAbortRequested.OnNext(default));
 
             // The order label swaps to a pencil while hovered and back to the clip index on leave,

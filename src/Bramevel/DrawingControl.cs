@@ -22,6 +22,10 @@ namespace Bramevel
         /// <param name="parent">The parent control from which you're drawing from.</param>
         public static void SuspendDrawing(this Control parent)
         {
+            // A control with no window yet draws nothing; asking for its Handle would create the
+            // window before the control has a parent, and Mono then never moves it into one.
+            if (!parent.IsHandleCreated)
+                return;
             // Suspend is marshalled to the UI thread, but ResumeDrawing is not, so it must be
             // called from the UI thread.
             parent.InvokeIfRequired(() => SendMessage(parent.Handle, WM_SETREDRAW, false, 0));
@@ -33,6 +37,8 @@ namespace Bramevel
         /// <param name="parent">The parent control from which you're drawing from.</param>
         public static void ResumeDrawing(this Control parent)
         {
+            if (!parent.IsHandleCreated)
+                return;
             SendMessage(parent.Handle, WM_SETREDRAW, true, 0);
             // Re-enabling redraw does not repaint what changed meanwhile, so Refresh forces a full
             // repaint.

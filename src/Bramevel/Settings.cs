@@ -60,7 +60,9 @@ public class Settings : ReactiveObject
             var json = File.ReadAllText(FILE_PATH);
             try
             {
-                return JsonConvert.DeserializeObject<Settings>(json)!;
+                // Loaded lists replace the defaults rather than being added to them, so that each
+                // list is built by its own constructor (OutputList numbers its playlists there).
+                return JsonConvert.DeserializeObject<Settings>(json, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace })!;
             }
             catch (JsonSerializationException)
             {
