@@ -62,7 +62,11 @@ namespace Bramevel.Types
                                                                                  .Merge(Items.Changed.Select(_ => Processing));
         public IObservable<int>                       ItemCountUpdated    => Items.Changed.Select(_ => Items.Count);
         public IObservable<TimeSpan>                  DurationUpdated     => this.WhenAnyValue(x => x.Duration, x => x.Encoded, (duration, _) => duration);
-        public IObservable<bool>                      Saving              => this.WhenAnyValue(x => x.Saved);
+        /// <summary>
+        /// True then false when Saved is set: the save itself is written by Saved's subscribers,
+        /// so a saved sequence stays editable.
+        /// </summary>
+        public IObservable<bool>                      Saving              => this.WhenAnyValue(x => x.Saved).Where(x => x).SelectMany(_ => new[] { true, false });
 
         public Sequence()
         {
@@ -131,7 +135,8 @@ namespace Bramevel.Types
 
         private void AddHandlers(SequenceItem item)
         {
-            var sub  = item.ObservableForProperty(x => x.Args.Slow)       .Subscribe(_ => { Encoded = false; Duration = EstimateDuration(); });
+            // Any of the item's args (slow, mute, audio track, crossfade) changes the encode.
+            var sub  = item.Args.Changed                                 .Subscribe(_ => { Encoded = false; Duration = EstimateDuration(); });
             var sub2 = item.ObservableForProperty(x => x.SelectedTrimSet) .Subscribe(_ => { Encoded = false; Duration = EstimateDuration(); });
 
             // Drops both subscriptions when this item leaves the list.

@@ -8,6 +8,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Forms;
 using Bramevel.Types;
+using ReactiveUI;
 using Button = RalleRa.Button;
 using ClickInTextBox = RalleRa.ClickInTextBox;
 
@@ -237,13 +238,21 @@ public sealed class PlaylistPanel : Panel
             // Saving may report off the UI thread, hence InvokeIfRequired. The sequence panel and
             // Save button stay disabled while saving.
             sequence.Saving
-                .Subscribe(x => _sequencePanel.InvokeIfRequired(() => _sequencePanel.Enabled = !x));
+                .Subscribe(x => _sequencePanel.InvokeIfRequired(() => _sequencePanel.Enabled = !x))
+                .DisposeWith(_sequenceSubscriptions);
 
             sequence.Saving
-                .Subscribe(x => _saveSequenceButton.InvokeIfRequired(() => _saveSequenceButton.Enabled = !x));
+                .Subscribe(x => _saveSequenceButton.InvokeIfRequired(() => _saveSequenceButton.Enabled = !x))
+                .DisposeWith(_sequenceSubscriptions);
             
+            // The name box shows the loaded sequence's name, also when it is renamed elsewhere.
+            sequence.WhenAnyValue(x => x.Name)
+                .Subscribe(_nameEntryTextBox.SetText)
+                .DisposeWith(_sequenceSubscriptions);
+
             _nameEntryTextBox.TextChanged
-                .Subscribe(x => _playlist.Sequence.Name = x);
+                .Subscribe(x => _playlist.Sequence.Name = x)
+                .DisposeWith(_sequenceSubscriptions);
             
             // Syncs the process button, count and duration with the new sequence without waiting
             // for its events.
