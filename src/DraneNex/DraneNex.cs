@@ -120,15 +120,15 @@ namespace DraneNex
 
             string Trim()
             {
-                // Times are written as seconds with milliseconds; minutes and hours are dropped,
-                // so 1:05.2 is written as 5.200.
+                // Times are written as total seconds with milliseconds, so 1:05.2 is written as
+                // 65.200.
                 if (InPoint != null && OutPoint == null)
-                    return "start=" + InPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture);
+                    return "start=" + InPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture);
                 else if (OutPoint != null && InPoint == null)
-                    return "end=" + OutPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture);
+                    return "end=" + OutPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture);
                 else if (InPoint != null && OutPoint != null)
-                    return "start=" + InPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture) +
-                    ":end=" + OutPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture);
+                    return "start=" + InPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture) +
+                    ":end=" + OutPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture);
                 else throw new InvalidOperationException();
             }
 

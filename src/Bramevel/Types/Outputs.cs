@@ -73,9 +73,10 @@ namespace Bramevel.Types
             string destinationFile = sequence.FileName ??= sequence.Created.ToString("yyyy-MM-dd HH-mm-ss ") + sequence.Id.ToString().Substring(0, 6) + ".mkv";
 
             // The file name is assigned only when unset, so re-encoding a sequence writes to the
-            // same file under "sequences/". On failure both flags are restored so later requests
-            // are accepted.
-            if (!await Methods.FFmpegProcessMedia(inputFiles, new OutputArgs(), _encoderArgs, "sequences/" + destinationFile, runSynchronously))
+            // same file under "sequences/". The playlist's args bring its mute and music settings;
+            // a sequence without a playlist (the replay's) gets defaults. On failure both flags
+            // are restored so later requests are accepted.
+            if (!await Methods.FFmpegProcessMedia(inputFiles, sequence.Playlist?.Args ?? new OutputArgs(), _encoderArgs, "sequences/" + destinationFile, runSynchronously))
             {
                 sequence.Processing = false;
                 ProcessorReady = true;
