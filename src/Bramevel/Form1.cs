@@ -73,6 +73,21 @@ namespace Bramevel{
             this.Startup();
         }
 
+        /// <summary>
+        /// Mono lets the containers take Alt+arrow keys for focus moves before KeyDown is raised,
+        /// so hotkeys such as Alt+Right and Alt+Left are raised to KeyDown here.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if ((keyData & Keys.Alt) != 0 && (keyData & Keys.KeyCode) is Keys.Left or Keys.Right or Keys.Up or Keys.Down)
+            {
+                this.OnKeyDown(new KeyEventArgs(keyData));
+                return true;
+            }
+
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
         private void Startup()
         {
 #region Init
@@ -1076,7 +1091,7 @@ namespace Bramevel{
             OnGetPlaylistProgramActions(231, "Toggle Playlist Slow", _ =>
             {
                 this.playlists.ActiveOutput.Args.Slow = !this.playlists.ActiveOutput.Args.Slow;
-            }, null, false, Keys.M);
+            }, null, true, Keys.M);
 
             // Play and Stop are hotkey-enabled but have no default key, so they stay unbound until
             // the user assigns one.

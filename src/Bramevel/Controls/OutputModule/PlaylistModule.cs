@@ -56,13 +56,15 @@ public sealed class PlaylistModule : Panel
             }) 
             .Subscribe(); 
 
+        // Hotkeys switch from a thread-pool thread, where a panel never shown has no handle to
+        // marshal through, so the switch is marshalled through this module.
         playlists.ActiveChanged
-            .Subscribe(active =>
+            .Subscribe(active => this.InvokeIfRequired(() =>
             {
                 // Panels overlap at the same location, so visibility decides which one is shown.
                 _playlistPanels.First(panel => panel.OutputId == active.Id).SetActive();
                 _playlistPanels.Where(panel => panel.OutputId != active.Id).ForEach(panel => panel.SetInactive());
-            }); 
+            })); 
         
         _playlistSelector.OutputSelected
             .Subscribe(playlists.SetActive);

@@ -24,7 +24,7 @@ public class PlaylistSelector : FlowLayoutPanel
 		_outputs = outputs;
 		Populate();
 		// Subscribed only after Populate, so the buttons exist to be highlighted.
-		_outputs.ActiveChanged.Subscribe(x => SetActiveButton(x.Id));
+		_outputs.ActiveChanged.Subscribe(x => this.InvokeIfRequired(() => SetActiveButton(x.Id)));
 	}
 
 	public void Populate()
