@@ -1,0 +1,192 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Bramevel.Controls.OutputModule;
+using Bramevel.Controls.SequenceLibraryModule;
+using Bramevel.Types;
+using Xunit;
+
+namespace Bramevel.Tests;
+
+public class PlaylistTests : InTempFolder
+{
+    private static Clip NewClip(int seconds) => new() { Id = Guid.NewGuid(), CustomName = "c" + seconds, Duration = TimeSpan.FromSeconds(seconds) };
+
+    private static SceneSelectorFactory Scenes() => new(new ObsSceneSwitcher(new ObsWebsocketArgs()));
+
+    private static string Texts(Control panel) => string.Join("|", panel.Controls.OfType<Label>().Select(x => x.Text));
+
+    [Fact]
+    public void PanelFollowsItsSequence()
+    {
+        var sequences = new SequenceList();
+        var playlist = new PlaylistOutput(1);
+        playlist.LoadSequence(sequences.CreateSequence());
+        var panel = new PlaylistPanel(playlist, Scenes());
+        var rows = panel.Controls.OfType<PlaylistSequencePanel>().Single();
+        var encode = panel.Controls.OfType<OutputProcessButton>().Single();
+
+        playlist.QueueClip(NewClip(8));
+        playlist.QueueClip(NewClip(5));
+        playlist.Sequence.Items.Move(1, 0);
+        Assert.Equal(new[] { "c5", "c8" }, rows.Controls.Cast<SequenceItemViewPanel>().Select(x => x.SequenceItem.Clip.CustomName));
+        Assert.Contains("2 items|~00:13", Texts(panel));
+        Assert.True(encode.Enabled);
+
+        playlist.Sequence.Saved = true;
+        Assert.True(rows.Enabled);
+        playlist.Sequence.Remove(playlist.Sequence.Items[0]);
+        Assert.Contains("1 item|~00:08", Texts(panel));
+        playlist.Sequence.Clear();
+        Assert.Empty(rows.Controls);
+        Assert.Contains("0 items|00:00", Texts(panel));
+        Assert.False(encode.Enabled);
+
+        playlist.LoadSequence(sequences.CreateSequence());
+        Assert.Equal("Sequence 2", panel.Controls.OfType<RalleRa.ClickInTextBox>().Single().Controls.OfType<Label>().Single().Text);
+    }
+
+    [Fact]
+    public void ItemSettingsClearEncoded()
+    {
+        var playlist = new PlaylistOutput(1);
+        playlist.QueueClip(NewClip(8));
+        var item = playlist.Sequence.Items[0];
+
+        playlist.Sequence.Encoded = true;
+        item.Args.Mute = true;
+        Assert.False(playlist.Sequence.Encoded);
+
+        playlist.Sequence.Encoded = true;
+        item.Args.Crossfade = "fade";
+        Assert.False(playlist.Sequence.Encoded);
+    }
+
+    [Fact]
+    public void QueuedItemsCopyThePlaylistArgs()
+    {
+        var playlist = new PlaylistOutput(1);
+        playlist.Args.Slow = true;
+        playlist.Args.SlowSpeed = "50%";
+        playlist.QueueClip(NewClip(8));
+        playlist.Args.Slow = false;
+
+        var item = playlist.Sequence.Items[0];
+        Assert.True(item.Args.Slow);
+        Assert.Equal(TimeSpan.FromSeconds(16), item.Duration);
+    }
+
+    [Fact]
+    public void SwitchingFromAHotkeyThreadShowsThatPanel()
+    {
+        var sequences = new SequenceList();
+        var playlists = new OutputList<PlaylistOutput>(new[] { new PlaylistOutput(1), new PlaylistOutput(2) });
+        foreach (var playlist in playlists) playlist.LoadSequence(sequences.CreateSequence());
+        var module = new PlaylistModule(playlists, Scenes());
+        using var form = new Form();
+        form.Controls.Add(module);
+        form.Show();
+        playlists.SetActive(1);
+
+        var hotkeyThread = new Thread(playlists.SetNextActive);
+        hotkeyThread.Start();
+        hotkeyThread.Join();
+        Application.DoEvents();
+
+        var shown = module.Controls.OfType<PlaylistPanel>().Single(x => x.Visible);
+        Assert.Equal(playlists[1].Id, shown.OutputId);
+        Assert.False(shown.InvokeRequired);
+    }
+
+    [Fact]
+    public void SavedSequenceIsKeptAndActiveOnesReloadAfterRestart()
+    {
+        Directory.CreateDirectory("sequences");
+        var clip = NewClip(8);
+        var clips = new ClipList { clip };
+        var settings = Settings.LoadStatic();
+        settings.Outputs.Add(new PlaylistOutput(1));
+        var sequences = new SequenceList();
+        var playlist = settings.Outputs[0];
+        playlist.LoadSequence(sequences.CreateSequence());
+        playlist.QueueClip(clip);
+        var saved = sequences.CreateSequence();
+        saved.Saved = true;
+        sequences.CreateSequence();
+        settings.WriteToDisk();
+        sequences.WriteToDisk();
+
+        var outputs = Settings.LoadStatic().Outputs;
+        var loaded = new SequenceList();
+        loaded.TryLoadFromDisk(clips, outputs);
+        outputs[0].LoadSequence(loaded.GetSequence(outputs[0].ActiveSequenceId));
+
+        Assert.Equal(new[] { playlist.Sequence.Id, saved.Id }, loaded.Select(x => x.Id));
+        Assert.Same(clip, outputs[0].Sequence.Items.Single().Clip);
+    }
+
+    [Fact]
+    public async Task EncodeCutsATrimPastOneMinuteWithThePlaylistArgs()
+    {
+        Directory.CreateDirectory("sequences");
+        var source = Path.GetFullPath("long.mp4");
+        Process.Start("ffmpeg", $"-v error -f lavfi -i testsrc=size=64x36:rate=5:duration=63 -f lavfi -i sine=duration=63 -shortest \"{source}\"")!.WaitForExit();
+        var clip = new Clip { Id = Guid.NewGuid(), FileLocation = FileLocation.External, FullPath = source, Duration = TimeSpan.FromSeconds(63) };
+        clip.TrimSets.Add(new TrimSet { InPoint = TimeSpan.FromSeconds(59), OutPoint = TimeSpan.FromSeconds(61) });
+        var playlist = new PlaylistOutput(1);
+        playlist.LoadSequence(new Sequence());
+        playlist.QueueClip(clip);
+        playlist.Args.Mute = true;
+        var processor = new OutputProcessor(new EncoderArgs());
+        processor.Enable();
+
+        Assert.True(await processor.Process(playlist.Sequence, true));
+
+        Assert.True(playlist.Sequence.Encoded);
+        // Streams, then the duration: the playlist's mute leaves only the video.
+        var probe = Probe("sequences/" + playlist.Sequence.FileName);
+        Assert.Equal(new[] { "video" }, probe.Take(probe.Length - 1));
+        Assert.Equal(2.0, double.Parse(probe.Last(), CultureInfo.InvariantCulture), 1);
+    }
+
+    private static string[] Probe(string path)
+    {
+        var ffprobe = Process.Start(new ProcessStartInfo("ffprobe", $"-v error -show_entries stream=codec_type:format=duration -of csv=p=0 \"{path}\"")
+            { UseShellExecute = false, RedirectStandardOutput = true })!;
+        return ffprobe.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+    }
+
+    [Fact]
+    public void LibraryRowRenamesAndUnsaves()
+    {
+        var sequence = new SequenceList().CreateSequence();
+        sequence.Saved = true;
+        var row = new SequenceViewPanelRx(sequence);
+
+        row.Controls.OfType<RalleRa.ClickInTextBox>().Single().Controls.OfType<TextBox>().Single().Text = "Goals";
+        Assert.Equal("Goals", sequence.Name);
+
+        sequence.Saved = false;
+        Assert.False(row.Visible);
+    }
+
+    [Fact]
+    public void ReplayReplacesItsClipAndEncodesAtOnce()
+    {
+        var replay = new ReplayOutput(1);
+        var requests = 0;
+        replay.ProcessingRequested.Subscribe(_ => requests++);
+
+        replay.QueueClip(NewClip(8));
+        var clip = NewClip(5);
+        replay.QueueClip(clip);
+
+        Assert.Same(clip, replay.Sequence.Items.Single().Clip);
+        Assert.Equal(2, requests);
+    }
+}
