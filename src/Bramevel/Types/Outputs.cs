@@ -108,9 +108,9 @@ namespace Bramevel.Types
         public override string DisplayName => Name??"Replay";
 
         /// <summary>
-        /// Index 2 gives output\replay2.mkv.
+        /// Index 2 gives output/replay2.mkv.
         /// </summary>
-        public override string Path => $@"output\replay{Index}.mkv";
+        public override string Path => $"output/replay{Index}.mkv";
         public ReplayOutput(int index)
         {
             Index = index;
@@ -148,7 +148,7 @@ namespace Bramevel.Types
         /// </summary>
         public override string DisplayName => Name ?? "Playlist " + Index;
 
-        public override string Path => $@"output\playlist{Index}.mkv";
+        public override string Path => $"output/playlist{Index}.mkv";
 
         [DataMember]
         [Reactive]

@@ -99,7 +99,10 @@ namespace Bramevel.Types
             _playbackActions.Start(sequence.Uri);
 
             if (Args.FileOutputEnabled && !string.IsNullOrEmpty(outputPath))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(outputPath));
                 File.Copy(sequence.Uri.LocalPath, outputPath, true);
+            }
 
             // A locked scene overrides the per-output scene; otherwise null falls back to the
             // configured scene.

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Bramevel.Controls;
+using Bramevel.Types;
+using LibVLCSharp.Shared;
+using Xunit;
+
+namespace Bramevel.Tests;
+
+public class PlaybackTests : InTempFolder
+{
+    private readonly PlaybackArgs _args = new() { ObsEndBufferEnabled = false, NdiOutputEnabled = true };
+    private readonly PlaybackHandler _handler;
+
+    public PlaybackTests()
+    {
+        Core.Initialize();
+        _handler = new PlaybackHandler(_args, new ObsSceneSwitcher(new ObsWebsocketArgs()));
+    }
+
+    /// <summary>An encoded sequence whose file lies where Sequence.Uri points.</summary>
+    private static Sequence EncodedSequence(TimeSpan duration)
+    {
+        var sequence = new Sequence { FileName = Guid.NewGuid() + ".mkv" };
+        Directory.CreateDirectory(Path.GetDirectoryName(sequence.Path));
+        File.WriteAllText(sequence.Path, "video");
+        sequence.Encoded = true;
+        sequence.Duration = duration;
+        return sequence;
+    }
+
+    [Fact]
+    public void PlayingAPlaylistCopiesItsFileAndCountsDownToStop()
+    {
+        _args.FileOutputEnabled = true;
+        var playlist = new PlaylistOutput(1);
+        playlist.LoadSequence(EncodedSequence(TimeSpan.FromMilliseconds(300)));
+        var ended = new ManualResetEventSlim();
+        _handler.PlaybackEnded.Subscribe(_ => ended.Set());
+
+        _handler.Start(playlist);
+
+        Assert.True(_handler.PlaybackActive);
+        Assert.Equal(File.ReadAllText(playlist.Sequence.Path), File.ReadAllText("output/playlist1.mkv"));
+        Assert.True(ended.Wait(5000));
+        Assert.False(_handler.PlaybackActive);
+        File.Delete(playlist.Sequence.Path);
+    }
+
+    [Fact]
+    public void SequenceThatIsNotEncodedDoesNotPlay()
+    {
+        var sequence = EncodedSequence(TimeSpan.FromSeconds(5));
+        sequence.Encoded = false;
+
+        _handler.Start(sequence);
+
+        Assert.False(_handler.PlaybackActive);
+        File.Delete(sequence.Path);
+    }
+
+    [Fact]
+    public void ClosingTheProjectorHidesItAndTurnsItOff()
+    {
+        _args.ProjectorOutputEnabled = true;
+        Application.DoEvents();
+        var projector = Application.OpenForms.OfType<ProjectorForm>().Last();
+        Assert.True(projector.Visible);
+
+        projector.Close();
+
+        Assert.False(projector.IsDisposed || projector.Visible);
+        Assert.False(_args.ProjectorOutputEnabled);
+    }
+}
