@@ -11,8 +11,12 @@ namespace Bramevel
         /// </summary>
         public static void InvokeIfRequired(this Control target, Action action)
         {
-            if (target.InvokeRequired)
-                target.BeginInvoke(action);
+            // Mono answers InvokeRequired with false for a control that has no window yet, so the
+            // nearest control with a window is asked, as .NET does.
+            var owner = target;
+            while (owner != null && !owner.IsHandleCreated) owner = owner.Parent;
+            if (owner != null && owner.InvokeRequired)
+                owner.BeginInvoke(action);
             else
                 action();
         }
