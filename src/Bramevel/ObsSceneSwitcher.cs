@@ -47,7 +47,9 @@ namespace Bramevel
 
         public void InitializeObsHandler(int version)
         {
-            // Any version other than 4 gets the version 5 handler.
+            // The old handler's connection ends with it. Any version other than 4 gets the version
+            // 5 handler.
+            _obs?.Disconnect();
             _obs = Args.Version switch
             {
                 4 => new ObsHandlerV4(),
@@ -55,12 +57,7 @@ namespace Bramevel
                 _ => new ObsHandlerV5()
             };
 
-            // Connected and Disconnected now refer to the new handler's subjects. Code subscribing
-            // after this point listens to the current handler.
-            Connected = _obs.Connected;
-            Disconnected = _obs.Disconnected;
-
-            Connected
+            _obs.Connected
                 .Subscribe(_ =>
                 {
                     IsConnected = true;
@@ -68,8 +65,13 @@ namespace Bramevel
                     UpdateScenes();
                 });
 
-            Disconnected
+            _obs.Disconnected
                 .Subscribe(_ => { IsConnected = false; });
+
+            // Passed on to this switcher's own subjects, so code that subscribed to them before a
+            // rebuild hears the current handler.
+            _obs.Connected.Subscribe(Connected);
+            _obs.Disconnected.Subscribe(Disconnected);
         }
 
         public void TryObsConnect()
