@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using System.Threading;
 using OBSWebsocketDotNet;
 using OBSWebsocketDotNet.Communication;
 
@@ -20,11 +21,13 @@ public class ObsHandlerV5 : IObsHandler
     {
         _obs = new();
         Observable.FromEventPattern<EventArgs>(_obs, "Connected").Subscribe(_ => Connected.OnNext(Unit.Default));
-        // In v5, Disconnected carries ObsDisconnectionInfo, so the event type differs from v4. The
-        // details are dropped.
+        // In v5, Disconnected carries ObsDisconnectionInfo, so the event type differs from v4. Connect
+        // reads it to tell a rejected password.
         Observable.FromEventPattern<ObsDisconnectionInfo>(_obs, "Disconnected")
-            .Subscribe(_ => Disconnected.OnNext(Unit.Default));
+            .Subscribe(x => { _disconnection = x.EventArgs; Disconnected.OnNext(Unit.Default); });
     }
+
+    private ObsDisconnectionInfo _disconnection;
 
     public Subject<Unit> Connected { get; set; } = new();
     public Subject<Unit> Disconnected { get; set; } = new();
@@ -33,9 +36,13 @@ public class ObsHandlerV5 : IObsHandler
 
     public void Connect(string url, string password)
     {
-        // This returns before the connection exists. Callers should wait for Connected, because
-        // IsConnected stays false until then.
+        // ConnectAsync returns before the connection exists. This waits for the handshake, so a
+        // rejected password (close code 4009) throws here as it does in v4.
         _obs.ConnectAsync(url, password);
+        _disconnection = null;
+        SpinWait.SpinUntil(() => _obs.IsConnected || _disconnection != null, TimeSpan.FromSeconds(10));
+        if (_disconnection?.ObsCloseCode == ObsCloseCodes.AuthenticationFailed)
+            throw new AuthFailureException();
     }
 
     public void Disconnect()
