@@ -21,6 +21,7 @@ namespace Bramevel.Types
             dropDown.SetSize(new Size(96, 26));
             dropDown.Font    = new Font("Segoe UI", 10);
             dropDown.Enabled = _obs.IsConnected;
+            dropDown.SelectItem(str);
 
             _obs.Connected   .Subscribe(_  =>
             {
