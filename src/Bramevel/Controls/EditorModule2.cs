@@ -158,7 +158,8 @@ namespace Bramevel.Controls
                 .Where(_ => Clip?.GetTrimSet(_activeTrimSet) != null)
                 .Subscribe(_ => {
                     Clip?.RemoveTrimSet(_activeTrimSet);
-                    UpdateTrimLabel();
+                    // The set before it, or the first, becomes active, so the index stays valid.
+                    LoadPreviousTrimSet();
                 });
 
             Observable.FromEventPattern<EventArgs>(_player, "Playing").Subscribe(_ => PlayerPlayingChanged());
@@ -323,9 +324,10 @@ namespace Bramevel.Controls
         {
             // Clamped at the first trim set and never goes below index 0.
             _activeTrimSet = Math.Max(_activeTrimSet - 1, 0);
-            UpdateTrimLabel();
             _timeline.MoveInCursor(GetPosition(ActiveIn ?? TimeSpan.Zero));
             _timeline.MoveOutCursor(GetPosition(ActiveOut ?? Clip.Duration));
+            UpdateTrimLabel();
+            UpdateTimeLabels();
         }
         /// <summary>
         /// Stepping past the last trim set appends a new one. For example, at index 1 of 2 sets,
@@ -342,6 +344,7 @@ namespace Bramevel.Controls
             UpdateTrimLabel();
             _timeline.MoveInCursor(GetPosition(ActiveIn ?? TimeSpan.Zero));
             _timeline.MoveOutCursor(GetPosition(ActiveOut ?? Clip.Duration));
+            UpdateTimeLabels();
         }
 
         protected override void Dispose(bool disposing)

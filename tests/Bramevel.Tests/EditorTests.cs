@@ -1,0 +1,153 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Bramevel.Controls;
+using Bramevel.Types;
+using LibVLCSharp.Shared;
+using Xunit;
+
+namespace Bramevel.Tests;
+
+/// <summary>
+/// The editor as Form1 builds it: EditorModule2 on a real LibVLC inside EditorForm, with an 8 s
+/// clip whose first trim set runs from 2 s to 6 s.
+/// </summary>
+public class EditorTests : InTempFolder, IDisposable
+{
+    private readonly Clip _clip = MakeClip();
+    private readonly EditorModule2 _editor;
+    private readonly EditorForm _form;
+
+    public EditorTests()
+    {
+        Core.Initialize();
+        _editor = new EditorModule2(new LibVLC());
+        _form = new EditorForm(_editor);
+        _form.Show();
+        _editor.LoadClip(_clip);
+        Until(() => Text("playButton") == "❙❙");
+    }
+
+    public new void Dispose()
+    {
+        _editor.UnloadClip();
+        _form.Dispose();
+        base.Dispose();
+    }
+
+    internal static Clip MakeClip()
+    {
+        Process.Start(new ProcessStartInfo("ffmpeg", "-v error -f lavfi -i testsrc=duration=8:size=320x180:rate=25 -pix_fmt yuv420p clip.mp4")
+            { UseShellExecute = false })!.WaitForExit();
+        var clip = new Clip { FileName = "clip.mp4", FullPath = Path.GetFullPath("clip.mp4"), FileLocation = FileLocation.External, Duration = TimeSpan.FromSeconds(8) };
+        clip.TrimSets.Add(new TrimSet { InPoint = TimeSpan.FromSeconds(2), OutPoint = TimeSpan.FromSeconds(6) });
+        return clip;
+    }
+
+    internal static void Until(Func<bool> condition)
+    {
+        var watch = Stopwatch.StartNew();
+        while (!condition() && watch.ElapsedMilliseconds < 8000)
+        {
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
+        Assert.True(condition());
+    }
+
+    private string Text(string name) => _editor.Controls[name].Text;
+
+    private TimeSpan Shown(string name) => TimeSpan.ParseExact(Text(name).Split(' ').Last(), "mm\\:ss\\.ff", null);
+
+    private static bool Near(TimeSpan? time, double seconds) => Math.Abs(time!.Value.TotalSeconds - seconds) < 0.5;
+
+    private void Click(string name) => typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)!
+        .Invoke(_editor.Controls[name], new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+
+    private void Scrub(float position) => _editor.Controls.OfType<Controls.EditorModule.TimelineControl>().Single().PositionChanged.OnNext(position);
+
+    [Fact]
+    public void LoadedClipPlaysFromTheFirstSetsInPoint()
+    {
+        Until(() => Shown("cursorPositionLabel") >= TimeSpan.FromSeconds(2));
+
+        Assert.True(Shown("cursorPositionLabel") < TimeSpan.FromSeconds(4));
+        Assert.Equal("Trim 1/1", Text("trimSetLabel"));
+        Assert.Equal("In: 00:02.00", Text("inLabel"));
+        Assert.Equal("Out: 00:06.00", Text("outLabel"));
+    }
+
+    [Fact]
+    public void TogglePlaybackPausesAndPlays()
+    {
+        _editor.TogglePlayback();
+        Until(() => Text("playButton") == "▶️");
+
+        _editor.TogglePlayback();
+        Until(() => Text("playButton") == "❙❙");
+    }
+
+    [Fact]
+    public void ScrubbingSeeksAndPauses()
+    {
+        Scrub(0.5f);
+
+        Until(() => Text("playButton") == "▶️" && Near(Shown("cursorPositionLabel"), 4));
+    }
+
+    [Fact]
+    public void InAndOutAreSetAtThePlayersTime()
+    {
+        // Paused first, and each seek is given time to settle before the player's time is taken.
+        _editor.TogglePlayback();
+        Until(() => Text("playButton") == "▶️");
+        Scrub(0.625f);
+        Until(() => Near(Shown("cursorPositionLabel"), 5));
+        Thread.Sleep(300);
+        _editor.SetOutPoint();
+        Scrub(0.5f);
+        Until(() => Near(Shown("cursorPositionLabel"), 4));
+        Thread.Sleep(300);
+        _editor.SetInPoint();
+        _editor.GoToOutPoint();
+
+        Assert.True(Near(_clip.TrimSets[0].InPoint, 4) && Near(_clip.TrimSets[0].OutPoint, 5), $"{_clip.TrimSets[0].InPoint} {_clip.TrimSets[0].OutPoint}");
+        Until(() => Near(Shown("cursorPositionLabel"), 5));
+    }
+
+    [Fact]
+    public void RemovingASetShowsTheOneBefore()
+    {
+        _editor.LoadNextTrimSet();
+        Until(() => Text("trimSetLabel") == "Trim 2/2" && Text("inLabel") == "In: 00:00.00");
+
+        Click("removeTrimSetButton");
+
+        Assert.Single(_clip.TrimSets);
+        Until(() => Text("trimSetLabel") == "Trim 1/1" && Text("inLabel") == "In: 00:02.00");
+    }
+}
+
+public class TrimStorageTests : InTempFolder
+{
+    [Fact]
+    public void SavedSetsLoadBackAndPlaylistItemsUseThem()
+    {
+        Directory.CreateDirectory(GlobalStatic.THUMBNAIL_DIRECTORY);
+        var clip = EditorTests.MakeClip();
+        clip.TrimSets.Add(new TrimSet { InPoint = TimeSpan.FromSeconds(1) });
+        new ClipList { clip }.WriteToDisk();
+
+        var loaded = new ClipList();
+        loaded.Load(new CategoryList { new Category() }, new TagList());
+        var item = new SequenceItem(loaded.Single(), new OutputArgs());
+
+        Assert.Equal(new TimeSpan?[] { TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(1) }, item.TrimSets.Select(t => t.InPoint));
+        Assert.Equal(0, item.SelectedTrimSet);
+        Assert.Equal(TimeSpan.FromSeconds(4), loaded.Single().GetDuration(item.SelectedTrimSet));
+    }
+}
