@@ -23,8 +23,7 @@ namespace Bramevel.UrzHotkey
         private bool hotkeysEnabled = true;
 
         /// <summary>
-        /// Enables local hotkeys on every target, but only the first target actually gets a
-        /// handler, because later calls see the existing one and return.
+        /// Enables local hotkeys on every target; all targets share the one handler.
         /// </summary>
         public void EnableHotkeys(CommandHandler commandHandler, IList<Hotkey> hotkeys,
             IEnumerable<Control> targets)
@@ -80,14 +79,9 @@ namespace Bramevel.UrzHotkey
         public void EnableLocalHotkeys(CommandHandler commandHandler, IEnumerable<ProgramAction> programActions,
             IEnumerable<Hotkey> hotkeys, Control target)
         {
-            // We can only have one local hotkey handler at a time.
-            // Just in case, abort registration if we already have one registered.
-            if (_localHotkeyHandler != null)
-            {
-                return;
-            }
-
-            _localHotkeyHandler = (sender, e) =>
+            // One handler serves every target. It is taken off before it is attached, so
+            // re-enabling never attaches it twice to the same target.
+            _localHotkeyHandler ??= (sender, e) =>
             {
                 if (!hotkeysEnabled)
                 {
@@ -120,6 +114,7 @@ namespace Bramevel.UrzHotkey
                     commandHandler.Execute(invokedHotkey.UserCommandId.Value);
                 }
             };
+            target.KeyDown -= _localHotkeyHandler;
             target.KeyDown += _localHotkeyHandler;
         }
 
