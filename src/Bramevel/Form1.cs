@@ -1006,31 +1006,31 @@ namespace Bramevel{
 
             #region Library
 
-            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ =>
+            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
                 {
                     this.categories.SetNextActive();
                     this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-                }, null, true, Keys.Tab | Keys.Control);
-            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ =>
+                }), null, true, Keys.Tab | Keys.Control);
+            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
             {
                 this.categories.SetPreviousActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-            }, null, true, Keys.Control | Keys.Tab | Keys.Shift);
-            OnGetPlaylistProgramActions(149, "Queue all Clips in current Tab", _ =>
+            }), null, true, Keys.Control | Keys.Tab | Keys.Shift);
+            OnGetPlaylistProgramActions(149, "Queue all Clips in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
-            }, null, true);
+            }), null, true);
 
-            OnGetPlaylistProgramActions(149, "Queue all Clips with Tag", x =>
+            OnGetPlaylistProgramActions(149, "Queue all Clips with Tag", x => this.playlistModule.InvokeIfRequired(() =>
             {
                 // ElementAtOrDefault returns null for an index outside the tag list instead of
                 // throwing.
                 this.clipViews.QueueAll(this.categories.ActiveCategory, this.settings.Tags.ElementAtOrDefault(Convert.ToInt32(x)));
-            }, typeof(ZalroRo.Settings.ActionDataInputControls.IntegerInput));
-            OnGetPlaylistProgramActions(167, "Queue most recent clip in current Tab", _ =>
+            }), typeof(ZalroRo.Settings.ActionDataInputControls.IntegerInput));
+            OnGetPlaylistProgramActions(167, "Queue most recent clip in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.ActiveOutput.QueueClip(this.clips.LastOrDefault(x => x.Category == this.categories.ActiveCategory));
-            }, null, true);
+            }), null, true);
 
             OnGetPlaylistProgramActions(194, "Cycle library view mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextViewMode()),
                 null, true);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Bramevel.Types;
 using Bramevel.UrzHotkey;
 using Xunit;
 
@@ -34,5 +35,35 @@ public class HotkeyTests : InTempFolder
         EditorTests.Until(() => runs >= 2);
         Thread.Sleep(200);
         Assert.Equal(2, runs);
+    }
+
+    /// <summary>
+    /// Under Mono a control whose window was made on another thread reports InvokeRequired on the
+    /// UI thread, and never shows or takes input properly. A trim drop-down's list is checked too.
+    /// </summary>
+    private static bool MadeOnThisThread(Control control) =>
+        (!control.IsHandleCreated || !control.InvokeRequired) && control.Controls.Cast<Control>().All(MadeOnThisThread)
+        && (control is not QuaroNix.WinForms.ReactiveDropDown<TrimSet> dropDown || MadeOnThisThread(Menu(dropDown)));
+
+    private static Control Menu(QuaroNix.WinForms.ReactiveDropDown<TrimSet> dropDown) =>
+        (Control)dropDown.GetType().GetField("_menu", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(dropDown);
+
+    [Fact]
+    public void TabAndQueueKeysBuildTheirControlsOnTheUiThread()
+    {
+        System.IO.Directory.CreateDirectory("clips");
+        new ClipList { EditorTests.MakeClip() }.WriteToDisk();
+        System.IO.File.WriteAllText("settings.json", $@"{{ ""Categories"": [{{ ""Id"": ""{Guid.NewGuid()}"" }}, {{ ""Id"": ""{Guid.NewGuid()}"" }}],
+  ""Hotkeys"": [{{ ""ProgramActionId"": 167, ""LocalKeys"": {(int)Keys.R} }}] }}");
+        using var form = new Form1();
+        form.Show();
+        Application.DoEvents();
+
+        Press(form, Keys.R);
+        Press(form, Keys.Control | Keys.Tab);
+        Thread.Sleep(500);
+        Application.DoEvents();
+
+        Assert.True(MadeOnThisThread(form));
     }
 }
