@@ -392,12 +392,14 @@ namespace Bramevel{
 
 
                 // On close, window size, settings, clips and sequences are all written to disk.
+                // The editor's player is stopped, so its threads do not keep the process alive.
                 this.FormClosing += (_, _) =>
                 {
                     this.settings.MainWindowSize = this.Size;
                     this.settings.WriteToDisk();
                     this.clips.WriteToDisk();
                     this.sequences.WriteToDisk();
+                    this.editorModule.UnloadClip();
                 };
 
                 // No hotkey fires while the settings panel is shown.
