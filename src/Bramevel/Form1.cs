@@ -218,6 +218,10 @@ namespace Bramevel{
                 this.settings.UserCommands.ForEach(this.commandHandler.PopulateCommandActions);
 
 
+                // Toggle Playlist Slow once shared id 231 with Switch to Playlist; its saved default
+                // key M would shadow the one added below for its own id.
+                this.settings.Hotkeys.RemoveAll(h => h.ProgramActionId == 231 && h.LocalKeys == Keys.M);
+
                 // This adds a default binding only for actions that have a default key and no
                 // hotkey entry yet with the same ProgramActionId. If a user deletes a binding, its
                 // default comes back on the next start.
@@ -1006,7 +1010,7 @@ namespace Bramevel{
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
             }, null, true);
 
-            OnGetPlaylistProgramActions(149, "Queue all Clips with Tag", x =>
+            OnGetPlaylistProgramActions(148, "Queue all Clips with Tag", x =>
             {
                 // ElementAtOrDefault returns null for an index outside the tag list instead of
                 // throwing.
@@ -1073,10 +1077,10 @@ namespace Bramevel{
                     _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(231, "Toggle Playlist Slow", _ =>
+            OnGetPlaylistProgramActions(232, "Toggle Playlist Slow", _ =>
             {
                 this.playlists.ActiveOutput.Args.Slow = !this.playlists.ActiveOutput.Args.Slow;
-            }, null, false, Keys.M);
+            }, null, true, Keys.M);
 
             // Play and Stop are hotkey-enabled but have no default key, so they stay unbound until
             // the user assigns one.
@@ -1111,7 +1115,7 @@ namespace Bramevel{
                     0 => false, 1 => true, 2 => !this.playbackHandler.Args.NdiOutputEnabled, _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(410, "Toggle Projector Playback", x =>
+            OnGetPlaylistProgramActions(411, "Toggle Projector Playback", x =>
             {
                 this.playbackHandler.Args.ProjectorOutputEnabled = (x as long? ?? 0) switch
                 {
