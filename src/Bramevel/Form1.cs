@@ -958,9 +958,9 @@ namespace Bramevel{
         void PopulatePlaylistActions2()
         {
             var actions = new List<global::ZalroRo.ProgramAction>();
-            // Only a boxed int passes through here. Any other argument, a boxed long included,
-            // becomes 0 before it reaches GetOutput.
-            Types.PlaylistOutput GetOutput(object obj) => this.playlists.GetOutput(obj as int? ?? 0);
+            // A playlist number comes as a boxed int from the picker and as a boxed long from
+            // settings.json; null becomes 0, the active playlist.
+            Types.PlaylistOutput GetOutput(object obj) => this.playlists.GetOutput(Convert.ToInt32(obj));
 
             // Playlist pickers receive the playlist list as their data. Every other input type
             // receives null.
