@@ -87,6 +87,16 @@ public class SettingsForm : Form
         }
     }
     
+    /// <summary>
+    /// Mono's Form skips docking and anchoring while AutoSize leaves the size unchanged, so the
+    /// layout engine is run here as well.
+    /// </summary>
+    protected override void OnLayout(LayoutEventArgs levent)
+    {
+        base.OnLayout(levent);
+        LayoutEngine.Layout(this, levent);
+    }
+
     protected SettingsPanelSelector _selector;
     public void AddSelector(UserControl[] subPanels)
     {
