@@ -258,7 +258,7 @@ namespace Bramevel{
                 var innerContainer = new SplitContainer
                 {
                     Orientation = Orientation.Horizontal,
-                    Size = new Size(400, 558),
+                    Size = new Size(400, this.libraryModule.Height),
                     Location = new Point(this.libraryModule.Right, this.libraryModule.Top),
                     Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right,
                     BorderStyle = BorderStyle.None
@@ -270,11 +270,13 @@ namespace Bramevel{
                 innerContainer.Panel1.Controls.Add(this.playlistModule);
                 innerContainer.Panel2.Controls.Add(this.sequenceLibraryModule);
 
+                // The bar sits under the sequence library, in the same split container panel, and
+                // takes its height from the library only while it shows, that is while a loaded
+                // command is marked for quick access.
                 this._commandQuickAccessPanel = new Controls.CommandQuickAccessPanel(this.settings.UserCommands)
-                    {Location = new Point(this.sequenceLibraryModule.Left, this.sequenceLibraryModule.Bottom),
-                        Visible = false
-                    };
-                this.Controls.AddRange(new Control[] { this.libraryModule, this.replayPanel, innerContainer, this._commandQuickAccessPanel});
+                    {Dock = DockStyle.Bottom};
+                innerContainer.Panel2.Controls.Add(this._commandQuickAccessPanel);
+                this.Controls.AddRange(new Control[] { this.libraryModule, this.replayPanel, innerContainer});
                 this.titlePanel.Controls.Add(this.playbackModule);
 
                 this.editorModule = new Controls.EditorModule2(this.vlc);
