@@ -403,6 +403,9 @@ namespace Bramevel{
                 {
                     this.settings.WriteToDisk();
                     this.hotkeyManager.EnableHotkeys(this.commandHandler, this.settings.Hotkeys, new Control[] { this, this.editorForm });
+                    // Mono leaves the keys with the hidden settings window until the main window
+                    // takes the focus back.
+                    this.Focus();
                 });
 
                 // Each clip view's requests are wired here, once per view.
@@ -875,6 +878,13 @@ namespace Bramevel{
         }
 
 
+        /// <summary>
+        /// Mono's containers move the focus on Alt+arrow keys, which .NET leaves to KeyDown, where
+        /// the hotkeys Alt+Left and Alt+Right switch playlists.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData) =>
+            keyData is (Keys.Alt | Keys.Left) or (Keys.Alt | Keys.Right) ? false : base.ProcessDialogKey(keyData);
+
         private void ShowSettingsPanel()
         {
             this.settingsModule.Show(this);
@@ -997,16 +1007,18 @@ namespace Bramevel{
 
             #region Library
 
-            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ =>
+            // Actions run on the thread pool; those that change the library's controls run on the
+            // library module's thread, and the next action of a command waits for them.
+            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ => this.libraryModule.Invoke(new Action(() =>
                 {
                     this.categories.SetNextActive();
                     this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-                }, null, true, Keys.Tab | Keys.Control);
-            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ =>
+                })), null, true, Keys.Tab | Keys.Control);
+            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ => this.libraryModule.Invoke(new Action(() =>
             {
                 this.categories.SetPreviousActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-            }, null, true, Keys.Control | Keys.Tab | Keys.Shift);
+            })), null, true, Keys.Control | Keys.Tab | Keys.Shift);
             OnGetPlaylistProgramActions(149, "Queue all Clips in current Tab", _ =>
             {
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
@@ -1031,18 +1043,20 @@ namespace Bramevel{
 
             #region Playlist
 
-            OnGetPlaylistProgramActions(231, "Switch to Playlist", x =>
+            // Switching playlists shows another playlist panel, so it goes through the playlist
+            // module's thread as well.
+            OnGetPlaylistProgramActions(231, "Switch to Playlist", x => this.playlistModule.Invoke(new Action(() =>
             {
                 this.playlists.SetActive(Convert.ToInt32(x));
-            }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
-            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ =>
+            })), typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
+            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ => this.playlistModule.Invoke(new Action(() =>
             {
                 this.playlists.SetNextActive();
-            }, null, true, Keys.Right | Keys.Alt);
-            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ =>
+            })), null, true, Keys.Right | Keys.Alt);
+            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ => this.playlistModule.Invoke(new Action(() =>
             {
                 this.playlists.SetPreviousActive();
-            }, null, true, Keys.Left | Keys.Alt);
+            })), null, true, Keys.Left | Keys.Alt);
 
             OnGetPlaylistProgramActions(249, "Clear Playlist", x =>
             {
