@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Bramevel.Controls.SettingsModule;
+using Bramevel.Controls.SettingsPanel;
+using Bramevel.Types;
+using Xunit;
+using ZalroRo;
+
+namespace Bramevel.Tests;
+
+/// <summary>
+/// The settings window, hotkeys, user commands, quick access bar, about page and update check,
+/// mostly through Form1 as the program starts it.
+/// </summary>
+public class SettingsWindowTests : InTempFolder
+{
+    private static T Get<T>(object o, string name) =>
+        (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(o);
+
+    private static object Call(object o, string name, params object[] args) =>
+        o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(o, args);
+
+    /// <summary>Actions run on the thread pool, so their effects are awaited.</summary>
+    private static bool Eventually(Func<bool> check)
+    {
+        for (var i = 0; i < 100 && !check(); i++) { Application.DoEvents(); Thread.Sleep(50); }
+        return check();
+    }
+
+    private static void Press(Form form, Keys keys) => Call(form, "OnKeyDown", new KeyEventArgs(keys));
+
+    private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => All(x).Prepend(x));
+
+    /// <summary>The control a click at the centre of <paramref name="target"/> lands on.</summary>
+    private static Control TopAt(Control root, Control target)
+    {
+        var point = target.PointToScreen(new Point(target.Width / 2, target.Height / 2));
+        for (var c = root; ; )
+        {
+            var child = c.GetChildAtPoint(c.PointToClient(point));
+            if (child == null) return c;
+            c = child;
+        }
+    }
+
+    private static Form1 Start()
+    {
+        var form = new Form1();
+        form.Show();
+        Application.DoEvents();
+        return form;
+    }
+
+    [Fact]
+    public void SettingsWindowTurnsHotkeysOffAndSavesEditedBindingsOnHide()
+    {
+        using var form = Start();
+        var settings = Get<Settings>(form, "settings");
+        var module = Get<SettingsModule>(form, "settingsModule");
+
+        Call(form, "ShowSettingsPanel");
+        var selector = module.Controls.OfType<TelbeRia.SettingsForm.SettingsPanelSelector>().Single();
+        var pages = selector.Controls.Cast<Control>().ToList();
+        Assert.Equal(new[] { "Library", "Encoder", "Playback", "OBS", "Hotkeys", "Commands", "About" }, pages.Select(b => b.Text));
+        selector.ShowPanel("About");
+        Assert.All(pages, b => Assert.Same(b, TopAt(module, b)));
+
+        Press(form, Keys.M);
+        Thread.Sleep(300);
+        Assert.False(settings.Outputs.ActiveOutput.Args.Slow);
+
+        // The hotkeys page writes an edited key straight into the binding.
+        settings.Hotkeys.Single(h => h.ProgramActionId == 232).LocalKeys = Keys.N;
+        Call(form, "HideSettingsPanel");
+
+        Assert.Equal(Keys.N, Settings.LoadStatic().Hotkeys.Single(h => h.ProgramActionId == 232).LocalKeys);
+        Press(form, Keys.N);
+        Assert.True(Eventually(() => settings.Outputs.ActiveOutput.Args.Slow));
+    }
+
+    [Fact]
+    public void EncoderPageSetsTheNextEncodesArguments()
+    {
+        var settings = new Settings();
+        using var host = new Form();
+        var page = new EncoderSettingsPanel(settings.Encoder);
+        host.Controls.Add(page);
+        host.Show();
+        T Find<T>(string name) where T : Control => (T)page.Controls.Find(name, true).Single();
+
+        Find<NumericUpDown>("constantRateFactorNumeric").Value = 30;
+        Find<ComboBox>("presetComboBox").SelectedIndex = 0;
+        Find<CheckBox>("threadLimitCheckBox").Checked = true;
+        Find<NumericUpDown>("threadLimitNumeric").Value = 2;
+        Find<CheckBox>("bitrateMaxCheckBox").Checked = true;
+        Find<NumericUpDown>("bitrateMaxNumeric").Value = 3000;
+        settings.WriteToDisk();
+
+        var getEncoderString = typeof(DraneNex.Methods).GetMethod("GetEncoderString", BindingFlags.NonPublic | BindingFlags.Static)!;
+        Assert.Equal("\n\t-c:v libx264 -preset ultrafast -crf 30 -threads 2 -maxrate:v 3000k -bufsize 6000k",
+            getEncoderString.Invoke(null, new object[] { Settings.LoadStatic().Encoder }));
+
+        Find<ComboBox>("encoderComboBox").SelectedIndex = 1;
+        Assert.True(page.Controls.OfType<EncoderSettingsNvencSubPanel>().Single().Visible);
+        Assert.False(page.Controls.OfType<EncoderSettingsX264SubPanel>().Single().Visible);
+        Assert.StartsWith("\n\t-c:v h264_nvenc -cq:v 19", (string)getEncoderString.Invoke(null, new object[] { settings.Encoder }));
+    }
+
+    [Fact]
+    public void PlaybackPageEndBufferShortensTheCountdown()
+    {
+        var settings = new Settings();
+        var page = new PlaybackSettingsPanel(settings.Playback);
+        ((CheckBox)page.Controls.Find("endBufferCheckBox", true).Single()).Checked = true;
+        ((NumericUpDown)page.Controls.Find("endBufferNumeric", true).Single()).Value = 2000;
+        settings.WriteToDisk();
+
+        var loaded = Settings.LoadStatic();
+        var handler = new PlaybackHandler(loaded.Playback, new ObsSceneSwitcher(loaded.ObsWebsocket));
+        handler.Start(new Sequence { Encoded = true, Duration = TimeSpan.FromSeconds(10) });
+
+        Assert.InRange(handler.TotalSecondsRemaining, 7.5, 8.0);
+        handler.Stop();
+    }
+
+    [Fact]
+    public void HotkeysPageShowsTheDefaultsAndTheirKeysWork()
+    {
+        using var form = Start();
+        var settings = Get<Settings>(form, "settings");
+        var actions = Get<CommandHandler>(form, "commandHandler").ProgramActions;
+        Assert.Equal(actions.Count, actions.Select(a => a.Id).Distinct().Count());
+
+        var rows = All(Get<SettingsModule>(form, "settingsModule")).OfType<HotkeyEntry>()
+            .ToDictionary(r => r.Controls[0].Text, r => r.Controls[1].Controls.OfType<TextBox>().Single().Text);
+        Assert.Equal("Ctrl+Tab", rows["Switch to next Library tab"]);
+        Assert.Equal("Alt+Right", rows["Switch to next Playlist"]);
+        Assert.Equal("M", rows["Toggle Playlist Slow"]);
+        Assert.Equal("I", rows["Set In Point"]);
+
+        Assert.False((bool)Call(form, "ProcessDialogKey", Keys.Alt | Keys.Right));
+        Press(form, Keys.Alt | Keys.Right);
+        Assert.True(Eventually(() => settings.Outputs.ActiveOutput == settings.Outputs[1]));
+
+        settings.Hotkeys.Single(h => h.ProgramActionId == 230).GlobalKeys = Keys.Control | Keys.F7;
+        Call(form, "ShowSettingsPanel");
+        Call(form, "HideSettingsPanel");
+        var global = NHotkey.WindowsForms.HotkeyManager.Current.Hotkeys["230"];
+        Assert.Equal(Keys.Control | Keys.F7, global.Keys);
+        global.Handler(null, new NHotkey.HotkeyEventArgs("230"));
+        Assert.True(Eventually(() => settings.Outputs.ActiveOutput == settings.Outputs[0]));
+    }
+
+    [Fact]
+    public void CommandSurvivesARestartAndRunsFromItsKeyAndQuickAccessButton()
+    {
+        using (var first = Start())
+        {
+            var actions = Get<CommandHandler>(first, "commandHandler").ProgramActions;
+            var command = new UserCommand { Name = "Slow and clear 2", LocalHotkey = Keys.F5, ShowInQuickAccess = true };
+            command.Add(actions.Single(a => a.Name == "Set Playlist Slow"), 2L);
+            command.Add(actions.Single(a => a.Name == "Clear Playlist"), 2);
+            Get<Settings>(first, "settings").UserCommands.Add(command);
+            Call(first, "ShowSettingsPanel");
+            Call(first, "HideSettingsPanel");
+        }
+
+        using var form = Start();
+        var playlists = Get<Settings>(form, "settings").Outputs;
+        playlists[1].QueueClip(new Clip());
+        Press(form, Keys.F5);
+        Assert.True(Eventually(() => playlists[0].Args.Slow && !playlists[1].Sequence.Items.Any()));
+
+        var bar = Get<Bramevel.Controls.CommandQuickAccessPanel>(form, "_commandQuickAccessPanel");
+        var button = bar.Controls.Cast<Control>().Single();
+        Assert.Equal("Slow and clear 2", button.Text);
+        Assert.Same(button, TopAt(form, button));
+        playlists[1].QueueClip(new Clip());
+        Call(button, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        Assert.True(Eventually(() => !playlists[0].Args.Slow && !playlists[1].Sequence.Items.Any()));
+    }
+
+    [Fact]
+    public void AboutPageShowsVersionUpdateChoiceAndLicenses()
+    {
+        var settings = new Settings();
+        var about = new AboutPanel(settings);
+
+        Assert.Contains(about.Controls.OfType<Label>(), l => l.Text.StartsWith("Build 13 Pre 6"));
+        about.Controls.OfType<CheckBox>().Single().Checked = false;
+        Assert.False(settings.CheckForUpdates);
+        Assert.Contains("Newtonsoft.Json", new AboutLicensesForm().Controls.OfType<TextBox>().Single().Text);
+    }
+
+    [Fact]
+    public async Task UpdateCheckComparesTheServedVersion()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+        probe.Stop();
+        using var server = new HttpListener { Prefixes = { url } };
+        server.Start();
+        async Task Serve(int status, string text)
+        {
+            var context = await server.GetContextAsync();
+            context.Response.StatusCode = status;
+            var body = Encoding.UTF8.GetBytes(text);
+            context.Response.OutputStream.Write(body, 0, body.Length);
+            context.Response.Close();
+        }
+
+        var served = Serve(200, "Build 14\n");
+        Assert.Equal((true, "Build 14"), await TelbeRia.Updater.CheckVersion(url + "version_pre", "Build 13 Pre 6"));
+        await served;
+        served = Serve(200, "Build 13 Pre 6\n");
+        Assert.Equal((false, "Build 13 Pre 6"), await TelbeRia.Updater.CheckVersion(url + "version_pre", "Build 13 Pre 6"));
+        await served;
+        served = Serve(404, "");
+        await Assert.ThrowsAsync<WebException>(() => TelbeRia.Updater.CheckVersion(url + "version_pre", "Build 13 Pre 6"));
+        await served;
+    }
+}
