@@ -73,21 +73,6 @@ namespace Bramevel{
             this.Startup();
         }
 
-        /// <summary>
-        /// Mono lets the containers take Alt+arrow keys for focus moves before KeyDown is raised,
-        /// so hotkeys such as Alt+Right and Alt+Left are raised to KeyDown here.
-        /// </summary>
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-        {
-            if ((keyData & Keys.Alt) != 0 && (keyData & Keys.KeyCode) is Keys.Left or Keys.Right or Keys.Up or Keys.Down)
-            {
-                this.OnKeyDown(new KeyEventArgs(keyData));
-                return true;
-            }
-
-            return base.ProcessCmdKey(ref msg, keyData);
-        }
-
         private void Startup()
         {
 #region Init
@@ -233,6 +218,10 @@ namespace Bramevel{
                 this.settings.UserCommands.ForEach(this.commandHandler.PopulateCommandActions);
 
 
+                // Toggle Playlist Slow once shared id 231 with Switch to Playlist; its saved default
+                // key M would shadow the one added below for its own id.
+                this.settings.Hotkeys.RemoveAll(h => h.ProgramActionId == 231 && h.LocalKeys == Keys.M);
+
                 // This adds a default binding only for actions that have a default key and no
                 // hotkey entry yet with the same ProgramActionId. If a user deletes a binding, its
                 // default comes back on the next start.
@@ -269,7 +258,7 @@ namespace Bramevel{
                 var innerContainer = new SplitContainer
                 {
                     Orientation = Orientation.Horizontal,
-                    Size = new Size(400, 558),
+                    Size = new Size(400, this.libraryModule.Height),
                     Location = new Point(this.libraryModule.Right, this.libraryModule.Top),
                     Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right,
                     BorderStyle = BorderStyle.None
@@ -281,11 +270,13 @@ namespace Bramevel{
                 innerContainer.Panel1.Controls.Add(this.playlistModule);
                 innerContainer.Panel2.Controls.Add(this.sequenceLibraryModule);
 
+                // The bar sits under the sequence library, in the same split container panel, and
+                // takes its height from the library only while it shows, that is while a loaded
+                // command is marked for quick access.
                 this._commandQuickAccessPanel = new Controls.CommandQuickAccessPanel(this.settings.UserCommands)
-                    {Location = new Point(this.sequenceLibraryModule.Left, this.sequenceLibraryModule.Bottom),
-                        Visible = false
-                    };
-                this.Controls.AddRange(new Control[] { this.libraryModule, this.replayPanel, innerContainer, this._commandQuickAccessPanel});
+                    {Dock = DockStyle.Bottom};
+                innerContainer.Panel2.Controls.Add(this._commandQuickAccessPanel);
+                this.Controls.AddRange(new Control[] { this.libraryModule, this.replayPanel, innerContainer});
                 this.titlePanel.Controls.Add(this.playbackModule);
 
                 this.editorModule = new Controls.EditorModule2(this.vlc);
@@ -414,6 +405,9 @@ namespace Bramevel{
                 {
                     this.settings.WriteToDisk();
                     this.hotkeyManager.EnableHotkeys(this.commandHandler, this.settings.Hotkeys, new Control[] { this, this.editorForm });
+                    // Mono leaves the keys with the hidden settings window until the main window
+                    // takes the focus back.
+                    this.Focus();
                 });
 
                 // Each clip view's requests are wired here, once per view.
@@ -886,6 +880,13 @@ namespace Bramevel{
         }
 
 
+        /// <summary>
+        /// Mono's containers move the focus on Alt+arrow keys, which .NET leaves to KeyDown, where
+        /// the hotkeys Alt+Left and Alt+Right switch playlists.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData) =>
+            keyData is (Keys.Alt | Keys.Left) or (Keys.Alt | Keys.Right) ? false : base.ProcessDialogKey(keyData);
+
         private void ShowSettingsPanel()
         {
             this.settingsModule.Show(this);
@@ -971,9 +972,9 @@ namespace Bramevel{
         void PopulatePlaylistActions2()
         {
             var actions = new List<global::ZalroRo.ProgramAction>();
-            // Only a boxed int passes through here. Any other argument, a boxed long included,
-            // becomes 0 before it reaches GetOutput.
-            Types.PlaylistOutput GetOutput(object obj) => this.playlists.GetOutput(obj as int? ?? 0);
+            // A playlist number comes as a boxed int from the picker and as a boxed long from
+            // settings.json; null becomes 0, the active playlist.
+            Types.PlaylistOutput GetOutput(object obj) => this.playlists.GetOutput(Convert.ToInt32(obj));
 
             // Playlist pickers receive the playlist list as their data. Every other input type
             // receives null.
@@ -1008,22 +1009,24 @@ namespace Bramevel{
 
             #region Library
 
-            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
+            // Actions run on the thread pool; those that change the library's controls run on the
+            // library module's thread, and the next action of a command waits for them.
+            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ => this.libraryModule.Invoke(new Action(() =>
                 {
                     this.categories.SetNextActive();
                     this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-                }), null, true, Keys.Tab | Keys.Control);
-            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
+                })), null, true, Keys.Tab | Keys.Control);
+            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ => this.libraryModule.Invoke(new Action(() =>
             {
                 this.categories.SetPreviousActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-            }), null, true, Keys.Control | Keys.Tab | Keys.Shift);
+            })), null, true, Keys.Control | Keys.Tab | Keys.Shift);
             OnGetPlaylistProgramActions(149, "Queue all Clips in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
             }), null, true);
 
-            OnGetPlaylistProgramActions(149, "Queue all Clips with Tag", x => this.playlistModule.InvokeIfRequired(() =>
+            OnGetPlaylistProgramActions(148, "Queue all Clips with Tag", x => this.playlistModule.InvokeIfRequired(() =>
             {
                 // ElementAtOrDefault returns null for an index outside the tag list instead of
                 // throwing.
@@ -1042,18 +1045,20 @@ namespace Bramevel{
 
             #region Playlist
 
-            OnGetPlaylistProgramActions(231, "Switch to Playlist", x =>
+            // Switching playlists shows another playlist panel, so it goes through the playlist
+            // module's thread as well.
+            OnGetPlaylistProgramActions(231, "Switch to Playlist", x => this.playlistModule.Invoke(new Action(() =>
             {
                 this.playlists.SetActive(Convert.ToInt32(x));
-            }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
-            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ =>
+            })), typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
+            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ => this.playlistModule.Invoke(new Action(() =>
             {
                 this.playlists.SetNextActive();
-            }, null, true, Keys.Right | Keys.Alt);
-            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ =>
+            })), null, true, Keys.Right | Keys.Alt);
+            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ => this.playlistModule.Invoke(new Action(() =>
             {
                 this.playlists.SetPreviousActive();
-            }, null, true, Keys.Left | Keys.Alt);
+            })), null, true, Keys.Left | Keys.Alt);
 
             OnGetPlaylistProgramActions(249, "Clear Playlist", x =>
             {
@@ -1090,7 +1095,7 @@ namespace Bramevel{
                     _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(231, "Toggle Playlist Slow", _ =>
+            OnGetPlaylistProgramActions(232, "Toggle Playlist Slow", _ =>
             {
                 this.playlists.ActiveOutput.Args.Slow = !this.playlists.ActiveOutput.Args.Slow;
             }, null, true, Keys.M);
@@ -1128,7 +1133,7 @@ namespace Bramevel{
                     0 => false, 1 => true, 2 => !this.playbackHandler.Args.NdiOutputEnabled, _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(410, "Toggle Projector Playback", x =>
+            OnGetPlaylistProgramActions(411, "Toggle Projector Playback", x =>
             {
                 this.playbackHandler.Args.ProjectorOutputEnabled = (x as long? ?? 0) switch
                 {
