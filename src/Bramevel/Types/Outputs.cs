@@ -169,6 +169,7 @@ namespace Bramevel.Types
 
         public override void DequeueClip(Clip clip)
         {
+            Sequence.Items.Where(x => x.Clip == clip).ToList().ForEach(Sequence.Remove);
         }
         
         public void QueueClips(List<Clip> clips)
