@@ -112,7 +112,7 @@ public class ClipList : RxList<Clip>
     {
         this.ToList().Where(clip => clip.Category == category).ForEach(clip =>
         {
-            clip.Category = _categories!.First();
+            clip.ChangeCategory(_categories!.First());
         });
 
         WriteToDisk();

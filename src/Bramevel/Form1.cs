@@ -243,6 +243,10 @@ namespace Bramevel{
                     Location = new Point(180, 7), MinimumSize = new Size(550, 44), MaximumSize = new Size(Int32.MaxValue, 44),
                     Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right
                 };
+                // Clips in a deleted category move to the first one before the library module
+                // drops the category's page, so their views move with them.
+                this.categories.Removed
+                    .Subscribe(this.clips.ReplaceDeletedCategory);
                 this.libraryModule = new Controls.LibraryModule.LibraryModule(this.clipViews, this.categories)
                 {
                     Location = new Point(0, this.playbackModule.Bottom), Margin = Padding.Empty,
@@ -455,11 +459,7 @@ namespace Bramevel{
                 this.clipViews.Added.Subscribe(RegisterClipViewHandlers);
                 this.clipViews.ForEach(RegisterClipViewHandlers);
 
-                // Clips in a deleted category or carrying a deleted tag are passed to the clip
-                // list's replacement handlers.
-                this.categories.Removed
-                    .Subscribe(this.clips.ReplaceDeletedCategory);
-
+                // Clips carrying a deleted tag are passed to the clip list's replacement handler.
                 this.settings.Tags.Removed.Subscribe(this.clips.ReplaceDeletedTag);
 
                 // Outputs follow the same pattern as clip views. The replay output is not in the
