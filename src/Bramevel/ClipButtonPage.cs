@@ -28,6 +28,7 @@ public class ClipButtonPage : FlowLayoutPanel
         Margin = new(0, 0, 0, 0);
         FlowDirection = FlowDirection.LeftToRight;
         AutoScroll = true;
+        _viewMode = clipViews.ViewMode;
         Populate();
 
         // _viewMode is set before Populate because GetClipView reads it to choose the text or
