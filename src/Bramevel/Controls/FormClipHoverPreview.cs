@@ -65,7 +65,7 @@ public class FormClipHoverPreview : Form
         // The previous media is disposed before it is replaced, so each clip's media is released.
         if (player.Media != null)
             player.Media.Dispose();
-        player.Media = new Media(vlc, "clips\\" + Clip.FileName);
+        player.Media = new Media(vlc, Clip.Clip.FullPath);
 
         // Hover previews always play muted.
         player.Media.AddOption(":no-audio");
