@@ -101,11 +101,10 @@ namespace Bramevel
             TrimSets.Any(t => t.InPoint.HasValue || t.OutPoint.HasValue);
 
         /// <summary>
-        /// Duration minus the trimmed start and end. For a 60 s clip with in 10 s and out 50 s,
-        /// this gives 40 s; unset points trim nothing.
+        /// The length of the active trim set. For a 60 s clip with in 10 s and out 50 s, this gives
+        /// 40 s; unset points trim nothing, and no trim set gives the full duration.
         /// </summary>
-        public TimeSpan CutDuration =>
-            (Duration - (InPoint ?? TimeSpan.Zero) - (Duration - (OutPoint ?? Duration)));
+        public TimeSpan CutDuration => GetDuration(ActiveTrimSet).Value;
 
         public Image Thumbnail { get; private set; }
 

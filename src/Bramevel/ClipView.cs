@@ -69,10 +69,12 @@ namespace Bramevel
         {
             _clip.WhenAnyValue(x => x.CustomName).BindTo(viewPanel.NameLabel, l => l.Text);
 
-            // Either cut point changing recomputes the whole label from the clip, so the value
-            // passed in is ignored.
+            // A change of the active trim set, of the set list or of the active set's points
+            // recomputes the whole label from the clip, so the value passed in is ignored.
             Observable
-                .Merge(_clip.WhenAnyValue(x => x.InPoint), _clip.WhenAnyValue(x => x.OutPoint))
+                .Merge(_clip.WhenAnyValue(x => x.ActiveTrimSet).Select(_ => Unit.Default), _clip.TrimSets.Changed)
+                .Select(_ => _clip.GetTrimSet()?.Changed.Select(_ => Unit.Default).StartWith(Unit.Default) ?? Observable.Return(Unit.Default))
+                .Switch()
                 .Subscribe(x =>
                     viewPanel.DurationLabel.InvokeIfRequired(() =>
                         viewPanel.DurationLabel.Text = _clip.CutDuration.ToString("mm\\:ss") + (_clip.IsCut ? "✂" : string.Empty)));
