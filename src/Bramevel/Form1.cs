@@ -349,7 +349,7 @@ namespace Bramevel{
                 formEditClip.ClipChanged += (_, _) => { this.clips.WriteToDisk(); };
                 formEditClip.ClipRemoved += (_, e) =>
                 {
-                    this.clips.Remove(e.Clip);
+                    this.clips.RemoveClip(e.Clip);
                     this.clips.WriteToDisk();
                 };
 

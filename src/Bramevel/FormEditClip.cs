@@ -37,10 +37,12 @@ public class FormEditClip : Form
 			_clip.CustomName = _nameTextBox.Text;
 			ClipChanged?.Invoke(this, new ClipEventArgs(_clip));
 		};
+		// The clip leaves the page while this form still covers it, so no mouse event reaches its
+		// removed view.
 		removeButton.Click += (_, _) =>
 		{
-			Hide();
 			ClipRemoved?.Invoke(this, new ClipEventArgs(_clip));
+			Hide();
 		};
 		FormClosing += (_, e) =>
 		{
