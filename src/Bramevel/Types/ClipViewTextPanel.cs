@@ -22,7 +22,7 @@ namespace Bramevel.Types
             // date and name labels are placed from its right edge, so it has to be created first.
             OrderLabel = new Label() {AutoSize = true, MinimumSize = new Size(22, Height), MaximumSize = new Size(32,Height), BackColor = GlobalStatic.LocalColor.Header, ForeColor = GlobalStatic.LocalColor.Text, Font = new Font("Segoe UI", 9, FontStyle.Bold), TextAlign = ContentAlignment.MiddleCenter, Text = clip.Index.ToString() };
             DateLabel = new Label() { AutoSize = true, Location = new Point(OrderLabel.Right + 4, 6), ForeColor = GlobalStatic.LocalColor.Text, Text = clip.Date.ToString("yyyy-MM-dd HH:mm") };
-            NameLabel = new Label() { AutoSize = true, Location = new Point(DateLabel.Right + 4, DateLabel.Top), ForeColor = GlobalStatic.LocalColor.Text, Font = new Font("Segoe UI", 9, FontStyle.Bold) };
+            NameLabel = new Label() { AutoSize = true, Location = new Point(DateLabel.Left + DateLabel.PreferredWidth + 4, DateLabel.Top), ForeColor = GlobalStatic.LocalColor.Text, Font = new Font("Segoe UI", 9, FontStyle.Bold) };
             DurationLabel = new Label() { AutoSize = true, Location = new Point(240, DateLabel.Top), TextAlign = ContentAlignment.TopRight, ForeColor = GlobalStatic.LocalColor.Text, Text = clip.Duration.ToString("mm\\:ss") };
             InPointLabel = new Label() { AutoSize = true, Location = new Point(320, DateLabel.Top), TextAlign = ContentAlignment.TopRight, ForeColor = GlobalStatic.LocalColor.Text, Text = clip.InPoint?.ToString("mm\\:ss") };
             OutPointLabel = new Label() { AutoSize = true, Location = new Point(380, DateLabel.Top), TextAlign = ContentAlignment.TopRight, ForeColor = GlobalStatic.LocalColor.Text, Text = clip.OutPoint?.ToString("mm\\:ss") };
