@@ -103,7 +103,9 @@ namespace Bramevel
                 InfoFormRequested.OnNext(Clip));
 
             // Drag starts from the name label only, carrying the Clip itself, which tab buttons
-            // accept on drop.
+            // accept on drop. A preview opening during the drag would end it, so it is closed
+            // first.
+            viewPanel.NameLabel.Events().MouseDown.Subscribe(_ => PreviewAbortRequested.OnNext(default));
             viewPanel.NameLabel.Events().MouseDown.Subscribe(b =>
                 viewPanel.NameLabel.InitializeDragAndDrop()
                     .Move()
