@@ -1010,17 +1010,17 @@ namespace Bramevel{
             #region Library
 
             // Actions run on the thread pool; those that change the library's controls run on the
-            // library module's thread, and the next action of a command waits for them.
-            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ => this.libraryModule.Invoke(new Action(() =>
+            // library module's thread.
+            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
                 {
                     this.categories.SetNextActive();
                     this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-                })), null, true, Keys.Tab | Keys.Control);
-            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ => this.libraryModule.Invoke(new Action(() =>
+                }), null, true, Keys.Tab | Keys.Control);
+            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
             {
                 this.categories.SetPreviousActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-            })), null, true, Keys.Control | Keys.Tab | Keys.Shift);
+            }), null, true, Keys.Control | Keys.Tab | Keys.Shift);
             OnGetPlaylistProgramActions(149, "Queue all Clips in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
@@ -1047,18 +1047,18 @@ namespace Bramevel{
 
             // Switching playlists shows another playlist panel, so it goes through the playlist
             // module's thread as well.
-            OnGetPlaylistProgramActions(231, "Switch to Playlist", x => this.playlistModule.Invoke(new Action(() =>
+            OnGetPlaylistProgramActions(231, "Switch to Playlist", x => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetActive(Convert.ToInt32(x));
-            })), typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
-            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ => this.playlistModule.Invoke(new Action(() =>
+            }), typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
+            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetNextActive();
-            })), null, true, Keys.Right | Keys.Alt);
-            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ => this.playlistModule.Invoke(new Action(() =>
+            }), null, true, Keys.Right | Keys.Alt);
+            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetPreviousActive();
-            })), null, true, Keys.Left | Keys.Alt);
+            }), null, true, Keys.Left | Keys.Alt);
 
             OnGetPlaylistProgramActions(249, "Clear Playlist", x =>
             {
