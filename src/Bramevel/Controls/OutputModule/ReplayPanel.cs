@@ -27,7 +27,6 @@ namespace Bramevel.Controls.OutputModule
             BackColor = GlobalStatic.LocalColor.HeaderInactive;
 
             var sceneSelector = sceneSelectorFactory.Create(output.PlaybackScene);
-            sceneSelector.SelectItem(output.PlaybackScene);
             var durationLabel = new Label { Location = new(0, sceneSelector.Bottom + 4), Size = new(60, 24), ForeColor = GlobalStatic.LocalColor.Text };
             var playButton = new ModButton("▶️", false) { Location = new(durationLabel.Right + 4, durationLabel.Top), Size = new(32, 28) };
             Controls.AddRange(new Control[] { sceneSelector, durationLabel, playButton });
