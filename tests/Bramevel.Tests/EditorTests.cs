@@ -18,12 +18,13 @@ namespace Bramevel.Tests;
 /// </summary>
 public class EditorTests : InTempFolder, IDisposable
 {
-    private readonly Clip _clip = MakeClip();
+    private readonly Clip _clip;
     private readonly EditorModule2 _editor;
     private readonly EditorForm _form;
 
     public EditorTests()
     {
+        _clip = MakeClip();
         Core.Initialize();
         _editor = new EditorModule2(new LibVLC());
         _form = new EditorForm(_editor);
@@ -41,7 +42,7 @@ public class EditorTests : InTempFolder, IDisposable
 
     internal static Clip MakeClip()
     {
-        Process.Start(new ProcessStartInfo("ffmpeg", "-v error -f lavfi -i testsrc=duration=8:size=320x180:rate=25 -pix_fmt yuv420p clip.mp4")
+        Process.Start(new ProcessStartInfo("ffmpeg", "-nostdin -v error -f lavfi -i testsrc=duration=8:size=320x180:rate=25 -pix_fmt yuv420p -y clip.mp4")
             { UseShellExecute = false })!.WaitForExit();
         var clip = new Clip { FileName = "clip.mp4", FullPath = Path.GetFullPath("clip.mp4"), FileLocation = FileLocation.External, Duration = TimeSpan.FromSeconds(8) };
         clip.TrimSets.Add(new TrimSet { InPoint = TimeSpan.FromSeconds(2), OutPoint = TimeSpan.FromSeconds(6) });

@@ -52,7 +52,7 @@ public class LibraryTests : InTempFolder
 
     private static string Video(string path)
     {
-        Process.Start(new ProcessStartInfo("ffmpeg", $"-v error -f lavfi -i testsrc=duration=1:size=160x90 -y \"{path}\"") { UseShellExecute = false })!.WaitForExit();
+        Process.Start(new ProcessStartInfo("ffmpeg", $"-nostdin -v error -f lavfi -i testsrc=duration=1:size=160x90 -y \"{path}\"") { UseShellExecute = false })!.WaitForExit();
         return Path.GetFullPath(path);
     }
 

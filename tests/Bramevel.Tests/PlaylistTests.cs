@@ -135,7 +135,7 @@ public class PlaylistTests : InTempFolder
     {
         Directory.CreateDirectory("sequences");
         var source = Path.GetFullPath("long.mp4");
-        Process.Start("ffmpeg", $"-v error -f lavfi -i testsrc=size=64x36:rate=5:duration=63 -f lavfi -i sine=duration=63 -shortest \"{source}\"")!.WaitForExit();
+        Process.Start("ffmpeg", $"-nostdin -v error -f lavfi -i testsrc=size=64x36:rate=5:duration=63 -f lavfi -i sine=duration=63 -shortest -y \"{source}\"")!.WaitForExit();
         var clip = new Clip { Id = Guid.NewGuid(), FileLocation = FileLocation.External, FullPath = source, Duration = TimeSpan.FromSeconds(63) };
         clip.TrimSets.Add(new TrimSet { InPoint = TimeSpan.FromSeconds(59), OutPoint = TimeSpan.FromSeconds(61) });
         var playlist = new PlaylistOutput(1);
