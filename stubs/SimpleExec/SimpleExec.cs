@@ -14,8 +14,14 @@ namespace SimpleExec
 
     public static class Command
     {
+        /// <summary>Waits on the calling thread, so nothing is posted back to a UI thread that waits here.</summary>
         public static void Run(string name, string args = "", string workingDirectory = "", bool noEcho = false, bool createNoWindow = false)
-            => RunAsync(name, args, workingDirectory, noEcho, createNoWindow).GetAwaiter().GetResult();
+        {
+            if (!noEcho) Console.Error.WriteLine($"{name} {args}");
+            using var process = Process.Start(Info(name, args, workingDirectory, createNoWindow, false));
+            process.WaitForExit();
+            if (process.ExitCode != 0) throw new ExitCodeException(process.ExitCode);
+        }
 
         public static async Task RunAsync(string name, string args = "", string workingDirectory = "", bool noEcho = false, bool createNoWindow = false)
         {
@@ -28,14 +34,7 @@ namespace SimpleExec
 
         private static async Task<string> RunProcess(string name, string args, string workingDirectory, bool createNoWindow, bool read)
         {
-            var info = new ProcessStartInfo(name, args)
-            {
-                UseShellExecute = false,
-                CreateNoWindow = createNoWindow,
-                WorkingDirectory = workingDirectory,
-                RedirectStandardOutput = read,
-            };
-            using var process = new Process { StartInfo = info, EnableRaisingEvents = true };
+            using var process = new Process { StartInfo = Info(name, args, workingDirectory, createNoWindow, read), EnableRaisingEvents = true };
             var exited = new TaskCompletionSource<bool>();
             process.Exited += (_, _) => exited.TrySetResult(true);
             process.Start();
@@ -45,5 +44,14 @@ namespace SimpleExec
             if (process.ExitCode != 0) throw new ExitCodeException(process.ExitCode);
             return await output;
         }
+
+        private static ProcessStartInfo Info(string name, string args, string workingDirectory, bool createNoWindow, bool read) =>
+            new ProcessStartInfo(name, args)
+            {
+                UseShellExecute = false,
+                CreateNoWindow = createNoWindow,
+                WorkingDirectory = workingDirectory,
+                RedirectStandardOutput = read,
+            };
     }
 }

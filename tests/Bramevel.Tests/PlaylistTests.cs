@@ -130,8 +130,12 @@ public class PlaylistTests : InTempFolder
         Assert.Same(clip, outputs[0].Sequence.Items.Single().Clip);
     }
 
+    /// <remarks>
+    /// Async tests wait inside Task.Run: xunit goes on with later tests on the thread where an
+    /// await resumes, while Mono's WinForms posts stay on the thread that made the first control.
+    /// </remarks>
     [Fact]
-    public async Task EncodeCutsATrimPastOneMinuteWithThePlaylistArgs()
+    public void EncodeCutsATrimPastOneMinuteWithThePlaylistArgs()
     {
         Directory.CreateDirectory("sequences");
         var source = Path.GetFullPath("long.mp4");
@@ -145,7 +149,7 @@ public class PlaylistTests : InTempFolder
         var processor = new OutputProcessor(new EncoderArgs());
         processor.Enable();
 
-        Assert.True(await processor.Process(playlist.Sequence, true));
+        Assert.True(Task.Run(() => processor.Process(playlist.Sequence, true)).Result);
 
         Assert.True(playlist.Sequence.Encoded);
         // Streams, then the duration: the playlist's mute leaves only the video.

@@ -201,8 +201,9 @@ public class SettingsWindowTests : InTempFolder
         Assert.Contains("Newtonsoft.Json", new AboutLicensesForm().Controls.OfType<TextBox>().Single().Text);
     }
 
+    /// <remarks>Waits inside Task.Run, as PlaylistTests' encode test explains.</remarks>
     [Fact]
-    public async Task UpdateCheckComparesTheServedVersion()
+    public void UpdateCheckComparesTheServedVersion() => Task.Run(async () =>
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -228,5 +229,5 @@ public class SettingsWindowTests : InTempFolder
         served = Serve(404, "");
         await Assert.ThrowsAsync<WebException>(() => TelbeRia.Updater.CheckVersion(url + "version_pre", "Build 13 Pre 6"));
         await served;
-    }
+    }).GetAwaiter().GetResult();
 }
