@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Bramevel.Controls;
@@ -60,6 +62,24 @@ public class PlaybackTests : InTempFolder
 
         Assert.False(_handler.PlaybackActive);
         File.Delete(sequence.Path);
+    }
+
+    [Fact]
+    public void PlaylistWithAutomaticPlaybackPlaysOnceEncoded()
+    {
+        using var form = new Form1();
+        T Get<T>(string field) => (T)typeof(Form1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(form);
+        var playlist = Get<OutputList<PlaylistOutput>>("playlists").ActiveOutput;
+        Process.Start(new ProcessStartInfo("ffmpeg", "-nostdin -v error -f lavfi -i testsrc=duration=1:size=64x36 -f lavfi -i sine=duration=1 -y auto.mp4")
+            { UseShellExecute = false })!.WaitForExit();
+        var clip = new Clip { Id = Guid.NewGuid(), FileLocation = FileLocation.External, FullPath = Path.GetFullPath("auto.mp4"), Duration = TimeSpan.FromSeconds(1) };
+        playlist.AutomaticPlayback = true;
+        playlist.QueueClip(clip);
+
+        playlist.ProcessQueue();
+        EditorTests.Until(() => Get<PlaybackHandler>("playbackHandler").PlaybackActive);
+
+        Assert.True(playlist.Sequence.Encoded);
     }
 
     [Fact]
