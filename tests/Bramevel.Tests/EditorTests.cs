@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -42,23 +41,12 @@ public class EditorTests : InTempFolder, IDisposable
 
     internal static Clip MakeClip()
     {
-        Process.Start(new ProcessStartInfo("ffmpeg", "-nostdin -v error -f lavfi -i testsrc=duration=8:size=320x180:rate=25 -pix_fmt yuv420p -y clip.mp4")
-            { UseShellExecute = false })!.WaitForExit();
-        var clip = new Clip { FileName = "clip.mp4", FullPath = Path.GetFullPath("clip.mp4"), FileLocation = FileLocation.External, Duration = TimeSpan.FromSeconds(8) };
+        var clip = new Clip { FileName = "clip.mp4", FullPath = Video("clip.mp4", "-f lavfi -i testsrc=duration=8:size=320x180:rate=25 -pix_fmt yuv420p"), FileLocation = FileLocation.External, Duration = TimeSpan.FromSeconds(8) };
         clip.TrimSets.Add(new TrimSet { InPoint = TimeSpan.FromSeconds(2), OutPoint = TimeSpan.FromSeconds(6) });
         return clip;
     }
 
-    internal static void Until(Func<bool> condition)
-    {
-        var watch = Stopwatch.StartNew();
-        while (!condition() && watch.ElapsedMilliseconds < 8000)
-        {
-            Application.DoEvents();
-            Thread.Sleep(20);
-        }
-        Assert.True(condition());
-    }
+    internal static void Until(Func<bool> condition) => Assert.True(Eventually(condition));
 
     private string Text(string name) => _editor.Controls[name].Text;
 

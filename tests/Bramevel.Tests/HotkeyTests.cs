@@ -46,7 +46,7 @@ public class HotkeyTests : InTempFolder
         && (control is not QuaroNix.WinForms.ReactiveDropDown<TrimSet> dropDown || MadeOnThisThread(Menu(dropDown)));
 
     private static Control Menu(QuaroNix.WinForms.ReactiveDropDown<TrimSet> dropDown) =>
-        (Control)dropDown.GetType().GetField("_menu", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(dropDown);
+        Field<Control>(dropDown, "_menu");
 
     [Fact]
     public void TabAndQueueKeysBuildTheirControlsOnTheUiThread()

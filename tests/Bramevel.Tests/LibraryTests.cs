@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Bramevel.Types;
 using LibVLCSharp.WinForms;
@@ -23,8 +20,7 @@ public class LibraryTests : InTempFolder
 
     public LibraryTests() => _form = new Form1();
 
-    private T Get<T>(string field) =>
-        (T)typeof(Form1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(_form);
+    private T Get<T>(string field) => Field<T>(_form, field);
 
     private ClipList Clips => Get<ClipList>("clips");
     private ClipViewList Views => Get<ClipViewList>("clipViews");
@@ -43,18 +39,6 @@ public class LibraryTests : InTempFolder
     private ClipButtonPage Page(Category category) => All(_form).OfType<ClipButtonPage>().Single(p => p.Category == category);
 
     private ClipView View(Clip clip) => Views.Single(v => v.Clip == clip);
-
-    private static void Pump(Func<bool> done)
-    {
-        for (var end = DateTime.Now.AddSeconds(30); !done() && DateTime.Now < end; Thread.Sleep(20))
-            Application.DoEvents();
-    }
-
-    private static string Video(string path)
-    {
-        Process.Start(new ProcessStartInfo("ffmpeg", $"-nostdin -v error -f lavfi -i testsrc=duration=1:size=160x90 -y \"{path}\"") { UseShellExecute = false })!.WaitForExit();
-        return Path.GetFullPath(path);
-    }
 
     /// <summary>
     /// A clip that points at a file beside the library, with its thumbnail made. Rx attaches event
@@ -78,7 +62,7 @@ public class LibraryTests : InTempFolder
         var source = Video("shot.mp4");
 
         Get<MediaImporter>("mediaImporter").QueueFileForImport(source);
-        Pump(() => Clips.Any());
+        Eventually(() => Clips.Any(), 30);
 
         var clip = Clips.Single();
         Assert.Equal(source, clip.FullPath);
@@ -96,7 +80,7 @@ public class LibraryTests : InTempFolder
         Settings.ReplayWatcherPaths.Add(new InputPath { Path = Path.GetFullPath("watch") });
 
         File.Copy(Video("shot.mp4"), "watch/Replay 1.mp4");
-        Pump(() => Clips.Any());
+        Eventually(() => Clips.Any(), 30);
 
         Assert.Equal("Replay 1.mp4", Clips.Single().FileName);
     }
@@ -187,7 +171,7 @@ public class LibraryTests : InTempFolder
         var clip = AddClip("a.mp4");
 
         View(clip).PreviewRequested.OnNext((View(clip), Point.Empty));
-        Pump(() => Application.OpenForms.OfType<Controls.FormClipHoverPreview>().Any(f => f.Visible));
+        Eventually(() => Application.OpenForms.OfType<Controls.FormClipHoverPreview>().Any(f => f.Visible), 30);
         var preview = Application.OpenForms.OfType<Controls.FormClipHoverPreview>().Last();
 
         Assert.Equal(new Uri(clip.FullPath).AbsoluteUri, preview.Controls.OfType<VideoView>().Single().MediaPlayer.Media.Mrl);

@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Bramevel.Controls;
@@ -68,16 +66,14 @@ public class PlaybackTests : InTempFolder
     public void PlaylistWithAutomaticPlaybackPlaysOnceEncoded()
     {
         using var form = new Form1();
-        T Get<T>(string field) => (T)typeof(Form1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(form);
-        var playlist = Get<OutputList<PlaylistOutput>>("playlists").ActiveOutput;
-        Process.Start(new ProcessStartInfo("ffmpeg", "-nostdin -v error -f lavfi -i testsrc=duration=1:size=64x36 -f lavfi -i sine=duration=1 -y auto.mp4")
-            { UseShellExecute = false })!.WaitForExit();
-        var clip = new Clip { Id = Guid.NewGuid(), FileLocation = FileLocation.External, FullPath = Path.GetFullPath("auto.mp4"), Duration = TimeSpan.FromSeconds(1) };
+        var playlist = Field<OutputList<PlaylistOutput>>(form, "playlists").ActiveOutput;
+        var source = Video("auto.mp4", "-f lavfi -i testsrc=duration=1:size=64x36 -f lavfi -i sine=duration=1");
+        var clip = new Clip { Id = Guid.NewGuid(), FileLocation = FileLocation.External, FullPath = source, Duration = TimeSpan.FromSeconds(1) };
         playlist.AutomaticPlayback = true;
         playlist.QueueClip(clip);
 
         playlist.ProcessQueue();
-        EditorTests.Until(() => Get<PlaybackHandler>("playbackHandler").PlaybackActive);
+        EditorTests.Until(() => Field<PlaybackHandler>(form, "playbackHandler").PlaybackActive);
 
         Assert.True(playlist.Sequence.Encoded);
     }

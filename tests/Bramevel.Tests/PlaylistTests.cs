@@ -138,8 +138,7 @@ public class PlaylistTests : InTempFolder
     public void EncodeCutsATrimPastOneMinuteWithThePlaylistArgs()
     {
         Directory.CreateDirectory("sequences");
-        var source = Path.GetFullPath("long.mp4");
-        Process.Start("ffmpeg", $"-nostdin -v error -f lavfi -i testsrc=size=64x36:rate=5:duration=63 -f lavfi -i sine=duration=63 -shortest -y \"{source}\"")!.WaitForExit();
+        var source = Video("long.mp4", "-f lavfi -i testsrc=size=64x36:rate=5:duration=63 -f lavfi -i sine=duration=63 -shortest");
         var clip = new Clip { Id = Guid.NewGuid(), FileLocation = FileLocation.External, FullPath = source, Duration = TimeSpan.FromSeconds(63) };
         clip.TrimSets.Add(new TrimSet { InPoint = TimeSpan.FromSeconds(59), OutPoint = TimeSpan.FromSeconds(61) });
         var playlist = new PlaylistOutput(1);

@@ -1,6 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,6 +29,25 @@ public abstract class InTempFolder : IDisposable
     {
         Environment.CurrentDirectory = _previous;
         try { Directory.Delete(Folder, true); } catch (IOException) { }
+    }
+
+    /// <summary>A private field of one of the program's objects, such as Form1's parts.</summary>
+    protected static T Field<T>(object o, string name) =>
+        (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(o);
+
+    /// <summary>Runs the UI thread's messages, as the program's loop would, until the check holds or time is up.</summary>
+    protected static bool Eventually(Func<bool> check, double seconds = 8)
+    {
+        for (var end = DateTime.Now.AddSeconds(seconds); !check() && DateTime.Now < end; Thread.Sleep(20))
+            Application.DoEvents();
+        return check();
+    }
+
+    /// <summary>A video made by ffmpeg from the given inputs, by default a 1 s test picture.</summary>
+    protected static string Video(string path, string inputs = "-f lavfi -i testsrc=duration=1:size=160x90")
+    {
+        Process.Start(new ProcessStartInfo("ffmpeg", $"-nostdin -v error {inputs} -y \"{path}\"") { UseShellExecute = false })!.WaitForExit();
+        return Path.GetFullPath(path);
     }
 }
 

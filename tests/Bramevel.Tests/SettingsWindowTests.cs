@@ -23,18 +23,8 @@ namespace Bramevel.Tests;
 /// </summary>
 public class SettingsWindowTests : InTempFolder
 {
-    private static T Get<T>(object o, string name) =>
-        (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(o);
-
     private static object Call(object o, string name, params object[] args) =>
         o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(o, args);
-
-    /// <summary>Actions run on the thread pool, so their effects are awaited.</summary>
-    private static bool Eventually(Func<bool> check)
-    {
-        for (var i = 0; i < 100 && !check(); i++) { Application.DoEvents(); Thread.Sleep(50); }
-        return check();
-    }
 
     private static void Press(Form form, Keys keys) => Call(form, "OnKeyDown", new KeyEventArgs(keys));
 
@@ -64,8 +54,8 @@ public class SettingsWindowTests : InTempFolder
     public void SettingsWindowTurnsHotkeysOffAndSavesEditedBindingsOnHide()
     {
         using var form = Start();
-        var settings = Get<Settings>(form, "settings");
-        var module = Get<SettingsModule>(form, "settingsModule");
+        var settings = Field<Settings>(form, "settings");
+        var module = Field<SettingsModule>(form, "settingsModule");
 
         Call(form, "ShowSettingsPanel");
         var selector = module.Controls.OfType<TelbeRia.SettingsForm.SettingsPanelSelector>().Single();
@@ -84,7 +74,7 @@ public class SettingsWindowTests : InTempFolder
 
         Assert.Equal(Keys.N, Settings.LoadStatic().Hotkeys.Single(h => h.ProgramActionId == 232).LocalKeys);
         Press(form, Keys.N);
-        Assert.True(Eventually(() => settings.Outputs.ActiveOutput.Args.Slow));
+        Assert.True(Eventually(() => settings.Outputs.ActiveOutput.Args.Slow, 5));
     }
 
     [Fact]
@@ -136,11 +126,11 @@ public class SettingsWindowTests : InTempFolder
     public void HotkeysPageShowsTheDefaultsAndTheirKeysWork()
     {
         using var form = Start();
-        var settings = Get<Settings>(form, "settings");
-        var actions = Get<CommandHandler>(form, "commandHandler").ProgramActions;
+        var settings = Field<Settings>(form, "settings");
+        var actions = Field<CommandHandler>(form, "commandHandler").ProgramActions;
         Assert.Equal(actions.Count, actions.Select(a => a.Id).Distinct().Count());
 
-        var rows = All(Get<SettingsModule>(form, "settingsModule")).OfType<HotkeyEntry>()
+        var rows = All(Field<SettingsModule>(form, "settingsModule")).OfType<HotkeyEntry>()
             .ToDictionary(r => r.Controls[0].Text, r => r.Controls[1].Controls.OfType<TextBox>().Single().Text);
         Assert.Equal("Ctrl+Tab", rows["Switch to next Library tab"]);
         Assert.Equal("Alt+Right", rows["Switch to next Playlist"]);
@@ -149,7 +139,7 @@ public class SettingsWindowTests : InTempFolder
 
         Assert.False((bool)Call(form, "ProcessDialogKey", Keys.Alt | Keys.Right));
         Press(form, Keys.Alt | Keys.Right);
-        Assert.True(Eventually(() => settings.Outputs.ActiveOutput == settings.Outputs[1]));
+        Assert.True(Eventually(() => settings.Outputs.ActiveOutput == settings.Outputs[1], 5));
 
         settings.Hotkeys.Single(h => h.ProgramActionId == 230).GlobalKeys = Keys.Control | Keys.F7;
         Call(form, "ShowSettingsPanel");
@@ -157,7 +147,7 @@ public class SettingsWindowTests : InTempFolder
         var global = NHotkey.WindowsForms.HotkeyManager.Current.Hotkeys["230"];
         Assert.Equal(Keys.Control | Keys.F7, global.Keys);
         global.Handler(null, new NHotkey.HotkeyEventArgs("230"));
-        Assert.True(Eventually(() => settings.Outputs.ActiveOutput == settings.Outputs[0]));
+        Assert.True(Eventually(() => settings.Outputs.ActiveOutput == settings.Outputs[0], 5));
     }
 
     [Fact]
@@ -165,28 +155,28 @@ public class SettingsWindowTests : InTempFolder
     {
         using (var first = Start())
         {
-            var actions = Get<CommandHandler>(first, "commandHandler").ProgramActions;
+            var actions = Field<CommandHandler>(first, "commandHandler").ProgramActions;
             var command = new UserCommand { Name = "Slow and clear 2", LocalHotkey = Keys.F5, ShowInQuickAccess = true };
             command.Add(actions.Single(a => a.Name == "Set Playlist Slow"), 2L);
             command.Add(actions.Single(a => a.Name == "Clear Playlist"), 2);
-            Get<Settings>(first, "settings").UserCommands.Add(command);
+            Field<Settings>(first, "settings").UserCommands.Add(command);
             Call(first, "ShowSettingsPanel");
             Call(first, "HideSettingsPanel");
         }
 
         using var form = Start();
-        var playlists = Get<Settings>(form, "settings").Outputs;
+        var playlists = Field<Settings>(form, "settings").Outputs;
         playlists[1].QueueClip(new Clip());
         Press(form, Keys.F5);
-        Assert.True(Eventually(() => playlists[0].Args.Slow && !playlists[1].Sequence.Items.Any()));
+        Assert.True(Eventually(() => playlists[0].Args.Slow && !playlists[1].Sequence.Items.Any(), 5));
 
-        var bar = Get<Bramevel.Controls.CommandQuickAccessPanel>(form, "_commandQuickAccessPanel");
+        var bar = Field<Bramevel.Controls.CommandQuickAccessPanel>(form, "_commandQuickAccessPanel");
         var button = bar.Controls.Cast<Control>().Single();
         Assert.Equal("Slow and clear 2", button.Text);
         Assert.Same(button, TopAt(form, button));
         playlists[1].QueueClip(new Clip());
         Call(button, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-        Assert.True(Eventually(() => !playlists[0].Args.Slow && !playlists[1].Sequence.Items.Any()));
+        Assert.True(Eventually(() => !playlists[0].Args.Slow && !playlists[1].Sequence.Items.Any(), 5));
     }
 
     [Fact]

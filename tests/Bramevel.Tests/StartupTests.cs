@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Bramevel.Types;
 using Xunit;
@@ -11,9 +10,6 @@ namespace Bramevel.Tests;
 /// </summary>
 public class StartupTests : InTempFolder
 {
-    private static T Field<T>(Form1 form, string name)
-        => (T)typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(form);
-
     [Fact]
     public void FirstStartShowsTheWindowAndWritesItsFilesOnClose()
     {
