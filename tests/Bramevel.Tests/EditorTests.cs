@@ -109,6 +109,22 @@ public class EditorTests : InTempFolder, IDisposable
     }
 
     [Fact]
+    public void InAfterAFrameStepIsWhereTheTimelineIs()
+    {
+        // The clip's only keyframe is at 0 s, so a seek answered with the keyframe's time misses.
+        _editor.TogglePlayback();
+        Until(() => Text("playButton") == "▶️");
+        _editor.AdvancePlayerOneFrame();
+        Thread.Sleep(300);
+        Scrub(0.5f);
+        Until(() => Near(Shown("cursorPositionLabel"), 4));
+        Thread.Sleep(300);
+        _editor.SetInPoint();
+
+        Assert.True(Near(_clip.TrimSets[0].InPoint, 4), $"{_clip.TrimSets[0].InPoint}");
+    }
+
+    [Fact]
     public void RemovingASetShowsTheOneBefore()
     {
         _editor.LoadNextTrimSet();

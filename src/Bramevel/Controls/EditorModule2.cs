@@ -308,9 +308,14 @@ namespace Bramevel.Controls
             _timeline.MoveOutCursor(_player.Position);
             UpdateTimeLabels();
         }
+        /// <summary>
+        /// Steps one frame on by a paused seek. After libVLC's own NextFrame, it answers later
+        /// paused seeks with the keyframe's position, so In and Out would take that time.
+        /// </summary>
         public void AdvancePlayerOneFrame()
         {
-            _player.NextFrame();
+            _player.SetPause(true);
+            _player.Time += (long)(1000 / _player.Fps);
             _timeline.MoveFloatingCursor(_player.Position);
             UpdateTimeLabels();
         }
