@@ -110,6 +110,11 @@ namespace Bramevel
 
         public void ChangeCategory(Category category)
         {
+            // A change to the category the clip already has changes nothing, so PreviousCategory
+            // keeps the category the clip last left.
+            if (category == Category)
+                return;
+
             // Captured before assigning, so PreviousCategory holds the category this call
             // replaces.
             var previousCategory = this.Category;

@@ -115,8 +115,14 @@ namespace Bramevel
                     .WithPreview(clip => ((Bitmap)(Thumbnail)).ShrinkUntilFits(100, 100))
                     .RelativeToCursor());
 
+            // A preview opening over the selector would take its focus and close it, so it is
+            // closed first, as on any other click.
             viewPanel.TagSelectorRequested
-                .Subscribe(x => TagSelectorRequested.OnNext(x));
+                .Subscribe(x =>
+                {
+                    PreviewAbortRequested.OnNext(default);
+                    TagSelectorRequested.OnNext(x);
+                });
 
             // Image panel preview sits 100 px left of and 189 px above the panel's screen
             // position; the text panel uses +90 instead.

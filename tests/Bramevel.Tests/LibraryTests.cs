@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -75,14 +76,33 @@ public class LibraryTests : InTempFolder
     [Fact]
     public void ReplayFileInAWatchedFolderIsImported()
     {
-        Settings.CopyImportedFiles = false;
+        Directory.CreateDirectory("watch");
+        // Watched from the start, as a saved watch folder is.
+        File.WriteAllText("settings.json", $@"{{ ""CopyImportedFiles"": false, ""ReplayWatcherPaths"": [{{ ""Path"": ""{Path.GetFullPath("watch")}"" }}] }}");
+        using var form = new Form1();
+        var clips = Field<ClipList>(form, "clips");
+
+        File.Copy(Video("shot.mp4"), "watch/NotAReplay.mp4");
+        File.Copy("shot.mp4", "watch/Replay 1.mp4");
+        Eventually(() => clips.Any(), 30);
+
+        Assert.Equal("Replay 1.mp4", clips.Single().FileName);
+    }
+
+    [Fact]
+    public void ReplayStillBeingWrittenIsCopiedOnceComplete()
+    {
         Directory.CreateDirectory("watch");
         Settings.ReplayWatcherPaths.Add(new InputPath { Path = Path.GetFullPath("watch") });
+        var size = new FileInfo(Video("shot.mp4")).Length;
 
-        File.Copy(Video("shot.mp4"), "watch/Replay 1.mp4");
-        Eventually(() => Clips.Any(), 30);
+        // Another program writes the replay in place, in eight parts over two seconds.
+        Process.Start(new ProcessStartInfo("bash", $"-c \"for i in 0 1 2 3 4 5 6 7; do dd if=shot.mp4 of=watch/Replay1.mp4 bs={size / 8 + 1} skip=$i seek=$i count=1 conv=notrunc status=none; sleep 0.25; done\"") { UseShellExecute = false });
+        Eventually(() => Directory.GetFiles("clips/thumbnails").Any(), 30);
 
-        Assert.Equal("Replay 1.mp4", Clips.Single().FileName);
+        // The copy is read from clips/ here: a copied clip resolves under the program's own
+        // folder, which in a test is the test host's.
+        Assert.Equal(size, new FileInfo(Directory.GetFiles("clips", "*.mp4").Single()).Length);
     }
 
     [Fact]
@@ -92,6 +112,8 @@ public class LibraryTests : InTempFolder
         var second = new Category();
         Settings.Categories.Add(second);
 
+        // Dropped on its own tab first, then on the other.
+        clip.ChangeCategory(Tabs.First());
         clip.ChangeCategory(second);
         Run(174);
         Assert.Equal(second, Tabs.ActiveCategory);

@@ -1,5 +1,6 @@
 using ReactiveUI;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -55,7 +56,8 @@ namespace Bramevel.Types
 
         // Files are queued from areas inside and outside the app.
         // We use a Queue to make the program wait until the files are finished being moved or copied by their sources before attempting to import them.
-        private Queue<string> importQueue = new Queue<string>();
+        // Watchers enqueue on their own threads while the timer reads on the UI thread, hence a concurrent queue.
+        private ConcurrentQueue<string> importQueue = new ConcurrentQueue<string>();
         // The program will wait 30 seconds for a locked file to become unlocked
         private System.Timers.Timer fileLockedTimeout = new System.Timers.Timer() { Interval = 30000, AutoReset = false };
         private bool _fileLockTimeoutReached = false;
@@ -93,8 +95,10 @@ namespace Bramevel.Types
                 FileSystemWatcher clipDirWatcher = new FileSystemWatcher()
                 {
                     Path = input.Path,
-                    EnableRaisingEvents = true,
-                    Filter = "Replay*"
+                    // The filter is set before the watcher starts: under Mono a watcher started
+                    // without it reports every new file.
+                    Filter = "Replay*",
+                    EnableRaisingEvents = true
                 };
 
                 // Created can fire while the source is still writing the file. The file is only
@@ -137,13 +141,11 @@ namespace Bramevel.Types
         /// </summary>
         private async void ImportNextInQueue()
         {
-            if (importQueue.Peek() == null)
+            // Store the file and path to import
+            if (!importQueue.TryDequeue(out string sourceFullPath) || sourceFullPath == null)
             {
                 return;
             }
-
-            // Store the file and path to import
-            string sourceFullPath = importQueue.Dequeue();
 
             // The file may have been moved or deleted between queuing and this tick.
             if (!File.Exists(sourceFullPath)) // Only import if the file exists
@@ -222,13 +224,18 @@ namespace Bramevel.Types
 
         /// <summary>
         /// A file counts as locked when it cannot be opened read/write with no sharing. A missing
-        /// file throws FileNotFoundException, an IOException, so it also counts as locked.
+        /// file throws FileNotFoundException, an IOException, so it also counts as locked. A file
+        /// written within the last second counts as still being written, since on Linux another
+        /// process's writing does not make the exclusive open fail.
         /// </summary>
         private bool IsFileLocked(string filePath)
         {
             FileStream stream = null;
 
             FileInfo file = new FileInfo(filePath);
+
+            if (DateTime.UtcNow - file.LastWriteTimeUtc < TimeSpan.FromSeconds(1))
+                return true;
 
             try
             {
