@@ -259,7 +259,7 @@ namespace DraneNex
                 {
                     AudioMode.NoAudio => "-an",
                     AudioMode.SourceOnly => $"-map:a {inputs.Last().AudioPad ?? "0:a"}",
-                    AudioMode.MusicOnly => $"-map:a {inputs.Count}:a",
+                    AudioMode.MusicOnly => $"-map:a {inputs.Count}:a -filter:a {MusicVolumeFilter()}",
                     AudioMode.MusicMixedWithSource => $"-map:a [amix]",
                     _ => throw new InvalidOperationException()
                 };
@@ -376,8 +376,12 @@ namespace DraneNex
                     ? "[aconcat]"
                     : inputs.Last().AudioPad;
 
-                return $"\n{sourcePad}[{inputs.Count}:a]amix=inputs=2:duration=shortest[amix];";
+                return $"\n[{inputs.Count}:a]{MusicVolumeFilter()}[music];{sourcePad}[music]amix=inputs=2:duration=shortest[amix];";
             }
+
+            // MusicVolume is a percentage, so 80 gives volume=0.8.
+            string MusicVolumeFilter()
+                => "volume=" + ((decimal)args.MusicVolume / 100).ToString(CultureInfo.InvariantCulture);
 
             bool FilterComplexRequired()
                 => ConcatFilterRequired() ||

@@ -157,6 +157,41 @@ public class PlaylistTests : InTempFolder
         Assert.Equal(2.0, double.Parse(probe.Last(), CultureInfo.InvariantCulture), 1);
     }
 
+    [Fact]
+    public void MusicIsEncodedAtThePlaylistsVolumeMutedAndMixed()
+    {
+        Directory.CreateDirectory("sequences");
+        var music = Video("music.wav", "-f lavfi -i sine=duration=2");
+        var source = Video("quiet.mp4", "-f lavfi -i testsrc=size=64x36:rate=5:duration=2 -f lavfi -i anullsrc -shortest");
+        var processor = new OutputProcessor(new EncoderArgs());
+        processor.Enable();
+
+        foreach (var mute in new[] { true, false })
+        {
+            var playlist = new PlaylistOutput(1);
+            playlist.LoadSequence(new Sequence());
+            playlist.QueueClip(new Clip { Id = Guid.NewGuid(), FileLocation = FileLocation.External, FullPath = source, Duration = TimeSpan.FromSeconds(2) });
+            playlist.Args.Mute = mute;
+            playlist.Args.Music = true;
+            playlist.Args.MusicPath = music;
+            playlist.Args.MusicVolume = 20;
+
+            Assert.True(Task.Run(() => processor.Process(playlist.Sequence, true)).Result);
+
+            // 20 % is 14 dB down; mixing with the silent source halves it once more.
+            Assert.True(MaxVolume("sequences/" + playlist.Sequence.FileName) < MaxVolume(music) - 10, $"mute: {mute}");
+        }
+    }
+
+    private static double MaxVolume(string path)
+    {
+        var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", $"-nostdin -i \"{path}\" -af volumedetect -f null -")
+            { UseShellExecute = false, RedirectStandardError = true })!;
+        var log = ffmpeg.StandardError.ReadToEnd();
+        var start = log.IndexOf("max_volume:") + "max_volume:".Length;
+        return double.Parse(log.Substring(start, log.IndexOf(" dB", start) - start), CultureInfo.InvariantCulture);
+    }
+
     private static string[] Probe(string path)
     {
         var ffprobe = Process.Start(new ProcessStartInfo("ffprobe", $"-v error -show_entries stream=codec_type:format=duration -of csv=p=0 \"{path}\"")

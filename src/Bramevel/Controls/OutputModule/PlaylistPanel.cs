@@ -254,11 +254,11 @@ public sealed class PlaylistPanel : Panel
                 .Subscribe(x => _playlist.Sequence.Name = x)
                 .DisposeWith(_sequenceSubscriptions);
             
-            // Syncs the process button, count and duration with the new sequence without waiting
-            // for its events.
+            // Syncs the process button and count with the new sequence without waiting for its
+            // events. DurationUpdated has already shown the duration, with its "~" while the
+            // sequence is not encoded.
             OnSequenceCleared(sequence);
             OnItemCountUpdated(sequence.Items.Count);
-            OnDurationUpdated(sequence.Duration.ToString(@"mm\:ss"));
             return;
 
             // The argument is ignored and the count is read from the current sequence. It shows "1
