@@ -7,16 +7,19 @@ namespace Bramevel
     public static class ExtensionMethods
     {
         /// <summary>
-        /// Off the owning thread the change is queued and the caller does not wait for it.
+        /// Off the owning thread the change is queued, and the caller waits for it only with wait.
         /// </summary>
-        public static void InvokeIfRequired(this Control target, Action action)
+        public static void InvokeIfRequired(this Control target, Action action, bool wait = false)
         {
             // Mono answers InvokeRequired with false for a control that has no window yet, so the
             // nearest control with a window is asked, as .NET does.
             var owner = target;
             while (owner != null && !owner.IsHandleCreated) owner = owner.Parent;
             if (owner != null && owner.InvokeRequired)
-                owner.BeginInvoke(action);
+            {
+                if (wait) owner.Invoke(action);
+                else owner.BeginInvoke(action);
+            }
             else
                 action();
         }

@@ -1010,36 +1010,36 @@ namespace Bramevel{
             #region Library
 
             // Actions run on the thread pool; those that change the library's controls run on the
-            // library module's thread.
+            // library module's thread, and the next action of a command waits for them.
             OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
                 {
                     this.categories.SetNextActive();
                     this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-                }), null, true, Keys.Tab | Keys.Control);
+                }, wait: true), null, true, Keys.Tab | Keys.Control);
             OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
             {
                 this.categories.SetPreviousActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
-            }), null, true, Keys.Control | Keys.Tab | Keys.Shift);
+            }, wait: true), null, true, Keys.Control | Keys.Tab | Keys.Shift);
             OnGetPlaylistProgramActions(149, "Queue all Clips in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
-            }), null, true);
+            }, wait: true), null, true);
 
             OnGetPlaylistProgramActions(148, "Queue all Clips with Tag", x => this.playlistModule.InvokeIfRequired(() =>
             {
                 // ElementAtOrDefault returns null for an index outside the tag list instead of
                 // throwing.
                 this.clipViews.QueueAll(this.categories.ActiveCategory, this.settings.Tags.ElementAtOrDefault(Convert.ToInt32(x)));
-            }), typeof(ZalroRo.Settings.ActionDataInputControls.IntegerInput));
+            }, wait: true), typeof(ZalroRo.Settings.ActionDataInputControls.IntegerInput));
             OnGetPlaylistProgramActions(167, "Queue most recent clip in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.ActiveOutput.QueueClip(this.clips.LastOrDefault(x => x.Category == this.categories.ActiveCategory));
-            }), null, true);
+            }, wait: true), null, true);
 
-            OnGetPlaylistProgramActions(194, "Cycle library view mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextViewMode()),
+            OnGetPlaylistProgramActions(194, "Cycle library view mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextViewMode(), wait: true),
                 null, true);
-            OnGetPlaylistProgramActions(197, "Cycle library sort mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextSortMode()),
+            OnGetPlaylistProgramActions(197, "Cycle library sort mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextSortMode(), wait: true),
                 null, true);
             #endregion
 
@@ -1050,15 +1050,15 @@ namespace Bramevel{
             OnGetPlaylistProgramActions(231, "Switch to Playlist", x => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetActive(Convert.ToInt32(x));
-            }), typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
+            }, wait: true), typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
             OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetNextActive();
-            }), null, true, Keys.Right | Keys.Alt);
+            }, wait: true), null, true, Keys.Right | Keys.Alt);
             OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetPreviousActive();
-            }), null, true, Keys.Left | Keys.Alt);
+            }, wait: true), null, true, Keys.Left | Keys.Alt);
 
             OnGetPlaylistProgramActions(249, "Clear Playlist", x =>
             {

@@ -180,6 +180,50 @@ public class SettingsWindowTests : InTempFolder
     }
 
     [Fact]
+    public void CommandsNextActionSeesTheUiWorkOfTheOneBefore()
+    {
+        using var form = Start();
+        var playlists = Field<Settings>(form, "settings").Outputs;
+        var handler = Field<CommandHandler>(form, "commandHandler");
+        var command = new UserCommand();
+        command.Add(handler.ProgramActions.Single(a => a.Name == "Switch to Playlist"), 2);
+        command.Add(handler.ProgramActions.Single(a => a.Name == "Clear Playlist"), 0);
+        playlists[0].QueueClip(new Clip());
+        playlists[1].QueueClip(new Clip());
+
+        // Started where no UI context orders the actions, so each must finish its own work.
+        Task.Run(() => handler.Execute(command)).Wait();
+
+        Assert.True(Eventually(() => !playlists[1].Sequence.Items.Any(), 5));
+        Assert.Single(playlists[0].Sequence.Items);
+    }
+
+    [Fact]
+    public void RemovedCommandFreesItsKeysForTheNextCommand()
+    {
+        using var form = Start();
+        var settings = Field<Settings>(form, "settings");
+        var actions = Field<CommandHandler>(form, "commandHandler").ProgramActions;
+        var removed = new UserCommand { LocalHotkey = Keys.L, GlobalHotkey = Keys.Control | Keys.F8 };
+        removed.Add(actions.Single(a => a.Name == "Set Playlist Slow"), 1L);
+        settings.UserCommands.Add(removed);
+        Call(form, "ShowSettingsPanel");
+        Call(form, "HideSettingsPanel");
+
+        settings.UserCommands.Remove(removed);
+        var next = new UserCommand { LocalHotkey = Keys.L };
+        next.Add(actions.Single(a => a.Name == "Set Playlist Mute"), 1L);
+        settings.UserCommands.Add(next);
+        Call(form, "ShowSettingsPanel");
+        Call(form, "HideSettingsPanel");
+        Press(form, Keys.L);
+
+        Assert.True(Eventually(() => settings.Outputs[0].Args.Mute, 5));
+        Assert.False(settings.Outputs[0].Args.Slow);
+        Assert.False(NHotkey.WindowsForms.HotkeyManager.Current.Hotkeys.ContainsKey(removed.Id.ToString()));
+    }
+
+    [Fact]
     public void AboutPageShowsVersionUpdateChoiceAndLicenses()
     {
         var settings = new Settings();

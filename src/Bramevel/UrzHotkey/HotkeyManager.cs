@@ -52,10 +52,17 @@ namespace Bramevel.UrzHotkey
         /// <summary>
         /// Adds or updates one Hotkey per user command, matched by UserCommandId. Existing entries
         /// get the command's current keys, so a command whose keys were cleared becomes Keys.None
-        /// here.
+        /// here. The entry of a removed command goes, and its global key is unregistered.
         /// </summary>
-        private static void PopulateHotkeysFromUserCommands(CommandHandler commandHandler, ICollection<Hotkey> hotkeys)
+        private void PopulateHotkeysFromUserCommands(CommandHandler commandHandler, ICollection<Hotkey> hotkeys)
         {
+            foreach (Hotkey removed in hotkeys.Where(h => h.UserCommandId != null &&
+                         commandHandler.UserCommands.All(c => c.Id != h.UserCommandId)).ToList())
+            {
+                hotkeys.Remove(removed);
+                UnregisterGlobalHotkey(removed.UserCommandId.ToString());
+            }
+
             foreach (UserCommand command in commandHandler.UserCommands)
             {
                 Hotkey? hk = hotkeys.FirstOrDefault(h => h.UserCommandId == command.Id);
