@@ -9,7 +9,8 @@
 //     server answers Identify. If OBS rejects the password, it closes the socket with code 4009.
 //     Disconnected is then raised, and its ObsDisconnectionInfo has
 //     ObsCloseCode == ObsCloseCodes.AuthenticationFailed.
-// v4: Connect is synchronous. If OBS rejects the password, it throws AuthFailureException.
+// v4: Connect is synchronous. If OBS rejects the password, it throws AuthFailureException; other
+//     failures to connect are raised as Disconnected.
 // Requests block until the answer arrives, for at most RequestTimeout. If OBS answers with an
 // error, they throw ErrorResponseException.
 // Connected and Disconnected are raised in order on a thread-pool thread, never on the receive
@@ -223,7 +224,8 @@ namespace OBSWebsocketDotNet
         /// <summary>
         /// Connects with protocol v4 and returns once authenticated. A malformed url throws
         /// ArgumentException. A rejected password throws AuthFailureException. Other failures
-        /// (refused connection, timeout) throw their own exception.
+        /// (refused connection, timeout, a server that speaks only v5) are raised as Disconnected,
+        /// and IsConnected stays false.
         /// </summary>
         public void Connect(string url, string password)
         {
@@ -237,8 +239,9 @@ namespace OBSWebsocketDotNet
             }
             catch (Exception e)
             {
+                s.Silent = false;
                 Finish(s, new ObsDisconnectionInfo(ObsCloseCodes.AbnormalClosure, "Could not connect: " + e.Message, e));
-                throw;
+                return;
             }
             Task.Run(() => ReceiveLoop(s));
             try
@@ -259,16 +262,29 @@ namespace OBSWebsocketDotNet
                     }
                 }
             }
-            catch
+            catch (AuthFailureException)
             {
                 CloseSession(s);
                 throw;
             }
+            catch (Exception e)
+            {
+                CloseSession(s);
+                Failed("Could not connect: " + e.Message, e);
+                return;
+            }
             s.Silent = false;
             if (Volatile.Read(ref _session) != s)
-                throw new InvalidOperationException("The connection to OBS closed during the handshake.");
+            {
+                Failed("The connection to OBS closed during the handshake.");
+                return;
+            }
             _connected = true;
             Raise(() => Connected?.Invoke(this, EventArgs.Empty));
+
+            // The session ended silently, so its failure is raised here.
+            void Failed(string reason, Exception e = null) =>
+                Raise(() => Disconnected?.Invoke(this, new ObsDisconnectionInfo(ObsCloseCodes.AbnormalClosure, reason, e)));
         }
 
         public OBSScene GetCurrentScene()

@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Security.Cryptography;
 using System.Text;
@@ -87,6 +89,27 @@ public class ObsTests
 
         Assert.True(SpinWait.SpinUntil(() => connected, 5000));
         switcher.Disconnect();
+    }
+
+    [ObsFact]
+    public void FailedV4ConnectLeavesTheProgramDisconnected()
+    {
+        // This OBS speaks only v5, and nothing listens on a port just freed.
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var closed = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        foreach (var port in new[] { Port, closed })
+        {
+            var switcher = new ObsSceneSwitcher(new ObsWebsocketArgs { Version = 4, Port = port, Password = Password });
+            var disconnected = false;
+            switcher.Disconnected.Subscribe(_ => disconnected = true);
+
+            switcher.TryObsConnect();
+
+            Assert.True(SpinWait.SpinUntil(() => disconnected, 5000), $"port {port}");
+            Assert.False(switcher.IsConnected);
+        }
     }
 }
 

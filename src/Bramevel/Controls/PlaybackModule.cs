@@ -57,10 +57,12 @@ namespace Bramevel.Controls
             var sceneSelector = sceneSelectorFactory.Create(playbackHandler.Args.ObsTargetScene);
             sceneSelector.Location = _sceneSwitcherLabel.Location;
 
+            // Placed after the selector's fixed width: the AutoSize label has no width yet under
+            // Mono, and the selector takes the label's place once the scene is locked.
             var sceneLockButton = new ModButton("🔒", false)
             {
                 Location = new Point(
-                    _sceneSwitcherLabel.Right + 4, sceneSwitcherButton.Top),
+                    sceneSelector.Right + 4, sceneSwitcherButton.Top),
                 Size = new Size(24, 24)
             };
             
