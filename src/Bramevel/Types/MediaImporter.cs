@@ -29,8 +29,8 @@ namespace Bramevel.Types
 
             void AddHandlers()
             {
-                // The Forms timer ticks on the UI thread every 500 ms. The Any check keeps Peek
-                // from running on an empty queue.
+                // The Forms timer ticks on the UI thread every 500 ms. The Any check skips the
+                // import on an empty queue.
                 queueCheckTimer.Tick += (_, _) =>
                 {
                     if (importQueue.Any())
