@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -38,6 +39,11 @@ namespace Bramevel
         {
             // Drawing is suspended so the clear and rebuild do not flicker.
             DrawingControl.SuspendDrawing(this);
+            foreach (var btn in Controls.OfType<CategoryButton>().ToList())
+            {
+                btn.Font.Dispose();
+                btn.Dispose();
+            }
             Controls.Clear();
             GenerateCategoryButtons();
             DrawingControl.ResumeDrawing(this);
@@ -95,9 +101,15 @@ namespace Bramevel
                 // With FlowLayoutPanel this position is overridden by the layout.
                 location = new Point(location.X + button.Width, location.Y);
 
-                // These handlers capture this button; they are attached on each rebuild.
-                category.NameChanged += (sender, e) => { button.UpdateText(AppendOutput()); };
-                category.OutputChanged += (sender, e) => { button.UpdateText(AppendOutput()); };
+                // These handlers capture this button; they are detached when a rebuild disposes it.
+                EventHandler updateText = (sender, e) => { button.UpdateText(AppendOutput()); };
+                category.NameChanged += updateText;
+                category.OutputChanged += updateText;
+                button.Disposed += (sender, e) =>
+                {
+                    category.NameChanged -= updateText;
+                    category.OutputChanged -= updateText;
+                };
 
                 button.Click += (sender, e) => {
                     settings.ActiveCategory = button.Category;

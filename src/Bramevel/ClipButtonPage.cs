@@ -57,7 +57,8 @@ public class ClipButtonPage : FlowLayoutPanel
 
     public void Populate()
     {
-        if (Visible)
+        var suspended = Visible;
+        if (suspended)
             this.SuspendDrawing();
         this.SetVisible(false);
         Controls.Clear();
@@ -87,7 +88,7 @@ public class ClipButtonPage : FlowLayoutPanel
         if (Category == _clipViews.ActiveCategory)
             Show();
 
-        if (Visible)
+        if (suspended)
             this.ResumeDrawing();
     }
 

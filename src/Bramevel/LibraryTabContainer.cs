@@ -73,7 +73,9 @@ namespace Bramevel
         public void Populate()
         {
             DrawingControl.SuspendDrawing(this);
-            // Clearing Controls does not empty _tabButtonList or dispose the old buttons.
+            // The old buttons are disposed and dropped from the list before the tabs are rebuilt.
+            _tabButtonList.ForEach(b => b.Dispose());
+            _tabButtonList.Clear();
             Controls.Clear();
             foreach (var category in _categories)
             {

@@ -188,16 +188,23 @@ public class LibraryTests : InTempFolder
     }
 
     [Fact]
-    public void HoverPreviewOpensTheClipsOwnFile()
+    public void HoverPreviewOpensTheClipsOwnFileAndStopsWhileOpening()
     {
         var clip = AddClip("a.mp4");
+        Video("a.mp4", "-f lavfi -i testsrc=duration=5:size=160x90");
 
         View(clip).PreviewRequested.OnNext((View(clip), Point.Empty));
         Eventually(() => Application.OpenForms.OfType<Controls.FormClipHoverPreview>().Any(f => f.Visible), 30);
         var preview = Application.OpenForms.OfType<Controls.FormClipHoverPreview>().Last();
+        var player = preview.Controls.OfType<VideoView>().Single().MediaPlayer;
 
-        Assert.Equal(new Uri(clip.FullPath).AbsoluteUri, preview.Controls.OfType<VideoView>().Single().MediaPlayer.Media.Mrl);
+        Assert.Equal(new Uri(clip.FullPath).AbsoluteUri, player.Media.Mrl);
         preview.Stop();
+        // The mouse leaves right after the preview starts, while the player is still opening it.
+        preview.Play();
+        preview.Stop();
+        Eventually(() => false, 2);
+        Assert.NotEqual(LibVLCSharp.Shared.VLCState.Playing, player.State);
     }
 
     [Fact]

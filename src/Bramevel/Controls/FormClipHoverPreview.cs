@@ -78,11 +78,22 @@ public class FormClipHoverPreview : Form
         if (player is null) return;
         hoverDelayTimer.Stop();
         Hide();
-        // Stop is called only while playing. The media is disposed in every case.
-        if (player.State == VLCState.Playing)
+        // The player is stopped whenever it has media, since its state still reads the old one
+        // while it opens or buffers; then the media is disposed.
+        if (player.Media != null)
             player.Stop();
 
         if (player.Media != null)
             player.Media.Dispose();
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            hoverDelayTimer.Dispose();
+            player.Dispose();
+        }
+        base.Dispose(disposing);
     }
 }

@@ -28,7 +28,7 @@ namespace Bramevel.Types
             OutPointLabel = new Label() { AutoSize = true, Location = new Point(380, DateLabel.Top), TextAlign = ContentAlignment.TopRight, ForeColor = GlobalStatic.LocalColor.Text, Text = clip.OutPoint?.ToString("mm\\:ss") };
             TagLabel = new Controls.TagLabel(clip.Clip) { Location = new Point(440, 2)};
 
-            Controls.AddRange(new Control[] { OrderLabel, DateLabel, NameLabel, DurationLabel, TagLabel });
+            Controls.AddRange(new Control[] { OrderLabel, DateLabel, NameLabel, DurationLabel, InPointLabel, OutPointLabel, TagLabel });
 
             // A tag click emits the clip's tag with the tag label's screen position, so a selector
             // can open at the tag.
@@ -50,6 +50,7 @@ namespace Bramevel.Types
 
         public void SetDequeued()
         {
+            BackColor = Color.FromArgb(47,47,47);
             OrderLabel.BackColor=GlobalStatic.LocalColor.Header;
         }
     }
