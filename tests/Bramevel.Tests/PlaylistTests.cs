@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -49,6 +50,22 @@ public class PlaylistTests : InTempFolder
 
         playlist.LoadSequence(sequences.CreateSequence());
         Assert.Equal("Sequence 2", panel.Controls.OfType<RalleRa.ClickInTextBox>().Single().Controls.OfType<Label>().Single().Text);
+    }
+
+    [Fact]
+    public void FileDraggedOverARowLeavesTheOrder()
+    {
+        var playlist = new PlaylistOutput(1);
+        playlist.QueueClip(NewClip(8));
+        playlist.QueueClip(NewClip(5));
+        var rows = new PlaylistSequencePanel(playlist.Sequence);
+        rows.LoadSequence(playlist.Sequence);
+        var name = rows.Controls.Cast<SequenceItemViewPanel>().Last().Controls.OfType<Label>().First();
+        var file = new DataObject(DataFormats.FileDrop, new[] { "clip.mp4" });
+
+        typeof(Control).GetMethod("OnDragEnter", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(name, new object[] { new DragEventArgs(file, 0, 0, 0, DragDropEffects.All, DragDropEffects.None) });
+        Assert.Equal("c8", playlist.Sequence.Items[0].Clip.CustomName);
     }
 
     [Fact]

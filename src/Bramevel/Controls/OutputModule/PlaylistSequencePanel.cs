@@ -77,7 +77,7 @@ public sealed class PlaylistSequencePanel : FlowLayoutPanel
                 {
                     // The reorder happens on DragEnter, not on drop. The dragged item takes the
                     // hovered item's index as soon as the cursor enters it.
-                    if (Guid.TryParse(e.Data?.GetData(DataFormats.Text)!.ToString(), out Guid id))
+                    if (Guid.TryParse(e.Data?.GetData(DataFormats.Text)?.ToString(), out Guid id))
                     {
                         // Hovering over the dragged item itself is a no-op.
                         if (id == itemPanel.Id)
