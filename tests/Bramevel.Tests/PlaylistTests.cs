@@ -69,6 +69,17 @@ public class PlaylistTests : InTempFolder
     }
 
     [Fact]
+    public void ItemWithoutATrimSetShowsNoneChosen()
+    {
+        var clip = NewClip(8);
+        clip.TrimSets.Add(new TrimSet());
+        var row = new SequenceItemViewPanel(new SequenceItem(clip, new OutputArgs()));
+
+        Assert.Null(row.SequenceItem.SelectedTrimSet);
+        Assert.Equal("✂", row.Controls.OfType<QuaroNix.WinForms.ReactiveDropDown<TrimSet>>().Single().Text);
+    }
+
+    [Fact]
     public void ItemSettingsClearEncoded()
     {
         var playlist = new PlaylistOutput(1);

@@ -173,7 +173,7 @@ namespace Bramevel.Controls.OutputModule
             })
             { Location = new Point(_slowButton.Right + 2, _audioTrackButton.Top), LabelTextAlign = ContentAlignment.MiddleCenter };
             _trimSetDropDown.SetSize(new Size(30, 24), 80);
-            _trimSetDropDown.SelectIndex(SequenceItem.SelectedTrimSet.GetValueOrDefault());
+            _trimSetDropDown.SelectIndex(SequenceItem.SelectedTrimSet ?? -1);
 
             var separator = new Label
             {
