@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -239,6 +240,23 @@ public class PlaylistTests : InTempFolder
 
         sequence.Saved = false;
         Assert.False(row.Visible);
+    }
+
+    [Fact]
+    public void LibraryRowShowsAWorkersEncodeOnTheUiThread()
+    {
+        var sequence = new SequenceList().CreateSequence();
+        using var form = new Form();
+        form.Controls.Add(new SequenceViewPanelRx(sequence));
+        form.Show();
+        var play = form.Controls[0].Controls.OfType<RalleRa.Button>().Single(x => x.Text == "▶️");
+        var ui = Thread.CurrentThread;
+        var offThread = false;
+        play.BackColorChanged += (_, _) => offThread |= Thread.CurrentThread != ui;
+
+        Task.Run(() => sequence.Encoded = true).Wait();
+        Assert.True(Eventually(() => play.BackColor == Color.LightGreen));
+        Assert.False(offThread);
     }
 
     [Fact]

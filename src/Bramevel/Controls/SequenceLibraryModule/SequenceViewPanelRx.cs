@@ -136,10 +136,8 @@ namespace Bramevel.Controls.SequenceLibraryModule
 			{
 				// Duration and play are only usable once the sequence is encoded.
 				this.InvokeIfRequired(() => durationLabel.Visible = playButton.Enabled = x);
-				// These two colour writes run outside InvokeIfRequired, on whatever thread raised
-				// the change.
-				playButton.BackColor = x ? Color.LightGreen : LocalColor.OffColor;
-				playButton.ForeColor = x ? LocalColor.OnText : LocalColor.OffText;
+				playButton.InvokeIfRequired(() => playButton.BackColor = x ? Color.LightGreen : LocalColor.OffColor);
+				playButton.InvokeIfRequired(() => playButton.ForeColor = x ? LocalColor.OnText : LocalColor.OffText);
 			});
 			// Format "mm\:ss" drops hours: a duration of 1:02:05 shows as "02:05".
 			sequence.WhenAnyValue(x => x.Duration)
