@@ -160,9 +160,8 @@ namespace Bramevel
                     outputButton.Enabled = false;
                     messageLabel.Text = "";
                 }
-                // Disposing removes each control from the collection being looped over, so the
-                // loop can skip controls; Clear then removes the rest without disposing them.
-                void ClearThumbnailPanel() { foreach (Control control in thumbnailPanel.Controls) control.Dispose(); thumbnailPanel.Controls.Clear(); }
+                // Disposing removes each control from the collection, so the loop runs over a copy.
+                void ClearThumbnailPanel() { foreach (Control control in thumbnailPanel.Controls.Cast<Control>().ToList()) control.Dispose(); thumbnailPanel.Controls.Clear(); }
             };
         }
 
