@@ -139,8 +139,8 @@ namespace Bramevel.Types
             var sub  = item.Args.Changed                                 .Subscribe(_ => { Encoded = false; Duration = EstimateDuration(); });
             var sub2 = item.ObservableForProperty(x => x.SelectedTrimSet) .Subscribe(_ => { Encoded = false; Duration = EstimateDuration(); });
 
-            // Drops both subscriptions when this item leaves the list.
-            Items.Removed.Where(x => x == item).Subscribe(_ => { sub.Dispose(); sub2.Dispose(); });
+            // Drops both subscriptions, and this one, when this item leaves the list.
+            Items.Removed.Where(x => x == item).Take(1).Subscribe(_ => { sub.Dispose(); sub2.Dispose(); });
         }
     }
 }

@@ -195,6 +195,7 @@ public sealed class PlaylistPanel : Panel
         void LoadSequence(Sequence sequence)
         {
             _sequenceSubscriptions.ForEach(x => x.Dispose());
+            _sequenceSubscriptions.Clear();
             _sequencePanel.LoadSequence(sequence);
             
             sequence.ItemAdded
