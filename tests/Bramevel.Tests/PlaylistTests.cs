@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -49,6 +51,33 @@ public class PlaylistTests : InTempFolder
 
         playlist.LoadSequence(sequences.CreateSequence());
         Assert.Equal("Sequence 2", panel.Controls.OfType<RalleRa.ClickInTextBox>().Single().Controls.OfType<Label>().Single().Text);
+    }
+
+    [Fact]
+    public void FileDraggedOverARowLeavesTheOrder()
+    {
+        var playlist = new PlaylistOutput(1);
+        playlist.QueueClip(NewClip(8));
+        playlist.QueueClip(NewClip(5));
+        var rows = new PlaylistSequencePanel(playlist.Sequence);
+        rows.LoadSequence(playlist.Sequence);
+        var name = rows.Controls.Cast<SequenceItemViewPanel>().Last().Controls.OfType<Label>().First();
+        var file = new DataObject(DataFormats.FileDrop, new[] { "clip.mp4" });
+
+        typeof(Control).GetMethod("OnDragEnter", BindingFlags.NonPublic | BindingFlags.Instance)!
+            .Invoke(name, new object[] { new DragEventArgs(file, 0, 0, 0, DragDropEffects.All, DragDropEffects.None) });
+        Assert.Equal("c8", playlist.Sequence.Items[0].Clip.CustomName);
+    }
+
+    [Fact]
+    public void ItemWithoutATrimSetShowsNoneChosen()
+    {
+        var clip = NewClip(8);
+        clip.TrimSets.Add(new TrimSet());
+        var row = new SequenceItemViewPanel(new SequenceItem(clip, new OutputArgs()));
+
+        Assert.Null(row.SequenceItem.SelectedTrimSet);
+        Assert.Equal("✂", row.Controls.OfType<QuaroNix.WinForms.ReactiveDropDown<TrimSet>>().Single().Text);
     }
 
     [Fact]
@@ -211,6 +240,23 @@ public class PlaylistTests : InTempFolder
 
         sequence.Saved = false;
         Assert.False(row.Visible);
+    }
+
+    [Fact]
+    public void LibraryRowShowsAWorkersEncodeOnTheUiThread()
+    {
+        var sequence = new SequenceList().CreateSequence();
+        using var form = new Form();
+        form.Controls.Add(new SequenceViewPanelRx(sequence));
+        form.Show();
+        var play = form.Controls[0].Controls.OfType<RalleRa.Button>().Single(x => x.Text == "▶️");
+        var ui = Thread.CurrentThread;
+        var offThread = false;
+        play.BackColorChanged += (_, _) => offThread |= Thread.CurrentThread != ui;
+
+        Task.Run(() => sequence.Encoded = true).Wait();
+        Assert.True(Eventually(() => play.BackColor == Color.LightGreen));
+        Assert.False(offThread);
     }
 
     [Fact]
