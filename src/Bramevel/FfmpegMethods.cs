@@ -203,8 +203,8 @@ namespace Bramevel
             };
             process.Start();
             StreamReader reader = process.StandardError;
-            process.WaitForExit();
             var output = reader.ReadToEnd();
+            process.WaitForExit();
             // Takes the 11 characters after the marker. When parsing fails the result is
             // TimeSpan.Zero.
             TimeSpan.TryParse(output.Substring("Duration: ".Length + output.IndexOf("Duration: "), 11), out var duration);

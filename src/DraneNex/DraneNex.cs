@@ -414,14 +414,14 @@ namespace DraneNex
         }
 
         /// <summary>
-        /// Reads the "Duration: hh:mm:ss.ff" text from ffprobe's output. If it is missing or
-        /// unparsable the result is zero rather than an error.
+        /// Reads the "h:mm:ss.ffffff" duration that ffprobe writes to its standard output. If it is
+        /// missing or unparsable the result is zero rather than an error.
         /// </summary>
         public static async Task<TimeSpan> GetDuration(string inputPath)
         {
-            var args = $" -i \"{inputPath}\"";
+            var args = $" -v error -show_entries format=duration -sexagesimal -of csv=p=0 -i \"{inputPath}\"";
             var stdout = await Command.ReadAsync(ffprobePath, args);
-            var duration = stdout.Substring(stdout.IndexOf("Duration: ") + "Duration: ".Length, 11);
+            var duration = stdout.Trim();
             TimeSpan.TryParse(duration, out var parsedDuration);
 
             return parsedDuration;

@@ -183,6 +183,18 @@ public class PlaylistTests : InTempFolder
         }
     }
 
+    [Fact]
+    public void DurationIsReadPastAStreamInfoLongerThanThePipe()
+    {
+        var comment = string.Join("\n", Enumerable.Range(1, 3000).Select(i => "line " + i));
+        var source = Video("tags.mkv", $"-f lavfi -i testsrc=size=64x36:rate=5:duration=3 -metadata comment=\"{comment}\"");
+
+        var probe = Task.Run(() => FfmpegMethods.GetDuration(source));
+        Assert.True(probe.Wait(TimeSpan.FromSeconds(20)));
+        Assert.Equal(TimeSpan.FromSeconds(3), probe.Result);
+        Assert.Equal(TimeSpan.FromSeconds(3), Task.Run(() => DraneNex.Methods.GetDuration(source)).Result);
+    }
+
     private static double MaxVolume(string path)
     {
         var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", $"-nostdin -i \"{path}\" -af volumedetect -f null -")
