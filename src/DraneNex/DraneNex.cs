@@ -258,7 +258,7 @@ namespace DraneNex
                 GetAudioMode() switch
                 {
                     AudioMode.NoAudio => "-an",
-                    AudioMode.SourceOnly => $"-map:a {inputs.Last().AudioPad ?? "0:a"}",
+                    AudioMode.SourceOnly => $"-map:a {inputs.Last().AudioPad ?? $"0:a:{inputs.Last().AudioTrack - 1}"}",
                     AudioMode.MusicOnly => $"-map:a {inputs.Count}:a -filter:a {MusicVolumeFilter()}",
                     AudioMode.MusicMixedWithSource => $"-map:a [amix]",
                     _ => throw new InvalidOperationException()

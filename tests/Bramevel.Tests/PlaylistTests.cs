@@ -184,6 +184,26 @@ public class PlaylistTests : InTempFolder
     }
 
     [Fact]
+    public void AnUntrimmedClipIsEncodedWithItsChosenAudioTrack()
+    {
+        Directory.CreateDirectory("sequences");
+        var source = Video("tracks.mkv", "-f lavfi -i testsrc=size=64x36:rate=5:duration=2 -f lavfi -i anullsrc -f lavfi -i sine -map 0 -map 1 -map 2 -shortest");
+        var playlist = new PlaylistOutput(1);
+        playlist.LoadSequence(new Sequence());
+        playlist.QueueClip(new Clip { Id = Guid.NewGuid(), FileLocation = FileLocation.External, FullPath = source, Duration = TimeSpan.FromSeconds(2) });
+        playlist.Sequence.Items[0].Args.AudioTrack = 2;
+        var processor = new OutputProcessor(new EncoderArgs());
+        processor.Enable();
+
+        Assert.True(Task.Run(() => processor.Process(playlist.Sequence, true)).Result);
+
+        // Only the second track, the tone, is kept.
+        var probe = Probe("sequences/" + playlist.Sequence.FileName);
+        Assert.Equal(new[] { "video", "audio" }, probe.Take(probe.Length - 1));
+        Assert.True(MaxVolume("sequences/" + playlist.Sequence.FileName) > -20);
+    }
+
+    [Fact]
     public void DurationIsReadPastAStreamInfoLongerThanThePipe()
     {
         var comment = string.Join("\n", Enumerable.Range(1, 3000).Select(i => "line " + i));
