@@ -21,10 +21,10 @@ namespace Bramevel
         /// </summary>
         public static void ClipTrim(Clip clip)
         {
-            TimeSpan? duration = clip.OutPoint - clip.InPoint;
+            TimeSpan? duration = (clip.OutPoint ?? clip.Duration) - (clip.InPoint ?? TimeSpan.Zero);
             var input = "clips/" + clip.FileName;
 
-            FfmpegRun($"-ss {clip.InPoint} -i \"{input}\" -t {duration} -c copy -avoid_negative_ts 1 \"clips\\_working\\trimmed_{clip.FileName}\"");
+            FfmpegRun($"-ss {clip.InPoint ?? TimeSpan.Zero} -i \"{input}\" -t {duration} -c copy -avoid_negative_ts 1 -y \"clips\\_working\\trimmed_{clip.FileName}\"");
         }
 
         public static void ClipConcatenate(BindingList<Clip> clips)
@@ -99,16 +99,16 @@ namespace Bramevel
             switch (slowPercent)
             {
                 case "25%":
-                    slowPercent = "3.0";
+                    slowPercent = "4.0";
                     break;
                 case "33%":
-                    slowPercent = "2.5";
+                    slowPercent = "3.0";
                     break;
                 case "50%":
                     slowPercent = "2.0";
                     break;
                 case "62%":
-                    slowPercent = "1.4";
+                    slowPercent = "1.6";
                     break;
             }
             FfmpegRun($"-i \"{inputPath}\" " + (nvencEnabled ? $"-c:v h264_nvenc -cq:v 19 -maxrate:v 10000k" : "") + $" -filter:v \"setpts={slowPercent}*PTS\" -an -y \"clips\\_working\\slow.mkv\"");
@@ -128,7 +128,7 @@ namespace Bramevel
 
         public static void ClipMixAudio(string inputPath, string audioPath)
         {
-            FfmpegRun("-i \"" + inputPath + "\" -i \"" + audioPath + "\" -c:v copy -filter_complex amix=inputs=1 -shortest -y \"clips\\_working\\mix.mkv\"");
+            FfmpegRun("-i \"" + inputPath + "\" -i \"" + audioPath + "\" -c:v copy -filter_complex amix=inputs=2 -shortest -y \"clips\\_working\\mix.mkv\"");
         }
 
         public static void ClipReplaceAudio(string inputPath, string outputPath, string audioPath)

@@ -215,6 +215,28 @@ public class PlaylistTests : InTempFolder
         Assert.Equal(TimeSpan.FromSeconds(3), Task.Run(() => DraneNex.Methods.GetDuration(source)).Result);
     }
 
+    /// <remarks>The jobs write to Windows paths, which here name files in the working folder.</remarks>
+    [Fact]
+    public void ClipJobsTrimSlowAndMixAsAsked()
+    {
+        Directory.CreateDirectory("clips/_working");
+        Video("clips/clip.mp4", "-f lavfi -i testsrc=size=64x36:rate=5:duration=3 -f lavfi -i anullsrc -g 1 -shortest");
+        var tone = Video("tone.wav", "-f lavfi -i sine=duration=3");
+        double Seconds(string path) => double.Parse(Probe(path).Last(), CultureInfo.InvariantCulture);
+
+        // One point alone cuts from the start or to the end, and a second cut replaces the first.
+        FfmpegMethods.ClipTrim(new Clip { FileName = "clip.mp4", Duration = TimeSpan.FromSeconds(3), InPoint = TimeSpan.FromSeconds(1) });
+        Assert.Equal(2.0, Seconds("clips\\_working\\trimmed_clip.mp4"), 1);
+        FfmpegMethods.ClipTrim(new Clip { FileName = "clip.mp4", Duration = TimeSpan.FromSeconds(3), OutPoint = TimeSpan.FromSeconds(1) });
+        Assert.Equal(1.0, Seconds("clips\\_working\\trimmed_clip.mp4"), 1);
+
+        FfmpegMethods.ClipSlow("clips/clip.mp4", "25%", false);
+        Assert.InRange(Seconds("clips\\_working\\slow.mkv"), 11, 12);
+
+        FfmpegMethods.ClipMixAudio("clips/clip.mp4", tone);
+        Assert.True(MaxVolume("clips\\_working\\mix.mkv") > -40);
+    }
+
     private static double MaxVolume(string path)
     {
         var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", $"-nostdin -i \"{path}\" -af volumedetect -f null -")
