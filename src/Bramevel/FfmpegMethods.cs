@@ -82,12 +82,12 @@ namespace Bramevel
                 }
                 // Each clip adds its length minus the 0.6s overlap.
                 offset = offset + (clip.Duration - TimeSpan.FromMilliseconds(600));
-                xfade += $"xfade=transition={transitions[n]}:duration=0.6:offset={offset:ss\\.ff}";
+                xfade += $"xfade=transition={transitions[n]}:duration=0.6:offset={offset.TotalSeconds.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)}";
                 afade += $"acrossfade=d=0.6";
                 n++;
             }
 
-            FfmpegRun(inputs + " -c:v h264_nvenc -cq:v 19 -maxrate:v 10000k -filter_complex \"" + xfade + ";" + afade + $"[audio]\" -map \"[audio]\" \"setpts = 2.0 * PTS\" -y \"crossfade.mkv\"");
+            FfmpegRun(inputs + " -c:v h264_nvenc -cq:v 19 -maxrate:v 10000k -filter_complex \"" + xfade + ";" + afade + $"[audio]\" -map \"[audio]\" -y \"crossfade.mkv\"");
         }
 
         /// <summary>
