@@ -593,12 +593,12 @@ namespace DraneNex
             string Trim()
             {
                 if (input.InPoint != null && input.OutPoint == null)
-                    return "start=" + input.InPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture);
+                    return "start=" + input.InPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture);
                 else if (input.OutPoint != null && input.InPoint == null)
-                    return "end=" + input.OutPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture);
+                    return "end=" + input.OutPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture);
                 else if (input.InPoint != null && input.OutPoint != null)
-                    return "start=" + input.InPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture) +
-                    ":end=" + input.OutPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture);
+                    return "start=" + input.InPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture) +
+                    ":end=" + input.OutPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture);
                 else throw new InvalidOperationException();
             }
 
@@ -638,14 +638,14 @@ namespace DraneNex
                     if (entry.Type == FilterType.Video)
                     {
                         _command +=
-                            $"\n\t{videoNames}{entry.FilterText}{(videoNames = $"[{filters.IndexOf(entries)}v{entries.IndexOf(entry)}];")}";
+                            $"\n\t{videoNames}{entry.FilterText}{(videoNames = $"[{filters.IndexOf(entries)}v{entries.IndexOf(entry)}]")};";
                         continue;
                     }
 
                     if (entry.Type == FilterType.Audio)
                     {
                         _command +=
-                            $"\n\t{audioNames}{entry.FilterText}{(audioNames = $"[{filters.IndexOf(entries)}a{entries.IndexOf(entry)}];")}";
+                            $"\n\t{audioNames}{entry.FilterText}{(audioNames = $"[{filters.IndexOf(entries)}a{entries.IndexOf(entry)}]")};";
                     }
                 }
             }
