@@ -276,8 +276,8 @@ namespace Bramevel
             {
                 string ret = "-map:v " + "\"" + endPadVideo + "\"";
 
-                // remove audio stream descriptor
-                var regex = Regex.Match(endPadAudio, @"\d:a");
+                // a plain input pad loses its brackets and keeps its track, "[0:a:1]" gives 0:a:1
+                var regex = Regex.Match(endPadAudio, @"\d+:a(:\d+)?");
                 if (regex.Success)
                 {
                     endPadAudio = regex.Value;
