@@ -258,7 +258,7 @@ namespace DraneNex
                 GetAudioMode() switch
                 {
                     AudioMode.NoAudio => "-an",
-                    AudioMode.SourceOnly => $"-map:a {inputs.Last().AudioPad ?? "0:a"}",
+                    AudioMode.SourceOnly => $"-map:a {inputs.Last().AudioPad ?? $"0:a:{inputs.Last().AudioTrack - 1}"}",
                     AudioMode.MusicOnly => $"-map:a {inputs.Count}:a -filter:a {MusicVolumeFilter()}",
                     AudioMode.MusicMixedWithSource => $"-map:a [amix]",
                     _ => throw new InvalidOperationException()
@@ -414,14 +414,14 @@ namespace DraneNex
         }
 
         /// <summary>
-        /// Reads the "Duration: hh:mm:ss.ff" text from ffprobe's output. If it is missing or
-        /// unparsable the result is zero rather than an error.
+        /// Reads the "h:mm:ss.ffffff" duration that ffprobe writes to its standard output. If it is
+        /// missing or unparsable the result is zero rather than an error.
         /// </summary>
         public static async Task<TimeSpan> GetDuration(string inputPath)
         {
-            var args = $" -i \"{inputPath}\"";
+            var args = $" -v error -show_entries format=duration -sexagesimal -of csv=p=0 -i \"{inputPath}\"";
             var stdout = await Command.ReadAsync(ffprobePath, args);
-            var duration = stdout.Substring(stdout.IndexOf("Duration: ") + "Duration: ".Length, 11);
+            var duration = stdout.Trim();
             TimeSpan.TryParse(duration, out var parsedDuration);
 
             return parsedDuration;
@@ -593,12 +593,12 @@ namespace DraneNex
             string Trim()
             {
                 if (input.InPoint != null && input.OutPoint == null)
-                    return "start=" + input.InPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture);
+                    return "start=" + input.InPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture);
                 else if (input.OutPoint != null && input.InPoint == null)
-                    return "end=" + input.OutPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture);
+                    return "end=" + input.OutPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture);
                 else if (input.InPoint != null && input.OutPoint != null)
-                    return "start=" + input.InPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture) +
-                    ":end=" + input.OutPoint?.ToString("s\\.fff", CultureInfo.InvariantCulture);
+                    return "start=" + input.InPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture) +
+                    ":end=" + input.OutPoint?.TotalSeconds.ToString("0.000", CultureInfo.InvariantCulture);
                 else throw new InvalidOperationException();
             }
 
@@ -638,14 +638,14 @@ namespace DraneNex
                     if (entry.Type == FilterType.Video)
                     {
                         _command +=
-                            $"\n\t{videoNames}{entry.FilterText}{(videoNames = $"[{filters.IndexOf(entries)}v{entries.IndexOf(entry)}];")}";
+                            $"\n\t{videoNames}{entry.FilterText}{(videoNames = $"[{filters.IndexOf(entries)}v{entries.IndexOf(entry)}]")};";
                         continue;
                     }
 
                     if (entry.Type == FilterType.Audio)
                     {
                         _command +=
-                            $"\n\t{audioNames}{entry.FilterText}{(audioNames = $"[{filters.IndexOf(entries)}a{entries.IndexOf(entry)}];")}";
+                            $"\n\t{audioNames}{entry.FilterText}{(audioNames = $"[{filters.IndexOf(entries)}a{entries.IndexOf(entry)}]")};";
                     }
                 }
             }

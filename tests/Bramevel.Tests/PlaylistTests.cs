@@ -212,6 +212,60 @@ public class PlaylistTests : InTempFolder
         }
     }
 
+    [Fact]
+    public void AnUntrimmedClipIsEncodedWithItsChosenAudioTrack()
+    {
+        Directory.CreateDirectory("sequences");
+        var source = Video("tracks.mkv", "-f lavfi -i testsrc=size=64x36:rate=5:duration=2 -f lavfi -i anullsrc -f lavfi -i sine -map 0 -map 1 -map 2 -shortest");
+        var playlist = new PlaylistOutput(1);
+        playlist.LoadSequence(new Sequence());
+        playlist.QueueClip(new Clip { Id = Guid.NewGuid(), FileLocation = FileLocation.External, FullPath = source, Duration = TimeSpan.FromSeconds(2) });
+        playlist.Sequence.Items[0].Args.AudioTrack = 2;
+        var processor = new OutputProcessor(new EncoderArgs());
+        processor.Enable();
+
+        Assert.True(Task.Run(() => processor.Process(playlist.Sequence, true)).Result);
+
+        // Only the second track, the tone, is kept.
+        var probe = Probe("sequences/" + playlist.Sequence.FileName);
+        Assert.Equal(new[] { "video", "audio" }, probe.Take(probe.Length - 1));
+        Assert.True(MaxVolume("sequences/" + playlist.Sequence.FileName) > -20);
+    }
+
+    [Fact]
+    public void DurationIsReadPastAStreamInfoLongerThanThePipe()
+    {
+        var comment = string.Join("\n", Enumerable.Range(1, 3000).Select(i => "line " + i));
+        var source = Video("tags.mkv", $"-f lavfi -i testsrc=size=64x36:rate=5:duration=3 -metadata comment=\"{comment}\"");
+
+        var probe = Task.Run(() => FfmpegMethods.GetDuration(source));
+        Assert.True(probe.Wait(TimeSpan.FromSeconds(20)));
+        Assert.Equal(TimeSpan.FromSeconds(3), probe.Result);
+        Assert.Equal(TimeSpan.FromSeconds(3), Task.Run(() => DraneNex.Methods.GetDuration(source)).Result);
+    }
+
+    /// <remarks>The jobs write to Windows paths, which here name files in the working folder.</remarks>
+    [Fact]
+    public void ClipJobsTrimSlowAndMixAsAsked()
+    {
+        Directory.CreateDirectory("clips/_working");
+        Video("clips/clip.mp4", "-f lavfi -i testsrc=size=64x36:rate=5:duration=3 -f lavfi -i anullsrc -g 1 -shortest");
+        var tone = Video("tone.wav", "-f lavfi -i sine=duration=3");
+        double Seconds(string path) => double.Parse(Probe(path).Last(), CultureInfo.InvariantCulture);
+
+        // One point alone cuts from the start or to the end, and a second cut replaces the first.
+        FfmpegMethods.ClipTrim(new Clip { FileName = "clip.mp4", Duration = TimeSpan.FromSeconds(3), InPoint = TimeSpan.FromSeconds(1) });
+        Assert.Equal(2.0, Seconds("clips\\_working\\trimmed_clip.mp4"), 1);
+        FfmpegMethods.ClipTrim(new Clip { FileName = "clip.mp4", Duration = TimeSpan.FromSeconds(3), OutPoint = TimeSpan.FromSeconds(1) });
+        Assert.Equal(1.0, Seconds("clips\\_working\\trimmed_clip.mp4"), 1);
+
+        FfmpegMethods.ClipSlow("clips/clip.mp4", "25%", false);
+        Assert.InRange(Seconds("clips\\_working\\slow.mkv"), 11, 12);
+
+        FfmpegMethods.ClipMixAudio("clips/clip.mp4", tone);
+        Assert.True(MaxVolume("clips\\_working\\mix.mkv") > -40);
+    }
+
     private static double MaxVolume(string path)
     {
         var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", $"-nostdin -i \"{path}\" -af volumedetect -f null -")
