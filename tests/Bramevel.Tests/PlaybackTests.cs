@@ -63,6 +63,17 @@ public class PlaybackTests : InTempFolder
     }
 
     [Fact]
+    public void ClipPlaysFromItsStartPosition()
+    {
+        var controller = new MediaPlayerController(new LibVLC("--vout=vdummy", "--aout=adummy"), new PlaybackActions());
+
+        controller.Play((Video("start.mp4", "-f lavfi -i testsrc=duration=4:size=64x36"), TimeSpan.FromSeconds(2)));
+
+        Assert.True(SpinWait.SpinUntil(() => controller.Player.Time > 0, 5000));
+        Assert.InRange(controller.Player.Time, 1500, 4000);
+    }
+
+    [Fact]
     public void PlaylistWithAutomaticPlaybackPlaysOnceEncoded()
     {
         using var form = new Form1();

@@ -38,14 +38,14 @@ public class MediaPlayerController
 
     /// <summary>
     /// Relative paths are resolved against the current working directory. The start position is
-    /// applied by seeking before playback starts.
+    /// handed to the media as its start time, since a seek before playback starts is ignored.
     /// </summary>
     public void Play((string path, TimeSpan start) tuple)
     {
         _player.Media = new Media(_vlc, new Uri(Path.GetFullPath(tuple.path)));
         PlaybackActive = true;
         _player.Media.Parse(MediaParseOptions.ParseLocal);
-        _player.SeekTo(tuple.start);
+        _player.Media.AddOption(FormattableString.Invariant($":start-time={tuple.start.TotalSeconds}"));
         _player.Play();
     }
 
