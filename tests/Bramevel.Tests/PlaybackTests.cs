@@ -63,6 +63,20 @@ public class PlaybackTests : InTempFolder
     }
 
     [Fact]
+    public void SequenceStartedDuringTheEndBufferKeepsPlaying()
+    {
+        _args.ObsEndBufferEnabled = true;
+        _args.ObsEndBufferDuration = 300;
+        _handler.Start(EncodedSequence(TimeSpan.FromSeconds(5)));
+        _handler.Stop();
+
+        _handler.Start(EncodedSequence(TimeSpan.FromSeconds(5)));
+        Thread.Sleep(600);
+
+        Assert.True(Field<MediaPlayerController>(_handler, "_ndi").PlaybackActive);
+    }
+
+    [Fact]
     public void ClipPlaysFromItsStartPosition()
     {
         var controller = new MediaPlayerController(new LibVLC("--vout=vdummy", "--aout=adummy"), new PlaybackActions());

@@ -92,6 +92,9 @@ namespace Bramevel.Types
             if (!sequence.Encoded) return;
             
             PlaybackActive = true;
+            // A previous playback's end buffer ends here, so its stop doesn't reach the new media.
+            _ticker.Stop();
+            _endBufferStopwatch.Reset();
             // The countdown ends early by the end buffer, so the scene switches back while the
             // clip still plays. Example: a 60 s sequence with 2000 ms gives a 58 s timer and media
             // stopping near 60 s. A result of zero or less leaves the timer unstarted.
