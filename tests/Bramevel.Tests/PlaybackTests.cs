@@ -77,6 +77,19 @@ public class PlaybackTests : InTempFolder
     }
 
     [Fact]
+    public void PauseHoldsTheCountdownUntilResumed()
+    {
+        _handler.Start(EncodedSequence(TimeSpan.FromMilliseconds(300)));
+
+        _handler.Pause();
+        Thread.Sleep(600);
+        Assert.True(_handler.PlaybackActive);
+
+        _handler.Pause();
+        Assert.True(SpinWait.SpinUntil(() => !_handler.PlaybackActive, 5000));
+    }
+
+    [Fact]
     public void ClipPlaysFromItsStartPosition()
     {
         var controller = new MediaPlayerController(new LibVLC("--vout=vdummy", "--aout=adummy"), new PlaybackActions());

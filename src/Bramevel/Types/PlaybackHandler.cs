@@ -144,7 +144,7 @@ namespace Bramevel.Types
             }
         }
 
-        public void Pause()            => _playbackActions.Pause();
+        public void Pause()            { _timer.Pause(); _playbackActions.Pause(); }
         public void SlowPlayback()     => _playbackActions.Slow();
         public void HastenPlayback()   => _playbackActions.Hasten();
         public void ConnectToObsWebSocket() => _obs.TryObsConnect();

@@ -45,13 +45,23 @@ namespace Bramevel.Types
         {
             // Non-positive durations are ignored, with no Started raised.
             if (duration <= TimeSpan.Zero) return;
-            // A running timer restarts from zero.
-            if (_stopwatch.IsRunning) _stopwatch.Reset();
+            // A running or paused timer restarts from zero.
+            _stopwatch.Reset();
             
             _duration = duration;
             _stopwatch.Start();
             _ticker.Start();
             Started.OnNext(Unit.Default);
+        }
+
+        /// <summary>
+        /// Holds or resumes the countdown, as the players' Pause holds or resumes the clip. An idle
+        /// timer stays idle.
+        /// </summary>
+        public void Pause()
+        {
+            if (_stopwatch.IsRunning) _stopwatch.Stop();
+            else if (_duration != TimeSpan.Zero) _stopwatch.Start();
         }
 
         public void Stop()
