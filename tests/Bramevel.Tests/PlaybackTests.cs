@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reactive;
 using System.Threading;
 using System.Windows.Forms;
 using Bramevel.Controls;
@@ -98,6 +99,17 @@ public class PlaybackTests : InTempFolder
 
         Assert.True(SpinWait.SpinUntil(() => controller.Player.Time > 0, 5000));
         Assert.InRange(controller.Player.Time, 1500, 4000);
+    }
+
+    [Fact]
+    public void ProgressRedrawLeavesTheStripsFont()
+    {
+        var module = new PlaybackModule(_handler, new SceneSelectorFactory(new ObsSceneSwitcher(new ObsWebsocketArgs())));
+        var font = module.Font;
+
+        _handler.Ticked.OnNext(Unit.Default);
+
+        Assert.Same(font, module.Font);
     }
 
     [Fact]

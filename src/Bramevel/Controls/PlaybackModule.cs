@@ -148,10 +148,12 @@ namespace Bramevel.Controls
                 }
             });
 
-            // One bitmap and one Graphics are reused for every redraw and live as long as the
-            // panel. The green fill is overwritten by the first drawProgress call.
+            // One bitmap, one Graphics and the two fonts are reused for every redraw and live as
+            // long as the panel. The green fill is overwritten by the first drawProgress call.
             var bitmap = new Bitmap(progressPictureBox.Width, progressPictureBox.Height);
             var g = Graphics.FromImage(bitmap);
+            var timeFont = new Font("Segoe UI", 24, FontStyle.Regular);
+            var millisecondsFont = new Font("Segoe UI", 16, FontStyle.Regular);
             g.Clear(Color.ForestGreen);
             progressPictureBox.Image = bitmap;
 
@@ -179,21 +181,18 @@ namespace Bramevel.Controls
                 {
                     // The bar is anchored to the right edge and shrinks toward it as time runs
                     // out.
-                    g.FillRectangle(new SolidBrush(Color.Red),
+                    g.FillRectangle(Brushes.Red,
                         new Rectangle(progressPictureBox.Width - a, 0, a, progressPictureBox.Height));
                 }
 
                 // The text moves left when milliseconds are shown, to make room for the suffix
                 // drawn at x = 76.
-                g.DrawString(playbackHandler.MinutesSecondsRemaining, Font = new Font("Segoe UI", 24,
-                        FontStyle.Regular), new SolidBrush(Color.White),
+                g.DrawString(playbackHandler.MinutesSecondsRemaining, timeFont, Brushes.White,
                     new PointF(playbackHandler.Args.ShowMilliseconds ? 0 : 20, -4));
 
                 if (playbackHandler.Args.ShowMilliseconds)
                 {
-                    g.DrawString($".{playbackHandler.MillisecondsRemaining}", Font = new Font("Segoe UI", 16,
-                            FontStyle.Regular),
-                        new SolidBrush(Color.White),
+                    g.DrawString($".{playbackHandler.MillisecondsRemaining}", millisecondsFont, Brushes.White,
                         new PointF(76, 7));
                 }
 
