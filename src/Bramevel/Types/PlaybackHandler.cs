@@ -97,8 +97,9 @@ namespace Bramevel.Types
             _endBufferStopwatch.Reset();
             // The countdown ends early by the end buffer, so the scene switches back while the
             // clip still plays. Example: a 60 s sequence with 2000 ms gives a 58 s timer and media
-            // stopping near 60 s. A result of zero or less leaves the timer unstarted.
-            _timer.Start(sequence.Duration - (Args.ObsEndBufferEnabled ? TimeSpan.FromMilliseconds(Args.ObsEndBufferDuration) : TimeSpan.Zero));
+            // stopping near 60 s. A buffer at least as long as the sequence is not taken off, so
+            // the countdown runs the whole sequence.
+            _timer.Start(sequence.Duration - (Args.ObsEndBufferEnabled && Args.ObsEndBufferDuration < sequence.Duration.TotalMilliseconds ? TimeSpan.FromMilliseconds(Args.ObsEndBufferDuration) : TimeSpan.Zero));
             _playbackActions.Start(sequence.Uri);
 
             if (Args.FileOutputEnabled && !string.IsNullOrEmpty(outputPath))
