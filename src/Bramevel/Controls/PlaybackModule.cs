@@ -131,20 +131,20 @@ namespace Bramevel.Controls
             });
             
             // While disconnected, the clickable disconnected label takes the place of the switcher
-            // controls.
+            // controls; once connected, they show only while the switcher is on.
             playbackHandler.WhenAnyValue(x => x.ObsIsConnected).Subscribe(x =>
             {
                 disconnectedLabel.SetVisible(!x);
                 sceneSwitcherButton.SetVisible(x);
-                sceneLockButton.SetVisible(x);
+                sceneLockButton.SetVisible(x && playbackHandler.Args.ObsSceneSwitcherEnabled);
 
                 if (!playbackHandler.Args.ObsTargetSceneLocked)
                 {
-                    _sceneSwitcherLabel.SetVisible(x);
+                    _sceneSwitcherLabel.SetVisible(x && playbackHandler.Args.ObsSceneSwitcherEnabled);
                 }
                 else
                 {
-                    sceneSelector.SetVisible(x);
+                    sceneSelector.SetVisible(x && playbackHandler.Args.ObsSceneSwitcherEnabled);
                 }
             });
 
