@@ -23,13 +23,15 @@ namespace Bramevel.Types
             dropDown.Enabled = _obs.IsConnected;
             dropDown.SelectItem(str);
 
-            _obs.Connected   .Subscribe(_  =>
+            var connected    = _obs.Connected   .Subscribe(_  =>
             {
                 // Refreshes the scene list on every connect, on the control's own thread.
                 dropDown.InvokeIfRequired(() => dropDown.UpdateDataSource(_obs.Scenes));
                 dropDown.SetEnabled(true);
             });
-            _obs.Disconnected.Subscribe(_  => dropDown.SetEnabled(false));
+            var disconnected = _obs.Disconnected.Subscribe(_  => dropDown.SetEnabled(false));
+            // Released with the control, so a closed panel's selector is no longer touched.
+            dropDown.Disposed += (_, _) => { connected.Dispose(); disconnected.Dispose(); };
 
             return dropDown;
         }
