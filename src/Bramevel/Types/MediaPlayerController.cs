@@ -30,8 +30,11 @@ public class MediaPlayerController
 
     public void Play(Uri fileUri)
     {
-        _player.Media = new(_vlc, fileUri);
-        _player.Media.Parse(MediaParseOptions.ParseLocal);
+        // The player holds its own reference to the media, which it lets go for the next clip;
+        // this one is released when Play returns.
+        using var media = new Media(_vlc, fileUri);
+        _player.Media = media;
+        media.Parse(MediaParseOptions.ParseLocal);
         PlaybackActive = true;
         _player.Play();
     }
@@ -42,10 +45,11 @@ public class MediaPlayerController
     /// </summary>
     public void Play((string path, TimeSpan start) tuple)
     {
-        _player.Media = new Media(_vlc, new Uri(Path.GetFullPath(tuple.path)));
+        using var media = new Media(_vlc, new Uri(Path.GetFullPath(tuple.path)));
+        _player.Media = media;
         PlaybackActive = true;
-        _player.Media.Parse(MediaParseOptions.ParseLocal);
-        _player.Media.AddOption(FormattableString.Invariant($":start-time={tuple.start.TotalSeconds}"));
+        media.Parse(MediaParseOptions.ParseLocal);
+        media.AddOption(FormattableString.Invariant($":start-time={tuple.start.TotalSeconds}"));
         _player.Play();
     }
 
