@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reactive;
 using System.Threading;
 using System.Windows.Forms;
 using Bramevel.Controls;
@@ -60,6 +61,55 @@ public class PlaybackTests : InTempFolder
 
         Assert.False(_handler.PlaybackActive);
         File.Delete(sequence.Path);
+    }
+
+    [Fact]
+    public void SequenceStartedDuringTheEndBufferKeepsPlaying()
+    {
+        _args.ObsEndBufferEnabled = true;
+        _args.ObsEndBufferDuration = 300;
+        _handler.Start(EncodedSequence(TimeSpan.FromSeconds(5)));
+        _handler.Stop();
+
+        _handler.Start(EncodedSequence(TimeSpan.FromSeconds(5)));
+        Thread.Sleep(600);
+
+        Assert.True(Field<MediaPlayerController>(_handler, "_ndi").PlaybackActive);
+    }
+
+    [Fact]
+    public void PauseHoldsTheCountdownUntilResumed()
+    {
+        _handler.Start(EncodedSequence(TimeSpan.FromMilliseconds(300)));
+
+        _handler.Pause();
+        Thread.Sleep(600);
+        Assert.True(_handler.PlaybackActive);
+
+        _handler.Pause();
+        Assert.True(SpinWait.SpinUntil(() => !_handler.PlaybackActive, 5000));
+    }
+
+    [Fact]
+    public void ClipPlaysFromItsStartPosition()
+    {
+        var controller = new MediaPlayerController(new LibVLC("--vout=vdummy", "--aout=adummy"), new PlaybackActions());
+
+        controller.Play((Video("start.mp4", "-f lavfi -i testsrc=duration=4:size=64x36"), TimeSpan.FromSeconds(2)));
+
+        Assert.True(SpinWait.SpinUntil(() => controller.Player.Time > 0, 5000));
+        Assert.InRange(controller.Player.Time, 1500, 4000);
+    }
+
+    [Fact]
+    public void ProgressRedrawLeavesTheStripsFont()
+    {
+        var module = new PlaybackModule(_handler, new SceneSelectorFactory(new ObsSceneSwitcher(new ObsWebsocketArgs())));
+        var font = module.Font;
+
+        _handler.Ticked.OnNext(Unit.Default);
+
+        Assert.Same(font, module.Font);
     }
 
     [Fact]

@@ -30,22 +30,26 @@ public class MediaPlayerController
 
     public void Play(Uri fileUri)
     {
-        _player.Media = new(_vlc, fileUri);
-        _player.Media.Parse(MediaParseOptions.ParseLocal);
+        // The player holds its own reference to the media, which it lets go for the next clip;
+        // this one is released when Play returns.
+        using var media = new Media(_vlc, fileUri);
+        _player.Media = media;
+        media.Parse(MediaParseOptions.ParseLocal);
         PlaybackActive = true;
         _player.Play();
     }
 
     /// <summary>
     /// Relative paths are resolved against the current working directory. The start position is
-    /// applied by seeking before playback starts.
+    /// handed to the media as its start time, since a seek before playback starts is ignored.
     /// </summary>
     public void Play((string path, TimeSpan start) tuple)
     {
-        _player.Media = new Media(_vlc, new Uri(Path.GetFullPath(tuple.path)));
+        using var media = new Media(_vlc, new Uri(Path.GetFullPath(tuple.path)));
+        _player.Media = media;
         PlaybackActive = true;
-        _player.Media.Parse(MediaParseOptions.ParseLocal);
-        _player.SeekTo(tuple.start);
+        media.Parse(MediaParseOptions.ParseLocal);
+        media.AddOption(FormattableString.Invariant($":start-time={tuple.start.TotalSeconds}"));
         _player.Play();
     }
 

@@ -92,10 +92,14 @@ namespace Bramevel.Types
             if (!sequence.Encoded) return;
             
             PlaybackActive = true;
+            // A previous playback's end buffer ends here, so its stop doesn't reach the new media.
+            _ticker.Stop();
+            _endBufferStopwatch.Reset();
             // The countdown ends early by the end buffer, so the scene switches back while the
             // clip still plays. Example: a 60 s sequence with 2000 ms gives a 58 s timer and media
-            // stopping near 60 s. A result of zero or less leaves the timer unstarted.
-            _timer.Start(sequence.Duration - (Args.ObsEndBufferEnabled ? TimeSpan.FromMilliseconds(Args.ObsEndBufferDuration) : TimeSpan.Zero));
+            // stopping near 60 s. A buffer at least as long as the sequence is not taken off, so
+            // the countdown runs the whole sequence.
+            _timer.Start(sequence.Duration - (Args.ObsEndBufferEnabled && Args.ObsEndBufferDuration < sequence.Duration.TotalMilliseconds ? TimeSpan.FromMilliseconds(Args.ObsEndBufferDuration) : TimeSpan.Zero));
             _playbackActions.Start(sequence.Uri);
 
             if (Args.FileOutputEnabled && !string.IsNullOrEmpty(outputPath))
@@ -141,7 +145,7 @@ namespace Bramevel.Types
             }
         }
 
-        public void Pause()            => _playbackActions.Pause();
+        public void Pause()            { _timer.Pause(); _playbackActions.Pause(); }
         public void SlowPlayback()     => _playbackActions.Slow();
         public void HastenPlayback()   => _playbackActions.Hasten();
         public void ConnectToObsWebSocket() => _obs.TryObsConnect();
