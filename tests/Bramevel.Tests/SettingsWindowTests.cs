@@ -78,6 +78,22 @@ public class SettingsWindowTests : InTempFolder
     }
 
     [Fact]
+    public void CancelledWatchFolderPickerLeavesNoEntry()
+    {
+        using var form = Start();
+        var settings = Field<Settings>(form, "settings");
+        var module = Field<SettingsModule>(form, "settingsModule");
+        Call(form, "ShowSettingsPanel");
+        using var cancel = new System.Windows.Forms.Timer { Interval = 300, Enabled = true };
+        cancel.Tick += (_, _) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal)?.Close();
+
+        Call(All(module).Single(c => c.Name == "addReplayWatcherButton"), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+
+        Assert.Empty(settings.ReplayWatcherPaths);
+        Assert.Empty(All(module).OfType<ReplayWatcherEntry>());
+    }
+
+    [Fact]
     public void EncoderPageSetsTheNextEncodesArguments()
     {
         var settings = new Settings();

@@ -47,8 +47,13 @@ namespace Bramevel.Controls.SettingsModule
             addLibraryTabButton.Events().MouseClick.Subscribe(_ => settings.Categories.Add(new Category()));
             addTagButton.Events().MouseClick.Subscribe(_ => settings.Tags.Add(new Bramevel.Types.Tag()));
             // When the new InputPath has no path, ReplayWatcherEntry opens a folder picker as its
-            // entry is built.
-            addReplayWatcherButton.Events().MouseClick.Subscribe(_ => settings.ReplayWatcherPaths.Add(new InputPath()));
+            // entry is built; a cancelled picker leaves no path, and the entry goes again.
+            addReplayWatcherButton.Events().MouseClick.Subscribe(_ =>
+            {
+                var inputPath = new InputPath();
+                settings.ReplayWatcherPaths.Add(inputPath);
+                if (string.IsNullOrEmpty(inputPath.Path)) settings.ReplayWatcherPaths.Remove(inputPath);
+            });
 
             // CheckBox raises CheckedChanged only when Checked actually changes, so the binding
             // below writing the same value back does not loop.
@@ -165,14 +170,14 @@ namespace Bramevel.Controls.SettingsModule
                 GetAndSetPath(inputPath);
             }
 
-            // A cancelled dialog leaves the path empty; the entry then returns with no item,
-            // children or remove button.
+            Item = inputPath;
+
+            // A cancelled dialog leaves the path empty; the entry then returns with no children
+            // or remove button, and the list panel drops it when the path is taken out again.
             if (string.IsNullOrEmpty(inputPath.Path))
             {
                 return;
             }
-
-            Item = inputPath;
 
             Size = new Size(400, 20);
 
