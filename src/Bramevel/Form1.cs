@@ -477,13 +477,14 @@ namespace Bramevel{
                 // playlists list, so it is registered on its own.
                 this.playlists.Added.Subscribe(x => this.RegisterOutputHandlers(x, outputSettingsForm));
 
+                // Categories on a removed playlist fall back to the first one, as at startup.
                 this.playlists.Removed.Subscribe(output =>
                 {
                     this.categories.Where(cat => cat.OutputId == output.Id)
                         .ForEach(cat =>
                         {
-                            cat.Output = output;
-                            cat.OutputId = output.Id;
+                            cat.Output = this.playlists.First();
+                            cat.OutputId = cat.Output.Id;
                         });
 
                     this.settings.WriteToDisk();

@@ -234,6 +234,11 @@ public class LibraryTests : InTempFolder
 
         Assert.Equal(clip, Playlists[1].Sequence.Items.Single().Clip);
         Assert.Empty(Playlists[0].Sequence.Items);
+
+        // With its playlist removed, the tab's clips go to the first playlist.
+        Playlists.Remove(Playlists[1]);
+        View(clip).Queue();
+        Assert.Equal(clip, Playlists[0].Sequence.Items.Single().Clip);
     }
 
     [Fact]
