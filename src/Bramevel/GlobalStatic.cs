@@ -60,17 +60,17 @@ namespace Bramevel
         }
 
         /// <summary>
-        /// The four 2-pixel edges are sized from the panel at call time. They are brought to front
-        /// so they draw over existing children.
+        /// The four 2-pixel edges are docked to the panel's sides, so they follow its size. They
+        /// are brought to front so they draw over existing children.
         /// </summary>
         public static void AddBorders(Panel panel)
         {
             var panels = new List<Panel>
             {
-                new Panel { Anchor = AnchorStyles.Left,  MaximumSize = new Size(2, panel.Height) },
-                new Panel { Anchor = AnchorStyles.Top, MaximumSize = new Size(panel.Width, 2) },
-                new Panel { Anchor = AnchorStyles.Right, MaximumSize = new Size(2, panel.Height) },
-                new Panel { Anchor = AnchorStyles.Bottom, MaximumSize = new Size(panel.Width, 2)}
+                new Panel { Dock = DockStyle.Left,  Width = 2 },
+                new Panel { Dock = DockStyle.Top, Height = 2 },
+                new Panel { Dock = DockStyle.Right, Width = 2 },
+                new Panel { Dock = DockStyle.Bottom, Height = 2 }
             };
             panels.ForEach(p => p.BackColor = LocalColor.Border);
             panel.Controls.AddRange(panels.ToArray());

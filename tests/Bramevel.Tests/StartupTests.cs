@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Bramevel.Types;
 using Xunit;
@@ -24,5 +26,16 @@ public class StartupTests : InTempFolder
         Assert.True(File.Exists("settings.json"));
         Assert.True(File.Exists("clips/clips.json"));
         Assert.True(File.Exists("sequences/sequences.json"));
+    }
+
+    [Fact]
+    public void BordersSitOnThePanelsEdges()
+    {
+        var panel = new Panel { Size = new Size(300, 200) };
+
+        GlobalStatic.AddBorders(panel);
+
+        var edges = panel.Controls.Cast<Control>().Reverse().ToList();
+        Assert.Equal(new[] { 200, 300, 300, 200 }, new[] { edges[0].Bottom, edges[1].Right, edges[2].Right, edges[3].Bottom });
     }
 }
