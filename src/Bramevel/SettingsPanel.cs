@@ -131,6 +131,7 @@ namespace Bramevel
             settings.Categories.CollectionChanged += (sender, e) =>
             {
                 ToggleCategoryAddRemove();
+                PopulateInputPathDestinationComboBox();
             };
             catBox.SelectedCategoryChanged += (sender, e) =>
             {
@@ -343,6 +344,9 @@ namespace Bramevel
         }
         private void catHotKeyTextBox_KeyUp(object sender, KeyEventArgs e)
         {
+            // A modifier released after its combination commits nothing, so the combination stays.
+            if (e.KeyCode == Keys.ControlKey || e.KeyCode == Keys.ShiftKey || e.KeyCode == Keys.Menu)
+                return;
             foreach (var cat in settings.Categories)
             {
                 // Conflicts are checked only against other categories. On a clash the selected
