@@ -37,6 +37,22 @@ public class HotkeyTests : InTempFolder
         Assert.Equal(2, runs);
     }
 
+    [Fact]
+    public void ClearedGlobalKeyIsUnregisteredWhenEnabledAgain()
+    {
+        var commands = new global::ZalroRo.CommandHandler { UserCommands = new List<global::ZalroRo.UserCommand>() };
+        var hotkeys = new List<Hotkey> { new() { ProgramActionId = 275, GlobalKeys = Keys.Control | Keys.F9 } };
+        using var main = new Form();
+        var manager = new HotkeyManager();
+
+        manager.EnableHotkeys(commands, hotkeys, main);
+        Assert.True(NHotkey.WindowsForms.HotkeyManager.Current.Hotkeys.ContainsKey("275"));
+        hotkeys[0].GlobalKeys = Keys.None;
+        manager.EnableHotkeys(commands, hotkeys, main);
+
+        Assert.False(NHotkey.WindowsForms.HotkeyManager.Current.Hotkeys.ContainsKey("275"));
+    }
+
     /// <summary>
     /// Under Mono a control whose window was made on another thread reports InvokeRequired on the
     /// UI thread, and never shows or takes input properly. A trim drop-down's list is checked too.

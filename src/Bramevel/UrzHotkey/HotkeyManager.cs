@@ -127,9 +127,9 @@ namespace Bramevel.UrzHotkey
 
         public void EnableGlobalHotkeys(CommandHandler commandHandler, IEnumerable<Hotkey> hotkeys)
         {
-            // Hotkeys with Keys.None are filtered out before the inner call, so its unregister
-            // branch is never reached from this overload.
-            IEnumerable<Hotkey> hks = hotkeys.Where(x => x.GlobalKeys != Keys.None);
+            // Hotkeys with Keys.None reach the inner call too, whose unregister branch removes a
+            // cleared key's earlier registration.
+            IEnumerable<Hotkey> hks = hotkeys;
             EnableGlobalHotkeys(hks, (_, e) =>
             {
                 // Registration names are either a user command Guid or a program action int id. A
