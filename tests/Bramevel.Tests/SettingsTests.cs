@@ -88,6 +88,18 @@ public class SettingsLoadingTests : InTempFolder
     }
 
     [Fact]
+    public void FileWithoutListKeysGivesEmptyLists()
+    {
+        File.WriteAllText("settings.json", "{}");
+
+        var settings = Bramevel.UserData.Json.SettingsJson.LoadFromFile();
+
+        Assert.Empty(settings.Hotkeys);
+        Assert.Empty(settings.Categories);
+        Assert.NotNull(settings.Encoder);
+    }
+
+    [Fact]
     public void Build12FileKeepsItsTabsAndPlaylists()
     {
         var tabId = Guid.NewGuid();

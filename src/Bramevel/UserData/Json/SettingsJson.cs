@@ -55,12 +55,12 @@ public class SettingsJson
             ReplayWatcherPaths = new(dataContract.ReplayWatcherPaths!),
             Categories = new(dataContract.Categories!),
             Tags = new(dataContract.Tags!),
-            Hotkeys = new(dataContract.Hotkeys!),
+            Hotkeys = new(dataContract.Hotkeys ?? new()),
             UserCommands = new(dataContract.UserCommands!),
-            Encoder = dataContract.Encoder!,
+            Encoder = dataContract.Encoder ?? new(),
             Outputs = new(dataContract.Outputs!),
-            ObsWebsocket = dataContract.ObsWebsocket!,
-            Playback = dataContract.Playback!,
+            ObsWebsocket = dataContract.ObsWebsocket ?? new(),
+            Playback = dataContract.Playback ?? new(),
             ViewMode = dataContract.ViewMode,
             SortMode = dataContract.SortMode
         };
