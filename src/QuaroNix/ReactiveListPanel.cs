@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Forms;
@@ -25,6 +26,8 @@ namespace QuaroNix
         public bool Striped = true;
         public int MinimumEntries = 0;
 
+        private IDisposable _sourceSubscriptions;
+
         public Subject<T> ChildMouseClick = new();
         public Subject<T> ItemSelected = new();
 
@@ -38,16 +41,20 @@ namespace QuaroNix
         }
 
         /// <summary>
-        /// Existing items get rows first, then later additions and removals are followed. Binding
-        /// again leaves the old subscriptions live.
+        /// Existing items get rows first, then later additions, removals and a clear are followed.
+        /// Binding again ends the old list's subscriptions.
         /// </summary>
         public void BindDataSource(RxList<T> source)
         {
+            _sourceSubscriptions?.Dispose();
             Controls.Clear();
+            _itemPanels.Clear();
             DataSource = source;
             DataSource.ForEach(AddEntryPanel);
-            DataSource.Added.Subscribe(AddEntryPanel);
-            DataSource.Removed.Subscribe(RemoveEntryPanel);
+            _sourceSubscriptions = new CompositeDisposable(
+                DataSource.Added.Subscribe(AddEntryPanel),
+                DataSource.Removed.Subscribe(RemoveEntryPanel),
+                DataSource.Changed.Where(_ => !source.Any()).Subscribe(_ => _itemPanels.ToList().ForEach(x => RemoveEntryPanel(x.Item))));
         }
 
         public void AddEntryPanel(T item)

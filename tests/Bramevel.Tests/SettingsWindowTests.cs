@@ -94,6 +94,23 @@ public class SettingsWindowTests : InTempFolder
     }
 
     [Fact]
+    public void ListPanelFollowsOnlyItsLatestListAndItsClear()
+    {
+        var first = new QuaroNix.RxList<Tag> { new Tag(), new Tag() };
+        var second = new QuaroNix.RxList<Tag> { new Tag() };
+        var panel = new QuaroNix.WinForms.ReactivePagedPanel<Tag, TagEntry>();
+        panel.BindDataSource(first);
+        panel.BindDataSource(second);
+
+        panel.SetFirstActive();
+        Assert.Same(second[0], panel.ActiveItem);
+        first.Add(new Tag());
+        Assert.Single(panel.Controls);
+        second.Clear();
+        Assert.Empty(panel.Controls);
+    }
+
+    [Fact]
     public void EncoderPageSetsTheNextEncodesArguments()
     {
         var settings = new Settings();
