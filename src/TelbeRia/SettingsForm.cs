@@ -7,8 +7,8 @@ using static Bramevel.GlobalStatic;
 namespace TelbeRia;
 
 /// <summary>
-/// A borderless settings window with its own header and close button. Closing only hides it, so the
-/// same instance and its state are reused.
+/// A borderless settings window with its own header and close button. A user's close only hides it,
+/// so the same instance and its state are reused.
 /// </summary>
 public class SettingsForm : Form
 {
@@ -57,9 +57,11 @@ public class SettingsForm : Form
 
         closeButton.MouseClick += (_, _) => { Close(); };
 
-        // Every close is cancelled, so Close from the X button only hides the window.
+        // A user's close is cancelled, so Close from the X button only hides the window; the
+        // owner or the application closing closes it.
         this.FormClosing += (sender, e) =>
         {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             e.Cancel = true;
             Hide();
         };
