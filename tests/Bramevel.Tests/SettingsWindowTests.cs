@@ -257,6 +257,25 @@ public class SettingsWindowTests : InTempFolder
     }
 
     [Fact]
+    public void CommandEditorsRemoveButtonIsShownAndRemovesTheCommand()
+    {
+        using var form = Start();
+        var settings = Field<Settings>(form, "settings");
+        var module = Field<SettingsModule>(form, "settingsModule");
+        settings.UserCommands.Add(new UserCommand { Name = "Gone" });
+        Call(form, "ShowSettingsPanel");
+        module.Controls.OfType<TelbeRia.SettingsForm.SettingsPanelSelector>().Single().ShowPanel("Commands");
+        Application.DoEvents();
+
+        var entry = All(module).OfType<global::ZalroRo.Settings.UserCommandEntry>().Single();
+        var remove = entry.RemoveButton;
+        Assert.Same(entry, remove.Parent);
+        Assert.DoesNotContain(entry.Controls.Cast<Control>(), c => c != remove && c.Bounds.IntersectsWith(remove.Bounds));
+        Call(remove, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        Assert.Empty(settings.UserCommands);
+    }
+
+    [Fact]
     public void AboutPageShowsVersionUpdateChoiceAndLicenses()
     {
         var settings = new Settings();

@@ -48,7 +48,8 @@ namespace ZalroRo.Settings {
                                                                                              )
                                                                                      };
 
-                LocalLabel("Hotkey").Location = new Point(160, 0);
+                var hotkeyLabel = LocalLabel("Hotkey");
+                hotkeyLabel.Location = new Point(160, 0);
 
                 var globalHotkeyPanel = new HotkeyInputPanel(userCommand.GlobalHotkey) {
                                                                                            Location =
@@ -60,7 +61,7 @@ namespace ZalroRo.Settings {
                                                                                                )
                                                                                        };
 
-                RemoveButton = new RalleRa.Button("Remove") { Size = new Size(58, 24) };
+                RemoveButton = new RalleRa.Button("Remove") { Size = new Size(58, 24), Location = new Point(Width - 62, 0) };
 
                 // Occupies y 60–312 of the 340 px entry, leaving room for the check box at y 318.
                 var actionsPanel = new ReactiveListPanel<UserAction,
@@ -123,6 +124,8 @@ namespace ZalroRo.Settings {
                 Controls.AddRange(new Control[] {
                                                     nameLabel,
                                                     nameTextBox,
+                                                    hotkeyLabel,
+                                                    RemoveButton,
                                                     localHotkeyPanel,
                                                     globalHotkeyPanel,
                                                     showInQuickAccessCheckBox,
