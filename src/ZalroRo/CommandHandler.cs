@@ -51,8 +51,10 @@ namespace ZalroRo {
         }
 
         public async void Execute(Guid guid) {
+            // An unknown id does nothing, as an unknown name does above.
             var command = UserCommands.FirstOrDefault(x => x.Id == guid);
-            Execute(command);
+            if (command != null)
+                Execute(command);
         }
 
         public async void Execute(UserCommand command) {

@@ -53,6 +53,28 @@ public class HotkeyTests : InTempFolder
         Assert.False(NHotkey.WindowsForms.HotkeyManager.Current.Hotkeys.ContainsKey("275"));
     }
 
+    /// <summary>Runs posts at once and keeps what they throw, as an async void method's error is posted.</summary>
+    private sealed class CatchingContext : SynchronizationContext
+    {
+        public readonly List<Exception> Thrown = new();
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            try { d(state); } catch (Exception e) { Thrown.Add(e); }
+        }
+    }
+
+    [Fact]
+    public void UnknownCommandIdRunsNothing()
+    {
+        var previous = SynchronizationContext.Current;
+        var context = new CatchingContext();
+        SynchronizationContext.SetSynchronizationContext(context);
+        try { new global::ZalroRo.CommandHandler { UserCommands = new List<global::ZalroRo.UserCommand>() }.Execute(Guid.NewGuid()); }
+        finally { SynchronizationContext.SetSynchronizationContext(previous); }
+
+        Assert.Empty(context.Thrown);
+    }
+
     /// <summary>
     /// Under Mono a control whose window was made on another thread reports InvokeRequired on the
     /// UI thread, and never shows or takes input properly. A trim drop-down's list is checked too.
