@@ -43,8 +43,9 @@ namespace Bramevel.Controls.SettingsPanel
             var licenseButton =
                 new Button("Open Source Licenses") { AutoSize = true, Location = new Point(label2.Left, label2.Bottom + 8) };
 
-            // Created once and reused as a modal dialog on every click.
+            // Created once and reused as a modal dialog on every click; disposed with the panel.
             var licensesForm = new AboutLicensesForm();
+            Disposed += (_, _) => licensesForm.Dispose();
 
             // Two-way sync between the checkbox and the setting. CheckedChanged only fires on a
             // real change, so the write-back does not loop.
