@@ -839,7 +839,7 @@ namespace Bramevel{
                         _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(231, "Toggle Playlist Slow", _ =>
+            OnGetPlaylistProgramActions(232, "Toggle Playlist Slow", _ =>
                 {
                 this.playlists.ActiveOutput.Args.Slow = !this.playlists.ActiveOutput.Args.Slow;
             }, null, false, Keys.M);
@@ -957,7 +957,7 @@ namespace Bramevel{
                         0 => false, 1 => true, 2 => !this.playbackHandler.Args.NdiOutputEnabled, _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaybackProgramActions(410, "Toggle Projector Playback", x =>
+            OnGetPlaybackProgramActions(411, "Toggle Projector Playback", x =>
                 {
                     this.playbackHandler.Args.ProjectorOutputEnabled = (x as long? ?? 0) switch
                     {
