@@ -78,6 +78,39 @@ public class SettingsWindowTests : InTempFolder
     }
 
     [Fact]
+    public void CancelledWatchFolderPickerLeavesNoEntry()
+    {
+        using var form = Start();
+        var settings = Field<Settings>(form, "settings");
+        var module = Field<SettingsModule>(form, "settingsModule");
+        Call(form, "ShowSettingsPanel");
+        using var cancel = new System.Windows.Forms.Timer { Interval = 300, Enabled = true };
+        cancel.Tick += (_, _) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal)?.Close();
+
+        Call(All(module).Single(c => c.Name == "addReplayWatcherButton"), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+
+        Assert.Empty(settings.ReplayWatcherPaths);
+        Assert.Empty(All(module).OfType<ReplayWatcherEntry>());
+    }
+
+    [Fact]
+    public void ListPanelFollowsOnlyItsLatestListAndItsClear()
+    {
+        var first = new QuaroNix.RxList<Tag> { new Tag(), new Tag() };
+        var second = new QuaroNix.RxList<Tag> { new Tag() };
+        var panel = new QuaroNix.WinForms.ReactivePagedPanel<Tag, TagEntry>();
+        panel.BindDataSource(first);
+        panel.BindDataSource(second);
+
+        panel.SetFirstActive();
+        Assert.Same(second[0], panel.ActiveItem);
+        first.Add(new Tag());
+        Assert.Single(panel.Controls);
+        second.Clear();
+        Assert.Empty(panel.Controls);
+    }
+
+    [Fact]
     public void EncoderPageSetsTheNextEncodesArguments()
     {
         var settings = new Settings();
@@ -221,6 +254,25 @@ public class SettingsWindowTests : InTempFolder
         Assert.True(Eventually(() => settings.Outputs[0].Args.Mute, 5));
         Assert.False(settings.Outputs[0].Args.Slow);
         Assert.False(NHotkey.WindowsForms.HotkeyManager.Current.Hotkeys.ContainsKey(removed.Id.ToString()));
+    }
+
+    [Fact]
+    public void CommandEditorsRemoveButtonIsShownAndRemovesTheCommand()
+    {
+        using var form = Start();
+        var settings = Field<Settings>(form, "settings");
+        var module = Field<SettingsModule>(form, "settingsModule");
+        settings.UserCommands.Add(new UserCommand { Name = "Gone" });
+        Call(form, "ShowSettingsPanel");
+        module.Controls.OfType<TelbeRia.SettingsForm.SettingsPanelSelector>().Single().ShowPanel("Commands");
+        Application.DoEvents();
+
+        var entry = All(module).OfType<global::ZalroRo.Settings.UserCommandEntry>().Single();
+        var remove = entry.RemoveButton;
+        Assert.Same(entry, remove.Parent);
+        Assert.DoesNotContain(entry.Controls.Cast<Control>(), c => c != remove && c.Bounds.IntersectsWith(remove.Bounds));
+        Call(remove, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        Assert.Empty(settings.UserCommands);
     }
 
     [Fact]
