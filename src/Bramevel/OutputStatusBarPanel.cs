@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 
@@ -19,8 +20,7 @@ namespace Bramevel
             Padding = new Padding(0, 0, 0, 0);
 
             settings.SelectModeChanged += delegate { foreach (Control control in Controls) if (control is OutputStatusBar) ((OutputStatusBar)control).SetExpanded(settings.Multiselect); };
-            // Rebuilding drops the old bars without disposing them; their handlers on the outputs
-            // stay attached.
+            // Rebuilding disposes the old bars; their handlers on the outputs stay attached.
             settings.NumberOfOutputsChanged += delegate { Populate(outputs, settings.Multiselect); };
 
             Populate(outputs, settings.Multiselect);
@@ -30,6 +30,7 @@ namespace Bramevel
         {
             // Drawing is paused so clearing and re-adding bars does not flicker.
             DrawingControl.SuspendDrawing(this);
+            foreach (Control control in Controls.Cast<Control>().ToList()) control.Dispose();
             Controls.Clear();
             foreach (Output output in outputs)
             {

@@ -69,8 +69,8 @@ namespace Bramevel.Controls.OutputModule
 
             void addDataBindings()
             {
-                // This binding writes "A" plus the track even while muted, replacing the mute
-                // glyph.
+                // This binding writes "A" plus the track even while muted; the redraw below
+                // then puts the mute glyph back.
                 args
                     .WhenAnyValue(x => x.AudioTrack)
                     .Select(x => "A" + x.ToString())
@@ -78,7 +78,7 @@ namespace Bramevel.Controls.OutputModule
                 args.WhenAnyValue(x => x.Music).Subscribe(musicButton.Toggle);
                 // Redraws from both Mute and AudioTrack so the mute glyph wins while muted, e.g.
                 // track 2 muted shows the mute glyph, unmuted shows "A2".
-                args.WhenAnyValue(x => x.Mute).Subscribe(_ => setAudioTrackButton());
+                args.WhenAnyValue(x => x.Mute, x => x.AudioTrack).Subscribe(_ => setAudioTrackButton());
                 args.WhenAnyValue(x => x.Slow).Subscribe(slowButton.Toggle);
             }
 
