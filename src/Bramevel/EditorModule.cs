@@ -34,6 +34,7 @@ namespace Bramevel
         private long t;
         private SolidBrush cursorBrush = new SolidBrush(Color.Red);
         private SolidBrush rectBrush = new SolidBrush(Color.DarkGray);
+        private List<IDisposable> _clipSubscriptions = new();
 
         public EditorModule(LibVLC vlc)
         {
@@ -64,16 +65,20 @@ namespace Bramevel
             // A null clip is ignored and the current clip stays loaded.
             if (clip == null) return;
 
+            // The previous clip's bindings go, so its changes no longer reach the labels.
+            _clipSubscriptions.ForEach(x => x.Dispose());
+            _clipSubscriptions.Clear();
             _clip = clip;
             _clip.WhenAnyValue(x => x.CustomName)
-                .BindTo(nameLabel, l => l.Text);
-            _clip.WhenAnyValue(x => x.Index).BindTo(orderLabel, l => l.Text);
+                .BindTo(nameLabel, l => l.Text).DisposeWith(_clipSubscriptions);
+            _clip.WhenAnyValue(x => x.Index).BindTo(orderLabel, l => l.Text).DisposeWith(_clipSubscriptions);
 
             if (_player == null) { Enable(); }
             // The previous media is disposed before it is replaced.
             if (_player.Media != null) { _player.Media.Dispose(); }
             _player.Media = new Media(_vlc, $"clips\\{_clip.FileName}");
-            _player.Media.Parse(MediaParseOptions.ParseLocal);
+            // Parsed before the seek below, which needs the media's duration.
+            _player.Media.Parse(MediaParseOptions.ParseLocal).Wait();
             _player.Mute = true;
             _player.Play();
             // The preview starts at the clip's in point when one is set.
@@ -88,14 +93,14 @@ namespace Bramevel
         {
             _player = new MediaPlayer(_vlc) { EnableHardwareDecoding = true };
             videoView1.MediaPlayer = _player;
-            _player.TimeChanged += (sender, e) =>
+            // TimeChanged is raised off the UI thread, so the event's time, the drawing and the
+            // label update are all handed to the UI thread.
+            _player.TimeChanged += (sender, e) => this.InvokeIfRequired(() =>
             {
-                ThreadPool.QueueUserWorkItem(_ => t = _player.Time);
+                t = e.Time;
                 DrawVideoTimeline();
-                // TimeChanged is raised off the UI thread, so the label update is marshalled with
-                // Invoke.
-                Invoke((MethodInvoker)(() => UpdateCursorPositionLabel()));
-            };
+                UpdateCursorPositionLabel();
+            });
             _player.EndReached += (sender, e) =>
             {
                 ThreadPool.QueueUserWorkItem(_ =>
@@ -115,6 +120,8 @@ namespace Bramevel
         {
             videoView1.MediaPlayer = null;
             _player.Dispose();
+            // LoadClip makes a new player through Enable.
+            _player = null;
             timelinePanel.Enabled = inButton.Enabled = outButton.Enabled = clearButton.Enabled = playButton.Enabled =
                 nextFrameButton.Enabled = gotoInButton.Enabled = gotoOutButton.Enabled = false;
             inButton.BackColor = Color.FromArgb(88, 87, 88);
@@ -342,16 +349,20 @@ namespace Bramevel
                     _clip.InPoint = GetPositionAsTimeSpan();
                     OnClipChanged(EventArgs.Empty);
                     break;
-                // Clearing a point does not raise ClipChanged; only setting one does.
+                // Clearing a point raises ClipChanged too, so the change is kept.
                 case State.InFilled:
                     _clip.InPoint = null;
+                    OnClipChanged(EventArgs.Empty);
                     break;
                 case State.OutFilled:
+                    // An in point is only set before the out point.
+                    if (GetPositionAsTimeSpan() >= _clip.OutPoint) break;
                     _clip.InPoint = GetPositionAsTimeSpan();
                     OnClipChanged(EventArgs.Empty);
                     break;
                 case State.BothFilled:
                     _clip.InPoint = null;
+                    OnClipChanged(EventArgs.Empty);
                     break;
                 case State.ForceOut:
                     // Leaves the armed-out mode without changing either point.
@@ -371,15 +382,19 @@ namespace Bramevel
                     _state = State.ForceOut;
                     break;
                 case State.InFilled:
+                    // An out point is only set after the in point.
+                    if (GetPositionAsTimeSpan() <= _clip.InPoint) break;
                     _clip.OutPoint = GetPositionAsTimeSpan();
                     OnClipChanged(EventArgs.Empty);
                     break;
                 case State.OutFilled:
                     _clip.OutPoint = null;
+                    OnClipChanged(EventArgs.Empty);
                     _state = State.ForceOut;
                     break;
                 case State.BothFilled:
                     _clip.OutPoint = null;
+                    OnClipChanged(EventArgs.Empty);
                     _state = State.ForceOut;
                     break;
                 case State.ForceOut:

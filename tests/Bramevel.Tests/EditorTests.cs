@@ -156,3 +156,105 @@ public class TrimStorageTests : InTempFolder
         Assert.Equal(TimeSpan.FromSeconds(4), loaded.Single().GetDuration(item.SelectedTrimSet));
     }
 }
+
+/// <summary>
+/// The first editor, EditorModule, on its own form, with 8 s clips under the clips\ name it plays
+/// (here a file name with a backslash in it).
+/// </summary>
+public class EditorModuleTests : InTempFolder, IDisposable
+{
+    private readonly EditorModule _editor;
+    private readonly Form _form = new();
+
+    public EditorModuleTests()
+    {
+        Core.Initialize();
+        _editor = new EditorModule(new LibVLC());
+        _form.Controls.Add(_editor);
+        _form.Show();
+    }
+
+    public new void Dispose()
+    {
+        // The player's events are handled before it stops, so none waits for this thread.
+        Eventually(() => false, 0.5);
+        Field<MediaPlayer>(_editor, "_player")?.Stop();
+        Eventually(() => false, 0.5);
+        _form.Dispose();
+        base.Dispose();
+    }
+
+    private static Clip Clip(string name, double? inSeconds = null)
+    {
+        Video(@"clips\" + name, "-f lavfi -i testsrc=duration=8:size=320x180:rate=25 -pix_fmt yuv420p");
+        return new Clip { FileName = name, CustomName = name, InPoint = inSeconds.HasValue ? TimeSpan.FromSeconds(inSeconds.Value) : null };
+    }
+
+    private long Time() => Field<MediaPlayer>(_editor, "_player").Time;
+
+    private void Raise(string name, string method, EventArgs e) => typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)!
+        .Invoke(_editor.Controls.Find(name, true).Single(), new object[] { e });
+
+    [Fact]
+    public void ClipLoadedAfterDisablePlaysAndOpensAtItsInPoint()
+    {
+        _editor.LoadClip(Clip("a.mp4"));
+        EditorTests.Until(() => Time() > 0);
+        _editor.Disable();
+
+        _editor.LoadClip(Clip("b.mp4", 4));
+
+        // At the in point from the start, not played on to it.
+        EditorTests.Until(() => Time() > 0);
+        Assert.True(Time() > 3500, $"{Time()}");
+    }
+
+    [Fact]
+    public void RenamingTheClipLoadedBeforeLeavesTheLabels()
+    {
+        var first = Clip("a.mp4");
+        _editor.LoadClip(first);
+        EditorTests.Until(() => Time() > 0);
+        _editor.LoadClip(Clip("b.mp4"));
+
+        first.CustomName = "renamed";
+
+        Assert.Equal("b.mp4", _editor.Controls.Find("nameLabel", true).Single().Text);
+    }
+
+    [Fact]
+    public void OutBeforeTheInPointIsNotSetAndClearingInIsSignalled()
+    {
+        var clip = Clip("a.mp4", 4);
+        var changes = 0;
+        _editor.ClipChanged += (_, _) => changes++;
+        _editor.LoadClip(clip);
+        EditorTests.Until(() => Time() > 3500);
+        Raise("timelinePanel", "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 128, 10, 0));
+        EditorTests.Until(() => Time() is > 1500 and < 2500);
+
+        Raise("outButton", "OnClick", EventArgs.Empty);
+        Assert.Null(clip.OutPoint);
+
+        Raise("inButton", "OnClick", EventArgs.Empty);
+        Assert.Null(clip.InPoint);
+        Assert.Equal(1, changes);
+    }
+
+    [Fact]
+    public void PlaybackDrawsTheTimelineOnlyOnTheUiThread()
+    {
+        using var image = new System.Drawing.Bitmap(512, 37);
+        using var graphics = System.Drawing.Graphics.FromImage(image);
+        _editor.LoadClip(Clip("a.mp4"));
+        EditorTests.Until(() => Time() > 0);
+        typeof(EditorModule).GetField("g", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(_editor, graphics);
+
+        // Nothing is drawn while this thread runs no messages, and its next messages draw.
+        for (var end = DateTime.Now.AddSeconds(3); image.GetPixel(300, 10).A == 0 && DateTime.Now < end;) Thread.Sleep(20);
+        Assert.Equal(0, image.GetPixel(300, 10).A);
+        EditorTests.Until(() => image.GetPixel(300, 10).A != 0);
+        Field<MediaPlayer>(_editor, "_player").Stop();
+        Eventually(() => false, 0.5);
+    }
+}
