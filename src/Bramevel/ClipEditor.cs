@@ -85,14 +85,11 @@ namespace Bramevel
                 {
                     clip.Status = Clip.ClipStatus.Queued;
                 }
+                clip.CustomNameChanged -= clip_CustomNameChanged;
             }
 
             clip = c;
-            clip.CustomNameChanged += (sender, e) =>
-            {
-                nameLabel.Text = clip.CustomName;
-                clip.Parent.WriteToDisk();
-            };
+            clip.CustomNameChanged += clip_CustomNameChanged;
 
             if (clip.Status == Clip.ClipStatus.Queued)
             {
@@ -120,7 +117,8 @@ namespace Bramevel
             }
 
             player.Media = new Media(vlc, @"clips\" + clip.FileName, FromType.FromPath);
-            player.Media.Parse(MediaParseOptions.ParseLocal);
+            // Parsed before the seek below, which needs the media's duration.
+            player.Media.Parse(MediaParseOptions.ParseLocal).Wait();
             player.Mute = true;
             player.Play();
 
@@ -213,14 +211,14 @@ namespace Bramevel
 
             videoView1.MediaPlayer = player;
 
-            // LibVLC raises these events on its own threads. Controls are touched only through
-            // Invoke.
-            player.TimeChanged += (sender, e) =>
+            // LibVLC raises these events on its own threads. Controls and the timeline surface are
+            // touched only on the UI thread.
+            player.TimeChanged += (sender, e) => this.InvokeIfRequired(() =>
             {
-                ThreadPool.QueueUserWorkItem(_ => t = player.Time);
+                t = e.Time;
                 DrawVideoTimeline();
-                Invoke((MethodInvoker)(() => UpdateCursorPositionLabel()));
-            };
+                UpdateCursorPositionLabel();
+            });
             // Runs on the thread pool because calling back into the player from inside a LibVLC
             // event can deadlock. Setting the same media again lets Play start over, so the
             // preview loops.
@@ -361,6 +359,12 @@ namespace Bramevel
             return GetPositionAsTimeSpan() == TimeSpan.Zero ? TimeSpan.Zero.ToString() : GetPositionAsTimeSpan().ToString().Substring(3, 9);
         }
 
+        private void clip_CustomNameChanged(object sender, EventArgs e)
+        {
+            nameLabel.Text = clip.CustomName;
+            clip.Parent.WriteToDisk();
+        }
+
 
 
         #region Form Control Actions
@@ -440,21 +444,25 @@ namespace Bramevel
         {
             switch (state)
             {
-                // Empty and OutFilled record the in point. InFilled and BothFilled clear it.
-                // ForceOut goes back to arming the in point.
+                // Empty and OutFilled record the in point, OutFilled only before the out point.
+                // InFilled and BothFilled clear it. ForceOut goes back to arming the in point.
                 case State.Empty:
                     clip.InPoint = GetPositionAsTimeSpan();
                     OnClipChanged(EventArgs.Empty);
                     break;
                 case State.InFilled:
                     clip.InPoint = null;
+                    OnClipChanged(EventArgs.Empty);
                     break;
                 case State.OutFilled:
+                    if (GetPositionAsTimeSpan() >= clip.OutPoint)
+                        break;
                     clip.InPoint = GetPositionAsTimeSpan();
                     OnClipChanged(EventArgs.Empty);
                     break;
                 case State.BothFilled:
                     clip.InPoint = null;
+                    OnClipChanged(EventArgs.Empty);
                     break;
                 case State.ForceOut:
                     state = State.Empty;
@@ -475,21 +483,25 @@ namespace Bramevel
         {
             switch (state)
             {
-                // Empty moves to ForceOut so the out point can be set first. Clearing an existing
-                // out point also arms it again.
+                // Empty moves to ForceOut so the out point can be set first. InFilled sets it only
+                // after the in point. Clearing an existing out point also arms it again.
                 case State.Empty:
                     state = State.ForceOut;
                     break;
                 case State.InFilled:
+                    if (GetPositionAsTimeSpan() <= clip.InPoint)
+                        break;
                     clip.OutPoint = GetPositionAsTimeSpan();
                     OnClipChanged(EventArgs.Empty);
                     break;
                 case State.OutFilled:
                     clip.OutPoint = null;
+                    OnClipChanged(EventArgs.Empty);
                     state = State.ForceOut;
                     break;
                 case State.BothFilled:
                     clip.OutPoint = null;
+                    OnClipChanged(EventArgs.Empty);
                     state = State.ForceOut;
                     break;
                 case State.ForceOut:
