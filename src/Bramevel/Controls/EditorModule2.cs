@@ -172,8 +172,10 @@ namespace Bramevel.Controls
             // restarts the timer, so a steady drag yields about one seek per 80 ms.
             Observable.FromEventPattern(_setPositionTimer, "Elapsed").Where(_ => _deferredPosition != null).Subscribe(_ =>
             {
-                PlayerPositionChanged(_deferredPosition.Value);
+                // Taken before the seek restarts the timer, so a request stored after that stays.
+                var position = _deferredPosition.Value;
                 _deferredPosition = null;
+                PlayerPositionChanged(position);
             });
         }
         private void UpdateTimeLabels()
@@ -252,7 +254,9 @@ namespace Bramevel.Controls
             clipIndexLabel.SetText("0");
             clipNameLabel.SetText("N\\A");
             clipDurationLabel.SetText(TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
-            UpdateTimeLabels();
+            inLabel.SetText("In: " + TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
+            outLabel.SetText("Out: " + TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
+            cursorPositionLabel.SetText(TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
         }
         public void TogglePlayback()
         {
