@@ -113,13 +113,13 @@ public class TimelineControl : Panel
 		// Draw order: background, the khaki span between the handles, the handles, then the hover
 		// marker on top.
 		_graphics.Clear(Color.Black);
-		_graphics.FillRectangle(new SolidBrush(Color.Khaki),
+		_graphics.FillRectangle(Brushes.Khaki,
 			new Rectangle(_inCursor.Right, 0, _outCursor.Left - _inCursor.Right, Height));
-		_graphics.FillRectangle(new SolidBrush(Color.DarkGray), _inCursor);
-		_graphics.FillRectangle(new SolidBrush(Color.DarkGray), _outCursor);
+		_graphics.FillRectangle(Brushes.DarkGray, _inCursor);
+		_graphics.FillRectangle(Brushes.DarkGray, _outCursor);
 
 		if (!_dragging)
-			_graphics.FillRectangle(new SolidBrush(Color.SkyBlue), _floatingCursor);
+			_graphics.FillRectangle(Brushes.SkyBlue, _floatingCursor);
 
 		_timeline.Image = _image;
 	}
