@@ -125,6 +125,19 @@ public class EditorTests : InTempFolder, IDisposable
     }
 
     [Fact]
+    public void PlaybackMovesTheTimelineCursorOnlyOnTheUiThread()
+    {
+        var timeline = _editor.Controls.OfType<Controls.EditorModule.TimelineControl>().Single();
+        int X() => Field<System.Drawing.Rectangle>(timeline, "_floatingCursor").X;
+        var x = X();
+
+        // Nothing moves while this thread runs no messages, and its next messages move it.
+        for (var end = DateTime.Now.AddSeconds(2); X() == x && DateTime.Now < end;) Thread.Sleep(20);
+        Assert.Equal(x, X());
+        Until(() => X() != x);
+    }
+
+    [Fact]
     public void RemovingASetShowsTheOneBefore()
     {
         _editor.LoadNextTrimSet();

@@ -165,7 +165,8 @@ namespace Bramevel.Controls
             Observable.FromEventPattern<EventArgs>(_player, "Playing").Subscribe(_ => PlayerPlayingChanged());
             Observable.FromEventPattern<EventArgs>(_player, "Paused").Subscribe(_ => PlayerPlayingChanged());
             Observable.FromEventPattern<EventArgs>(_player, "Stopped").Subscribe(_ => PlayerPlayingChanged());
-            Observable.FromEventPattern<EventArgs>(_player, "PositionChanged").Subscribe(_ => _timeline.MoveFloatingCursor(_player.Position));
+            // Raised on LibVLC's thread, while the timeline's surface is drawn on the UI thread.
+            Observable.FromEventPattern<EventArgs>(_player, "PositionChanged").Subscribe(_ => _timeline.InvokeIfRequired(() => _timeline.MoveFloatingCursor(_player.Position)));
             Observable.FromEventPattern<EventArgs>(_player, "TimeChanged").Subscribe(_ => UpdateTimeLabels());
             
             // When the timer ends, the pending seek is applied through the same path, which
