@@ -165,15 +165,18 @@ namespace Bramevel.Controls
             Observable.FromEventPattern<EventArgs>(_player, "Playing").Subscribe(_ => PlayerPlayingChanged());
             Observable.FromEventPattern<EventArgs>(_player, "Paused").Subscribe(_ => PlayerPlayingChanged());
             Observable.FromEventPattern<EventArgs>(_player, "Stopped").Subscribe(_ => PlayerPlayingChanged());
-            Observable.FromEventPattern<EventArgs>(_player, "PositionChanged").Subscribe(_ => _timeline.MoveFloatingCursor(_player.Position));
+            // Raised on LibVLC's thread, while the timeline's surface is drawn on the UI thread.
+            Observable.FromEventPattern<EventArgs>(_player, "PositionChanged").Subscribe(_ => _timeline.InvokeIfRequired(() => _timeline.MoveFloatingCursor(_player.Position)));
             Observable.FromEventPattern<EventArgs>(_player, "TimeChanged").Subscribe(_ => UpdateTimeLabels());
             
             // When the timer ends, the pending seek is applied through the same path, which
             // restarts the timer, so a steady drag yields about one seek per 80 ms.
             Observable.FromEventPattern(_setPositionTimer, "Elapsed").Where(_ => _deferredPosition != null).Subscribe(_ =>
             {
-                PlayerPositionChanged(_deferredPosition.Value);
+                // Taken before the seek restarts the timer, so a request stored after that stays.
+                var position = _deferredPosition.Value;
                 _deferredPosition = null;
+                PlayerPositionChanged(position);
             });
         }
         private void UpdateTimeLabels()
@@ -252,7 +255,9 @@ namespace Bramevel.Controls
             clipIndexLabel.SetText("0");
             clipNameLabel.SetText("N\\A");
             clipDurationLabel.SetText(TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
-            UpdateTimeLabels();
+            inLabel.SetText("In: " + TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
+            outLabel.SetText("Out: " + TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
+            cursorPositionLabel.SetText(TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
         }
         public void TogglePlayback()
         {
