@@ -228,9 +228,9 @@ namespace Bramevel
                 player.Play();
             });
 
-            player.Paused += (sender, e) => Invoke((MethodInvoker)(() => playButton.Text = "▶️"));
+            player.Paused += (sender, e) => playButton.SetText("▶️");
 
-            player.Playing += (sender, e) => Invoke((MethodInvoker)(() => playButton.Text = "❙❙"));
+            player.Playing += (sender, e) => playButton.SetText("❙❙");
 
             // Persists that the editor is open.
             Visible = settings.EditorOpen = true;

@@ -112,8 +112,8 @@ namespace Bramevel
                     _player.Play();
                 });
             };
-            _player.Paused += (sender, e) => Invoke((MethodInvoker)(() => playButton.Text = "▶️"));
-            _player.Playing += (sender, e) => Invoke((MethodInvoker)(() => playButton.Text = "❙❙"));
+            _player.Paused += (sender, e) => playButton.SetText("▶️");
+            _player.Playing += (sender, e) => playButton.SetText("❙❙");
         }
 
         public void Disable()
