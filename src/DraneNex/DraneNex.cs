@@ -281,7 +281,7 @@ namespace DraneNex
             // ------------------------
 
             var ffmpegCommand =
-                ffmpegInputs + ffmpegInputs_Music + encoderString + "\n" + (ffmpegFilters?.ToString() ?? String.Empty) + "\n" + ffmpegSelectVideo + " " + ffmpegSelectAudio +
+                ffmpegInputs + ffmpegInputs_Music + encoderString + "\n" + ffmpegFilters + "\n" + ffmpegSelectVideo + " " + ffmpegSelectAudio +
                 " -shortest -y \"" + outputPath + "\"";
 
             // A non-zero ffmpeg exit shows a message and returns false; other exceptions still
@@ -550,7 +550,7 @@ namespace DraneNex
 
             // if no concatenation is required, return
 
-            if ((_inputs.Count > 1) == false)
+            if (_inputs.Count <= 1)
                 return;
 
             // insert concatenation filters
@@ -630,22 +630,22 @@ namespace DraneNex
             {
                 // IndexOf finds the first equal list, so two inputs with no entries share the
                 // first one's index.
-                string videoNames = $"[{filters.IndexOf(entries)}:v]";
-                string audioNames = $"[{filters.IndexOf(entries)}:a]";
+                string videoPad = $"[{filters.IndexOf(entries)}:v]";
+                string audioPad = $"[{filters.IndexOf(entries)}:a]";
 
                 foreach (var entry in entries)
                 {
                     if (entry.Type == FilterType.Video)
                     {
                         _command +=
-                            $"\n\t{videoNames}{entry.FilterText}{(videoNames = $"[{filters.IndexOf(entries)}v{entries.IndexOf(entry)}]")};";
+                            $"\n\t{videoPad}{entry.FilterText}{(videoPad = $"[{filters.IndexOf(entries)}v{entries.IndexOf(entry)}]")};";
                         continue;
                     }
 
                     if (entry.Type == FilterType.Audio)
                     {
                         _command +=
-                            $"\n\t{audioNames}{entry.FilterText}{(audioNames = $"[{filters.IndexOf(entries)}a{entries.IndexOf(entry)}]")};";
+                            $"\n\t{audioPad}{entry.FilterText}{(audioPad = $"[{filters.IndexOf(entries)}a{entries.IndexOf(entry)}]")};";
                     }
                 }
             }
