@@ -16,9 +16,9 @@ namespace ZalroRo {
         public string Category      { get; set; }
         public Action<object> Action { get; private set; }
 
-        public bool HotkeyEnabled { get; private set; } = false;
+        public bool HotkeyEnabled { get; private set; }
 
-        public System.Windows.Forms.Keys? DefaultHotkey { get; private set; } = null;
+        public System.Windows.Forms.Keys? DefaultHotkey { get; private set; }
 
         private readonly System.Type _dataInputWidgetType;
         public           bool HasWidget => _dataInputWidgetType != null;
@@ -31,7 +31,7 @@ namespace ZalroRo {
         /// </summary>
         public DataInputWidget GetWidget() { return (DataInputWidget)Activator.CreateInstance(_dataInputWidgetType); }
 
-        public Func<bool> Condition { get; private set; } = null;
+        public Func<bool> Condition { get; private set; }
 
         public DataInputWidget GetWidget(object value) {
             var widget = (DataInputWidget)Activator.CreateInstance(_dataInputWidgetType);
