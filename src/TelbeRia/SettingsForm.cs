@@ -73,7 +73,7 @@ public class SettingsForm : Form
     public void Show(IWin32Window owner)
     {
         // An already-visible window is left where it is, not re-centred.
-        if (Visible == true)
+        if (Visible)
             return;
         
         base.Show(owner);
