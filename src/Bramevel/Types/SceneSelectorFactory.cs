@@ -13,7 +13,7 @@ namespace Bramevel.Types
 
         public SceneSelectorFactory(ObsSceneSwitcher obs) => _obs = obs;
 
-        public ReactiveDropDown<string> Create(string str)
+        public ReactiveDropDown<string> Create(string selectedScene)
         {
             // Lists OBS scene names. Empty names show as "» ---", and the control stays disabled
             // while OBS is disconnected.
@@ -21,7 +21,7 @@ namespace Bramevel.Types
             dropDown.SetSize(new Size(96, 26));
             dropDown.Font    = new Font("Segoe UI", 10);
             dropDown.Enabled = _obs.IsConnected;
-            dropDown.SelectItem(str);
+            dropDown.SelectItem(selectedScene);
 
             var connected    = _obs.Connected   .Subscribe(_  =>
             {
