@@ -27,16 +27,16 @@ namespace Bramevel.Types
             Location = location;
         }
 
-        public ClipEventArgs(Clip clip, Category _oldCategory)
+        public ClipEventArgs(Clip clip, Category oldCategory)
         {
             Clip = clip;
-            OldCategory = _oldCategory;
+            OldCategory = oldCategory;
         }
 
-        public ClipEventArgs(Category _category)
+        public ClipEventArgs(Category category)
         {
             // Clip is null for a cleared category.
-            ClearedCategory = _category;
+            ClearedCategory = category;
         }
     }
 }
