@@ -19,9 +19,9 @@ namespace Bramevel.Types
     {
         #region Constructors
 
-        public MediaImporter(RxList<InputPath> inputs, ClipList _clips)
+        public MediaImporter(RxList<InputPath> inputs, ClipList clips)
         {
-            clips = _clips;
+            this.clips = clips;
 
             Populate(inputs);
             AddHandlers();
