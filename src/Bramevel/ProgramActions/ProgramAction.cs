@@ -28,7 +28,7 @@ namespace Bramevel.ProgramActions
         /// <summary>
         /// The argument is ignored, and the action runs on a thread-pool thread.
         /// </summary>
-        public async Task Run(object b)
+        public async Task Run(object value)
         {
             await Task.Run(() =>
             {
