@@ -81,16 +81,16 @@ namespace Bramevel.Types
             if (!File.Exists(filePath))
                 return;
 
-            var json = JsonConvert.DeserializeObject<SequenceList>(File.ReadAllText(filePath));
-            if (json == null)
+            var loaded = JsonConvert.DeserializeObject<SequenceList>(File.ReadAllText(filePath));
+            if (loaded == null)
                 return;
 
             // To make sure that the count remains correct we add all the sequences back to recalculate
-            json.PruneOldSequences(playlists);
-            json.DeleteOldEncodedSequences();
-            json.CheckThatSequenceFileExists();
+            loaded.PruneOldSequences(playlists);
+            loaded.DeleteOldEncodedSequences();
+            loaded.CheckThatSequenceFileExists();
             // The loaded items go through this list's Add, not the deserialized copy.
-            json.ForEach(Add);
+            loaded.ForEach(Add);
 
             this.ForEach(x =>
             {
