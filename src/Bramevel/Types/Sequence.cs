@@ -83,7 +83,7 @@ namespace Bramevel.Types
         public TimeSpan EstimateDuration()
         {
             // Items without a clip add nothing to the total.
-            return Items.ToList().Where(x => x.Clip != null).Aggregate(TimeSpan.Zero, (item1, item2) => item1.Add(item2.Duration));
+            return Items.ToList().Where(x => x.Clip != null).Aggregate(TimeSpan.Zero, (total, item) => total.Add(item.Duration));
         }
 
         public void Add(SequenceItem item)
@@ -136,11 +136,11 @@ namespace Bramevel.Types
         private void AddHandlers(SequenceItem item)
         {
             // Any of the item's args (slow, mute, audio track, crossfade) changes the encode.
-            var sub  = item.Args.Changed                                 .Subscribe(_ => { Encoded = false; Duration = EstimateDuration(); });
-            var sub2 = item.ObservableForProperty(x => x.SelectedTrimSet) .Subscribe(_ => { Encoded = false; Duration = EstimateDuration(); });
+            var argsSubscription    = item.Args.Changed                                  .Subscribe(_ => { Encoded = false; Duration = EstimateDuration(); });
+            var trimSetSubscription = item.ObservableForProperty(x => x.SelectedTrimSet) .Subscribe(_ => { Encoded = false; Duration = EstimateDuration(); });
 
             // Drops both subscriptions, and this one, when this item leaves the list.
-            Items.Removed.Where(x => x == item).Take(1).Subscribe(_ => { sub.Dispose(); sub2.Dispose(); });
+            Items.Removed.Where(x => x == item).Take(1).Subscribe(_ => { argsSubscription.Dispose(); trimSetSubscription.Dispose(); });
         }
     }
 }
