@@ -129,8 +129,7 @@ namespace Bramevel.UrzHotkey
         {
             // Hotkeys with Keys.None reach the inner call too, whose unregister branch removes a
             // cleared key's earlier registration.
-            IEnumerable<Hotkey> hks = hotkeys;
-            EnableGlobalHotkeys(hks, (_, e) =>
+            EnableGlobalHotkeys(hotkeys, (_, e) =>
             {
                 // Registration names are either a user command Guid or a program action int id. A
                 // name that parses as a Guid runs a user command; any other name is read as an
@@ -215,14 +214,14 @@ namespace Bramevel.UrzHotkey
         /// </summary>
         private static bool SenderIsExcludedControl(object sender)
         {
-            IContainerControl? wrapper = sender as IContainerControl;
-            Control? winSender = null;
-            while (wrapper != null && (winSender = wrapper.ActiveControl) is IContainerControl)
+            IContainerControl? container = sender as IContainerControl;
+            Control? activeControl = null;
+            while (container != null && (activeControl = container.ActiveControl) is IContainerControl)
             {
-                wrapper = (IContainerControl?)winSender;
+                container = (IContainerControl?)activeControl;
             }
 
-            return winSender is TextBox or NumericUpDown;
+            return activeControl is TextBox or NumericUpDown;
         }
     }
 }
