@@ -10,13 +10,13 @@ public class IntegerInput : DataInputWidget
     public IntegerInput()
     {
         Size = new(52, 24);
-        NumericUpDown up = new() { Size = new(30, 24) };
-        Controls.Add(up);
+        NumericUpDown upDown = new() { Size = new(30, 24) };
+        Controls.Add(upDown);
 
-        // Setting up.Value from ValueChanged raises the control's ValueChanged again only if the
+        // Setting upDown.Value from ValueChanged raises the control's ValueChanged again only if the
         // number actually differs, which stops the loop after one round.
-        up.Events().ValueChanged.Subscribe(_ => { SetValue((int)up.Value); });
-        ValueChanged.Subscribe(_ => { up.Value = Convert.ToDecimal(_value); });
+        upDown.Events().ValueChanged.Subscribe(_ => { SetValue((int)upDown.Value); });
+        ValueChanged.Subscribe(_ => { upDown.Value = Convert.ToDecimal(_value); });
     }
 
     public override void SetValue(object value)
