@@ -39,9 +39,9 @@ public class ClipList : RxList<Clip>
         {
             // Deserialized into a separate list so that every clip passes through AddClip's
             // checks.
-            var thing = JsonConvert.DeserializeObject<ClipList>(File.ReadAllText(filePath))!;
-            FfmpegMethods.CheckExistingThumbnails(thing);
-            foreach (var clip in thing)
+            var loadedClips = JsonConvert.DeserializeObject<ClipList>(File.ReadAllText(filePath))!;
+            FfmpegMethods.CheckExistingThumbnails(loadedClips);
+            foreach (var clip in loadedClips)
                 AddClip(clip);
         }
 
@@ -57,9 +57,7 @@ public class ClipList : RxList<Clip>
         // A zero duration counts as unknown and is probed from the file.
         if (clip.Duration == TimeSpan.Zero)
         {
-            #pragma warning disable CS0618 // Type or member is obsolete
             clip.Duration = FfmpegMethods.GetDuration(clip.FullPath);
-            #pragma warning restore CS0618 // Type or member is obsolete
         }
 
         //Fall back to the first category if the clip's category doesn't exist
@@ -171,7 +169,6 @@ public class ClipList : RxList<Clip>
             NullValueHandling = NullValueHandling.Ignore
         };
 
-        var list = JsonConvert.SerializeObject(this, serializerSettings);
-        File.WriteAllText(filePath, list);
+        File.WriteAllText(filePath, JsonConvert.SerializeObject(this, serializerSettings));
     }
 }
