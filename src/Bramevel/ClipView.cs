@@ -112,7 +112,7 @@ namespace Bramevel
                     .OnMouseMove()
                     .WithData(() =>
                         _clip)
-                    .WithPreview(clip => ((Bitmap)(Thumbnail)).ShrinkUntilFits(100, 100))
+                    .WithPreview(clip => ((Bitmap)Thumbnail).ShrinkUntilFits(100, 100))
                     .RelativeToCursor());
 
             // A preview opening over the selector would take its focus and close it, so it is

@@ -10,7 +10,7 @@ namespace Bramevel
         public string Path { get; set; }
 
         [DataMember]
-        public Nullable<Guid> CategoryId { get; set; }
+        public Guid? CategoryId { get; set; }
 
         /// <summary>
         /// Text shown for this entry. A null path shows as an empty string.
