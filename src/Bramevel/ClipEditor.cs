@@ -28,7 +28,7 @@ namespace Bramevel
         private LibVLC vlc;
         private MediaPlayer player;
         private Graphics g;
-        private long t;
+        private long cursorTime;
         private Settings settings;
 
         private SolidBrush cursorBrush = new SolidBrush(Color.Red);
@@ -140,15 +140,15 @@ namespace Bramevel
 
             UpdateCursorPositionLabel();
 
-            t = player.Time;
+            cursorTime = player.Time;
             DrawVideoTimeline();
 
             if (!positionChangeTimer.Enabled)
             {
-                var bipodalPosition = e.X / (float)timelinePanel.Width;
+                var position = e.X / (float)timelinePanel.Width;
                 // Keeps the seek short of the end. At 1.0, EndReached would fire, and its handler
                 // reloads the media and plays, undoing the pause.
-                player.Position = bipodalPosition < 0.995f ? bipodalPosition : 0.995f;
+                player.Position = position < 0.995f ? position : 0.995f;
                 player.SetPause(true);
                 positionChangeTimer.Start();
             }
@@ -171,8 +171,8 @@ namespace Bramevel
         private void DrawVideoTimeline()
         {
 
-            // Maps time to pixels. Width 512, t 5000 ms, duration 20000 ms gives x 128.
-            var cursorXFloat = timelinePanel.Width * (t / (float)player.Media.Duration);
+            // Maps time to pixels. Width 512, cursorTime 5000 ms, duration 20000 ms gives x 128.
+            var cursorXFloat = timelinePanel.Width * (cursorTime / (float)player.Media.Duration);
             var cursor = new Point((int)cursorXFloat, 0);
 
             g.Clear(Color.FromArgb(47, 47, 47));
@@ -215,7 +215,7 @@ namespace Bramevel
             // touched only on the UI thread.
             player.TimeChanged += (sender, e) => this.InvokeIfRequired(() =>
             {
-                t = e.Time;
+                cursorTime = e.Time;
                 DrawVideoTimeline();
                 UpdateCursorPositionLabel();
             });
@@ -533,7 +533,7 @@ namespace Bramevel
         private void nextFrameButton_Click(object sender, EventArgs e)
         {
             player.NextFrame();
-            t = player.Time;
+            cursorTime = player.Time;
             DrawVideoTimeline();
             UpdateCursorPositionLabel();
         }
@@ -545,7 +545,7 @@ namespace Bramevel
             if (clip.InPoint != null)
                 SetPlayerPosition(clip.InPoint.Value);
 
-            t = player.Time;
+            cursorTime = player.Time;
             DrawVideoTimeline();
             UpdateCursorPositionLabel();
             player.SetPause(true);
@@ -556,7 +556,7 @@ namespace Bramevel
             if (clip.OutPoint != null)
                 SetPlayerPosition(clip.OutPoint.Value);
 
-            t = player.Time;
+            cursorTime = player.Time;
             DrawVideoTimeline();
             UpdateCursorPositionLabel();
             player.SetPause(true);

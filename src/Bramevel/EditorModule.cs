@@ -31,7 +31,7 @@ namespace Bramevel
             ForceOut,
         }
         private Graphics g;
-        private long t;
+        private long cursorTime;
         private SolidBrush cursorBrush = new SolidBrush(Color.Red);
         private SolidBrush rectBrush = new SolidBrush(Color.DarkGray);
         private List<IDisposable> _clipSubscriptions = new();
@@ -97,7 +97,7 @@ namespace Bramevel
             // label update are all handed to the UI thread.
             _player.TimeChanged += (sender, e) => this.InvokeIfRequired(() =>
             {
-                t = e.Time;
+                cursorTime = e.Time;
                 DrawVideoTimeline();
                 UpdateCursorPositionLabel();
             });
@@ -137,11 +137,11 @@ namespace Bramevel
 
             // The cursor is drawn at the current playback time before the new seek below takes
             // effect.
-            t = _player.Time;
+            cursorTime = _player.Time;
             DrawVideoTimeline();
 
             if (positionChangeTimer.Enabled) return;
-            float position = (float)e.X / (float)timelinePanel.Width;
+            float position = (float)e.X / timelinePanel.Width;
             // Position is a 0..1 fraction of the media; on a 512 px panel, x = 256 seeks to 0.5,
             // and x = 512 is capped at 0.995 so the seek stays short of the end.
             _player.Position = position < 0.995f ? position : 0.995f;
@@ -161,9 +161,9 @@ namespace Bramevel
 
         private void DrawVideoTimeline()
         {
-            // Media.Duration is in milliseconds; t = 5000 of 20000 on a 512 px panel puts the
+            // Media.Duration is in milliseconds; cursorTime = 5000 of 20000 on a 512 px panel puts the
             // cursor at x = 128.
-            float pixelPos = timelinePanel.Width * ((float)t / (float)_player.Media.Duration);
+            float pixelPos = timelinePanel.Width * ((float)cursorTime / _player.Media.Duration);
             Point point = new Point((int)pixelPos, 0);
             g.Clear(Color.FromArgb(47, 47, 47));
             DrawClipDurationRectangle();
@@ -414,7 +414,7 @@ namespace Bramevel
         private void nextFrameButton_Click(object sender, EventArgs e)
         {
             _player.NextFrame();
-            t = _player.Time;
+            cursorTime = _player.Time;
             DrawVideoTimeline();
             UpdateCursorPositionLabel();
         }
@@ -425,7 +425,7 @@ namespace Bramevel
             {
                 SetPlayerPosition(_clip.InPoint.Value);
             }
-            t = _player.Time;
+            cursorTime = _player.Time;
             DrawVideoTimeline();
             UpdateCursorPositionLabel();
             // The jump leaves playback paused on the target frame.
@@ -438,7 +438,7 @@ namespace Bramevel
             {
                 SetPlayerPosition(_clip.OutPoint.Value);
             }
-            t = _player.Time;
+            cursorTime = _player.Time;
             DrawVideoTimeline();
             UpdateCursorPositionLabel();
             _player.SetPause(true);
