@@ -202,8 +202,7 @@ namespace Bramevel
                 }
             };
             process.Start();
-            StreamReader reader = process.StandardError;
-            var output = reader.ReadToEnd();
+            var output = process.StandardError.ReadToEnd();
             process.WaitForExit();
             // Takes the 11 characters after the marker. When parsing fails the result is
             // TimeSpan.Zero.

@@ -71,7 +71,7 @@ namespace Bramevel
                 if (encoder.Encoder == EncoderArgs.EncoderTypes.Nvenc)
                     ret += $"h264_nvenc -cq:v {encoder.NvencConstantQuality}";
 
-                if (encoder.Encoder == EncoderArgs.EncoderTypes.x264)
+                if (encoder.Encoder == EncoderArgs.EncoderTypes.X264)
                     ret += $"libx264 -preset {encoder.X264Preset} -crf {encoder.X264ConstantRateFactor}" + (encoder.X264ThreadLimitEnabled ? " -threads " + encoder.X264ThreadLimit : "");
 
                 // bufsize is twice the cap. BitrateMax 8000 gives -maxrate:v 8000k -bufsize
@@ -234,14 +234,13 @@ namespace Bramevel
             string GetTrimTimestamp(FfmpegInputFile input)
             {
                 // This is only called for inputs that have a trim; None throws.
-                string trim = input.Trim switch
+                return input.Trim switch
                 {
                     FfmpegInputFile.TrimStyle.Start => "start=" + input.InPoint,
                     FfmpegInputFile.TrimStyle.End => "end=" + input.OutPoint,
                     FfmpegInputFile.TrimStyle.Both => "start=" + input.InPoint + ":end=" + input.OutPoint,
                     _ => throw new InvalidOperationException(),
                 };
-                return trim;
             }
 
             (string multiply, double divide) GetSlowTimestamp()
@@ -277,10 +276,10 @@ namespace Bramevel
                 string ret = "-map:v " + "\"" + endPadVideo + "\"";
 
                 // a plain input pad loses its brackets and keeps its track, "[0:a:1]" gives 0:a:1
-                var regex = Regex.Match(endPadAudio, @"\d+:a(:\d+)?");
-                if (regex.Success)
+                var match = Regex.Match(endPadAudio, @"\d+:a(:\d+)?");
+                if (match.Success)
                 {
-                    endPadAudio = regex.Value;
+                    endPadAudio = match.Value;
                 }
 
                 // Muted with no music leaves no audio stream at all.
