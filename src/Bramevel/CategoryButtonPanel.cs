@@ -65,7 +65,7 @@ namespace Bramevel
         {
             foreach (CategoryButton btn in Controls)
             {
-                if ((Category) btn.Category == settings.ActiveCategory)
+                if (btn.Category == settings.ActiveCategory)
                 {
                     btn.BackColor = Color.FromArgb(47, 47, 47);
 
@@ -127,10 +127,10 @@ namespace Bramevel
                 {
                     var id = e.Data.GetData(DataFormats.Text).ToString();
                     // A dropped id that matches no clip is ignored.
-                    var selectedPanel = clips.Where(x => x.Id.ToString() == id).FirstOrDefault();
-                    if (selectedPanel == null) return;
+                    var clip = clips.Where(x => x.Id.ToString() == id).FirstOrDefault();
+                    if (clip == null) return;
 
-                    clips.MoveClip(selectedPanel, category);
+                    clips.MoveClip(clip, category);
                 };
             }
 

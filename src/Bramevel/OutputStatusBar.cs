@@ -168,7 +168,7 @@ namespace Bramevel
         /// <summary>
         /// Shows or hides the queue tiles; the row height follows because of GrowAndShrink.
         /// </summary>
-        public void SetExpanded(bool confirm) { thumbnailPanel.Visible = confirm; }
+        public void SetExpanded(bool expanded) { thumbnailPanel.Visible = expanded; }
         public void SetButtonState()
         {
             // Only ever shows the Auto button; hiding happens in the Disconnected handler.
