@@ -161,7 +161,7 @@ namespace Bramevel.Controls
             {
                 g.Clear(Color.Black);
 
-                var a = Convert.ToInt32(playbackHandler.TotalSecondsRemaining * (progressPictureBox.Width / playbackHandler.Args.ProgressBarDuration));
+                var barWidth = Convert.ToInt32(playbackHandler.TotalSecondsRemaining * (progressPictureBox.Width / playbackHandler.Args.ProgressBarDuration));
 
                 // If the bar window is longer than the clip, the bar is scaled to the clip so it
                 // starts full. For example, a width of 124 with an 8 s clip and 2 s left gives 124
@@ -170,7 +170,7 @@ namespace Bramevel.Controls
                 if (playbackHandler.Args.ProgressBarDuration > playbackHandler.Duration.TotalSeconds
                     && playbackHandler.Duration.TotalSeconds != 0)
                 {
-                    a = Convert.ToInt32(playbackHandler.TotalSecondsRemaining * (progressPictureBox.Width / playbackHandler.Duration.TotalSeconds));
+                    barWidth = Convert.ToInt32(playbackHandler.TotalSecondsRemaining * (progressPictureBox.Width / playbackHandler.Duration.TotalSeconds));
                 }
 
                 // The red bar only appears inside the last ProgressBarDuration seconds of active
@@ -182,7 +182,7 @@ namespace Bramevel.Controls
                     // The bar is anchored to the right edge and shrinks toward it as time runs
                     // out.
                     g.FillRectangle(Brushes.Red,
-                        new Rectangle(progressPictureBox.Width - a, 0, a, progressPictureBox.Height));
+                        new Rectangle(progressPictureBox.Width - barWidth, 0, barWidth, progressPictureBox.Height));
                 }
 
                 // The text moves left when milliseconds are shown, to make room for the suffix
