@@ -27,7 +27,7 @@ public class TimelineControl : Panel
 
 	private bool _inCursorDragging;
 	private bool _outCursorDragging;
-	private bool _dragging => _inCursorDragging || _outCursorDragging ? true : false;
+	private bool IsDragging => _inCursorDragging || _outCursorDragging;
 	Graphics _graphics;
 	Bitmap _image;
 	public TimelineControl()
@@ -52,7 +52,7 @@ public class TimelineControl : Panel
 					_outCursorDragging = true;
 			});
 
-		_timeline.Events().MouseUp.Where(_ => _dragging)
+		_timeline.Events().MouseUp.Where(_ => IsDragging)
 			.Subscribe(_ =>
 			{
 				_inCursorDragging = _outCursorDragging = false;
@@ -83,7 +83,7 @@ public class TimelineControl : Panel
 
 		// The hover marker moves only while no handle is dragged, and DrawTimeline also hides it
 		// during a drag.
-		_timeline.Events().MouseMove.Where(_ => !_dragging)
+		_timeline.Events().MouseMove.Where(_ => !IsDragging)
 			.Subscribe(e =>
 			{
 				MoveCursorRect(ref _floatingCursor, e.X);
@@ -118,7 +118,7 @@ public class TimelineControl : Panel
 		_graphics.FillRectangle(Brushes.DarkGray, _inCursor);
 		_graphics.FillRectangle(Brushes.DarkGray, _outCursor);
 
-		if (!_dragging)
+		if (!IsDragging)
 			_graphics.FillRectangle(Brushes.SkyBlue, _floatingCursor);
 
 		_timeline.Image = _image;
