@@ -15,7 +15,7 @@ public class FormClipHoverPreview : Form
     private LibVLC vlc;
     private MediaPlayer player;
     public ClipView? Clip;
-    public FormClipHoverPreview(LibVLC _vlc)
+    public FormClipHoverPreview(LibVLC vlc)
     {
         StartPosition = FormStartPosition.Manual;
         FormBorderStyle = FormBorderStyle.None;
@@ -23,7 +23,7 @@ public class FormClipHoverPreview : Form
         Size = new System.Drawing.Size(328, 188);
         ControlBox = false;
 
-        vlc = _vlc;
+        this.vlc = vlc;
         player = new MediaPlayer(vlc)
         {
             EnableHardwareDecoding = true
@@ -31,15 +31,15 @@ public class FormClipHoverPreview : Form
         backgroundPanel.Size = Size;
         Controls.Add(backgroundPanel);
         // Inset 4 px on every side, leaving a RoyalBlue frame: 328x188 gives a 320x180 view.
-        var vv = new VideoView
+        var videoView = new VideoView
         {
             Size = new System.Drawing.Size(Size.Width - 8, Size.Height - 8),
             Location = new System.Drawing.Point(4, 4),
             Margin = new Padding(0, 0, 0, 0)
         };
-        vv.MediaPlayer = player;
-        Controls.Add(vv);
-        vv.BringToFront();
+        videoView.MediaPlayer = player;
+        Controls.Add(videoView);
+        videoView.BringToFront();
         hoverDelayTimer.Tick += (_, _) =>
         {
             Play();

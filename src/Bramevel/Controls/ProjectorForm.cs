@@ -18,15 +18,15 @@ public sealed class ProjectorForm : Form
         Padding = new Padding(0);
         FormBorderStyle = FormBorderStyle.SizableToolWindow;
 
-        var vv = new VideoView
+        var videoView = new VideoView
         {
             MediaPlayer = player.Player,
             Margin = new Padding(0),
             Dock = DockStyle.Fill
         };
-        Controls.Add(vv);
+        Controls.Add(videoView);
 
-        _dragEnabler.EnableDragging(this, vv);
+        _dragEnabler.EnableDragging(this, videoView);
 
         // Closing is cancelled so the form and its VideoView stay alive and Show can reopen them.
         // The shared player is stopped first so nothing keeps playing while hidden.
