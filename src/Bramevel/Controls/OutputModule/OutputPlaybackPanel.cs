@@ -69,7 +69,7 @@ namespace Bramevel.Controls.OutputModule
 
 			#region UI events
 			// Toggles AutomaticPlayback; the colour subscription below reflects the new state.
-			sceneSwitcherButton.Events().MouseClick.Subscribe(_ => output.AutomaticPlayback = output.AutomaticPlayback ? false : true);
+			sceneSwitcherButton.Events().MouseClick.Subscribe(_ => output.AutomaticPlayback = !output.AutomaticPlayback);
 			playButton.Events().Click.Subscribe(_ => output.Play());
 			#endregion
 
@@ -79,16 +79,16 @@ namespace Bramevel.Controls.OutputModule
 			output.WhenAnyValue(x => x.AutomaticPlayback).Select(x => x ? (LocalColor.OnColor, LocalColor.OnText) : (LocalColor.OffColor, LocalColor.OffText))
 			.Subscribe(x =>
 			{
-				sceneSwitcherButton.BackColor = sceneSwitcherButton.BackColor = x.Item1;
-				sceneSwitcherButton.ForeColor = sceneSwitcherButton.ForeColor = x.Item2;
+				sceneSwitcherButton.BackColor = x.Item1;
+				sceneSwitcherButton.ForeColor = x.Item2;
 			});
 			// Green means an output file exists to play; otherwise the button uses the off
 			// colours.
 			output.WhenAnyValue(x => x.OutputFile).Select(x => x is not null ? (Color.LightGreen, Color.Black) : (LocalColor.OffColor, Color.White))
 			.Subscribe(x =>
 			{
-				playButton.BackColor = playButton.BackColor = x.Item1;
-				playButton.ForeColor = playButton.ForeColor = x.Item2;
+				playButton.BackColor = x.Item1;
+				playButton.ForeColor = x.Item2;
 			});
 			#endregion
 		}

@@ -33,7 +33,7 @@ namespace Bramevel.Controls.SequenceLibraryModule
 			BackColor = LocalColor.HeaderInactive;
 
 			// This label is never added to Controls, so the creation time it holds is not shown.
-			var placement = new Label()
+			var createdLabel = new Label()
 			{
 				Size = new Size(136, Height),
 				ForeColor = Color.White,
@@ -153,8 +153,8 @@ namespace Bramevel.Controls.SequenceLibraryModule
 			sequence.WhenAnyValue(x => x.Editing).Select(x => x ? (Color.LightBlue, LocalColor.OnText) : (LocalColor.ModOff, LocalColor.OffText))
 			.Subscribe(x =>
 			{
-				playlistLabel.BackColor = playlistLabel.BackColor = x.Item1;
-				playlistLabel.ForeColor = playlistLabel.ForeColor = x.Item2;
+				playlistLabel.BackColor = x.Item1;
+				playlistLabel.ForeColor = x.Item2;
 			});
 			// Either flag can change the encode state, so both are watched and the status is read
 			// from the sequence.
