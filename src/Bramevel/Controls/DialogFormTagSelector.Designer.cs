@@ -26,7 +26,7 @@ public class DialogFormTagSelector : Form {
         tagLabelReactiveListPanel.BindDataSource(tags);
         this.Controls.AddRange(new Control[] { header, tagLabelReactiveListPanel });
         void SetSize() {
-            var newSize = new Size((62), (1 + tags.Count()) * 30);
+            var newSize = new Size(62, (1 + tags.Count()) * 30);
             tagLabelReactiveListPanel.Size = newSize;
             Size = newSize;
         }
@@ -36,11 +36,6 @@ public class DialogFormTagSelector : Form {
                                    SetSize();
                                });
 
-
-        var list = new System.Collections.Generic.List<TagLabel>();
-        foreach (var control in tagLabelReactiveListPanel.Controls) {
-            list.Add((TagLabel)control);
-        }
 
         header.Events().MouseClick.Subscribe(e => {
                                                  _currentClip.ClearTag();
@@ -53,10 +48,10 @@ public class DialogFormTagSelector : Form {
                                                           });
 
 
-        ((Form)this).Events().VisibleChanged.Subscribe(_ => {
+        this.Events().VisibleChanged.Subscribe(_ => {
                                                    SetSize();
                                                });
-        ((Form)this).Events().LostFocus.Subscribe(_ => {
+        this.Events().LostFocus.Subscribe(_ => {
                                               Hide();
                                           });
     }
