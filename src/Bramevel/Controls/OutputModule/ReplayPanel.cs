@@ -38,17 +38,17 @@ namespace Bramevel.Controls.OutputModule
 
             // The duration shows only while the sequence has items; the play button follows it.
             var duration = _output.Sequence.WhenAnyValue(x => x.Duration);
-            duration.Where(CanDisplay).Subscribe(_ => durationLabel.SetText(string.Empty));
-            duration.Where(CanDisplayItems).Subscribe(x => durationLabel.SetText(x.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT)));
-            duration.Select(CanDisplayItems).Subscribe(playButton.SetEnabled);
+            duration.Where(IsSequenceEmpty).Subscribe(_ => durationLabel.SetText(string.Empty));
+            duration.Where(HasSequenceItems).Subscribe(x => durationLabel.SetText(x.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT)));
+            duration.Select(HasSequenceItems).Subscribe(playButton.SetEnabled);
         }
 
         /// <summary>
-        /// CanDisplay and CanDisplayItems are exact opposites, so exactly one holds for any
+        /// IsSequenceEmpty and HasSequenceItems are exact opposites, so exactly one holds for any
         /// sequence state.
         /// </summary>
-        private bool CanDisplay(TimeSpan _) => !_output.Sequence.Items.Any();
-        private bool CanDisplayItems(TimeSpan _) => _output.Sequence.Items.Any();
+        private bool IsSequenceEmpty(TimeSpan _) => !_output.Sequence.Items.Any();
+        private bool HasSequenceItems(TimeSpan _) => _output.Sequence.Items.Any();
 
         private void OnPlaybackSceneChanged(string x) => _output.PlaybackScene = x;
 
