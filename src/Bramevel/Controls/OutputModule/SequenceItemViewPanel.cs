@@ -175,7 +175,7 @@ namespace Bramevel.Controls.OutputModule
             _trimSetDropDown.SetSize(new Size(30, 24), 80);
             _trimSetDropDown.SelectIndex(SequenceItem.SelectedTrimSet ?? -1);
 
-            var separator = new Label
+            var crossfadeLabel = new Label
             {
                 Location = new Point(68, 16),
                 Size = new Size(22, 24),
@@ -188,7 +188,7 @@ namespace Bramevel.Controls.OutputModule
             _crossfadeDropDown = new ReactiveDropDown<string>(
                 GlobalStatic.CrossfadeStrings, null, null, "None")
             {
-                Location = new Point(separator.Right + 2, separator.Top + 5),
+                Location = new Point(crossfadeLabel.Right + 2, crossfadeLabel.Top + 5),
             };
             _crossfadeDropDown.SetSize(new Size(58, _crossfadeDropDown.Height));
             _crossfadeDropDown.SelectItem(SequenceItem.Args.Crossfade);
@@ -204,7 +204,7 @@ namespace Bramevel.Controls.OutputModule
                 _audioTrackButton,
                 _slowButton,
                 _trimSetDropDown,
-                separator,
+                crossfadeLabel,
                 _crossfadeDropDown,
             });
         }
