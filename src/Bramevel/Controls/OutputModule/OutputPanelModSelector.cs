@@ -23,7 +23,7 @@ namespace Bramevel.Controls.OutputModule
         /// </summary>
         public OutputPanelModSelector(OutputBase output)
         {
-            Size = new Size(400, 30);
+            Size = new Size(OutputModuleValues.MainWidth, 30);
             BackColor = GlobalStatic.LocalColor.HeaderInactive;
 
             var args = output.Args;

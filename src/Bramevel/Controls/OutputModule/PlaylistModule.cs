@@ -19,7 +19,7 @@ public sealed class PlaylistModule : Panel
     
     public PlaylistModule(OutputList<PlaylistOutput> playlists, SceneSelectorFactory sceneSelectorFactory)
     {
-        MinimumSize = new(400, 438);
+        MinimumSize = new(OutputModuleValues.MainWidth, 438);
         MaximumSize = MinimumSize with
         {
             Height = int.MaxValue

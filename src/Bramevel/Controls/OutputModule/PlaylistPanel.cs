@@ -42,8 +42,8 @@ public sealed class PlaylistPanel : Panel
         _playlist = playlist;
         
         BackColor = GlobalStatic.LocalColor.HeaderInactive;
-        MinimumSize = new(400, 528);
-        // Width is fixed at 400 and height may grow without limit.
+        MinimumSize = new(OutputModuleValues.MainWidth, 528);
+        // Width is fixed at MainWidth and height may grow without limit.
         MaximumSize = MinimumSize with
         {
             Height = int.MaxValue

@@ -16,7 +16,6 @@ public class PlaylistSelector : FlowLayoutPanel
 {
 	public Subject<PlaylistOutput> OutputSelected = new();
 	private List<SelectorButton> selectorButtonList = new();
-	private int selectedIndex;
 	private OutputList<PlaylistOutput> _outputs;
 	
 	public PlaylistSelector(OutputList<PlaylistOutput> outputs)

@@ -23,7 +23,7 @@ public sealed class PlaylistSequencePanel : FlowLayoutPanel
     {
         _sequence = sequence;
 
-        MinimumSize = new(400, 330);
+        MinimumSize = new(OutputModuleValues.MainWidth, 330);
         MaximumSize = MinimumSize with
         {
             Height = int.MaxValue
@@ -113,8 +113,8 @@ public sealed class PlaylistSequencePanel : FlowLayoutPanel
     /// </summary>
     public void Remove(SequenceItem item) => Remove(_viewPanels.First(x => x.Id == item.Id));
 
-    public void Move(SequenceItem item, int TargetIndex) => 
-        Controls.SetChildIndex(_viewPanels.First(x => x.Id == item.Id), TargetIndex);
+    public void Move(SequenceItem item, int targetIndex) => 
+        Controls.SetChildIndex(_viewPanels.First(x => x.Id == item.Id), targetIndex);
     
     /// <summary>
     /// Copies the list first, because Remove mutates _viewPanels.
