@@ -18,7 +18,7 @@ namespace Bramevel.Controls.SettingsPanel
     public class EncoderSettingsNvencSubPanel : UserControl, IEncoderSettingsSubPanel
     {
         private IContainer components;
-        private Label obsReplaySceneLabel;
+        private Label constantQualityLabel;
         private NumericUpDown constantQualityNumeric;
         
         public EncoderArgs.EncoderTypes EncoderType => EncoderArgs.EncoderTypes.Nvenc;
@@ -64,21 +64,21 @@ namespace Bramevel.Controls.SettingsPanel
         /// </summary>
         private void InitializeComponent()
         {
-            this.obsReplaySceneLabel = new System.Windows.Forms.Label();
+            this.constantQualityLabel = new System.Windows.Forms.Label();
             this.constantQualityNumeric = new System.Windows.Forms.NumericUpDown();
             ((System.ComponentModel.ISupportInitialize)(this.constantQualityNumeric)).BeginInit();
             this.SuspendLayout();
             // 
-            // obsReplaySceneLabel
+            // constantQualityLabel
             // 
-            this.obsReplaySceneLabel.AutoSize = true;
-            this.obsReplaySceneLabel.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.obsReplaySceneLabel.ForeColor = System.Drawing.Color.White;
-            this.obsReplaySceneLabel.Location = new System.Drawing.Point(77, 47);
-            this.obsReplaySceneLabel.Name = "obsReplaySceneLabel";
-            this.obsReplaySceneLabel.Size = new System.Drawing.Size(93, 13);
-            this.obsReplaySceneLabel.TabIndex = 60;
-            this.obsReplaySceneLabel.Text = "Constant Quality";
+            this.constantQualityLabel.AutoSize = true;
+            this.constantQualityLabel.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.constantQualityLabel.ForeColor = System.Drawing.Color.White;
+            this.constantQualityLabel.Location = new System.Drawing.Point(77, 47);
+            this.constantQualityLabel.Name = "constantQualityLabel";
+            this.constantQualityLabel.Size = new System.Drawing.Size(93, 13);
+            this.constantQualityLabel.TabIndex = 60;
+            this.constantQualityLabel.Text = "Constant Quality";
             // 
             // constantQualityNumeric
             // 
@@ -98,7 +98,7 @@ namespace Bramevel.Controls.SettingsPanel
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(68)))), ((int)(((byte)(67)))), ((int)(((byte)(68)))));
             this.Controls.Add(this.constantQualityNumeric);
-            this.Controls.Add(this.obsReplaySceneLabel);
+            this.Controls.Add(this.constantQualityLabel);
             this.Margin = new System.Windows.Forms.Padding(0);
             this.Name = "EncoderSettingsNvencSubPanel";
             this.Size = new System.Drawing.Size(300, 200);

@@ -12,7 +12,7 @@ namespace Bramevel.Controls.SettingsPanel
     public class EncoderSettingsX264SubPanel : UserControl, IEncoderSettingsSubPanel
     {
         private IContainer components;
-        private Label obsReplaySceneLabel;
+        private Label constantRateFactorLabel;
         private Label label1;
         private CheckBox threadLimitCheckBox;
         private NumericUpDown threadLimitNumeric;
@@ -78,7 +78,7 @@ namespace Bramevel.Controls.SettingsPanel
         /// </summary>
         private void InitializeComponent()
         {
-            this.obsReplaySceneLabel = new System.Windows.Forms.Label();
+            this.constantRateFactorLabel = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
             this.threadLimitCheckBox = new System.Windows.Forms.CheckBox();
             this.threadLimitNumeric = new System.Windows.Forms.NumericUpDown();
@@ -89,16 +89,16 @@ namespace Bramevel.Controls.SettingsPanel
             ((System.ComponentModel.ISupportInitialize)(this.constantRateFactorNumeric)).BeginInit();
             this.SuspendLayout();
             // 
-            // obsReplaySceneLabel
+            // constantRateFactorLabel
             // 
-            this.obsReplaySceneLabel.AutoSize = true;
-            this.obsReplaySceneLabel.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.obsReplaySceneLabel.ForeColor = System.Drawing.Color.White;
-            this.obsReplaySceneLabel.Location = new System.Drawing.Point(54, 47);
-            this.obsReplaySceneLabel.Name = "obsReplaySceneLabel";
-            this.obsReplaySceneLabel.Size = new System.Drawing.Size(115, 13);
-            this.obsReplaySceneLabel.TabIndex = 54;
-            this.obsReplaySceneLabel.Text = "Constant Rate Factor";
+            this.constantRateFactorLabel.AutoSize = true;
+            this.constantRateFactorLabel.Font = new System.Drawing.Font("Segoe UI", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.constantRateFactorLabel.ForeColor = System.Drawing.Color.White;
+            this.constantRateFactorLabel.Location = new System.Drawing.Point(54, 47);
+            this.constantRateFactorLabel.Name = "constantRateFactorLabel";
+            this.constantRateFactorLabel.Size = new System.Drawing.Size(115, 13);
+            this.constantRateFactorLabel.TabIndex = 54;
+            this.constantRateFactorLabel.Text = "Constant Rate Factor";
             // 
             // label1
             // 
@@ -178,7 +178,7 @@ namespace Bramevel.Controls.SettingsPanel
             this.Controls.Add(this.threadLimitNumeric);
             this.Controls.Add(this.threadLimitCheckBox);
             this.Controls.Add(this.label1);
-            this.Controls.Add(this.obsReplaySceneLabel);
+            this.Controls.Add(this.constantRateFactorLabel);
             this.Margin = new System.Windows.Forms.Padding(0);
             this.Name = "EncoderSettingsX264SubPanel";
             this.Size = new System.Drawing.Size(300, 200);
