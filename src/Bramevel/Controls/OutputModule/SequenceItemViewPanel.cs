@@ -89,7 +89,6 @@ namespace Bramevel.Controls.OutputModule
             AllowDrop = true;
             BackColor = GlobalStatic.LocalColor.HeaderInactive;
             Margin = new Padding(2, 1, 0, 0);
-            AllowDrop = true;
 
             _indexInSequenceLabel = new Label
             {
