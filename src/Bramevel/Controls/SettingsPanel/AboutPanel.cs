@@ -26,7 +26,7 @@ namespace Bramevel.Controls.SettingsPanel
         private PictureBox pictureBox1;
         private LinkLabel manualLinkLabel;
         private LinkLabel homePageLinkLabel;
-        private Label label2;
+        private Label contactLabel;
         private LinkLabel twitterLinkLabel;
         private CheckBox updateCheckBox;
 
@@ -41,7 +41,7 @@ namespace Bramevel.Controls.SettingsPanel
             // Placed 8 px under the contact text, since the designer layout does not include this
             // button.
             var licenseButton =
-                new Button("Open Source Licenses") { AutoSize = true, Location = new Point(label2.Left, label2.Bottom + 8) };
+                new Button("Open Source Licenses") { AutoSize = true, Location = new Point(contactLabel.Left, contactLabel.Bottom + 8) };
 
             // Created once and reused as a modal dialog on every click; disposed with the panel.
             var licensesForm = new AboutLicensesForm();
@@ -91,7 +91,7 @@ namespace Bramevel.Controls.SettingsPanel
             this.pictureBox1 = new PictureBox();
             this.manualLinkLabel = new LinkLabel();
             this.homePageLinkLabel = new LinkLabel();
-            this.label2 = new Label();
+            this.contactLabel = new Label();
             this.twitterLinkLabel = new LinkLabel();
             this.updateCheckBox = new CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
@@ -139,16 +139,16 @@ namespace Bramevel.Controls.SettingsPanel
             this.homePageLinkLabel.Text = "Homepage";
             this.homePageLinkLabel.LinkClicked +=
                 new LinkLabelLinkClickedEventHandler(this.homePageLinkLabel_LinkClicked);
-            this.label2.AutoSize = true;
-            this.label2.Font = new System.Drawing.Font("Segoe UI", 12F, System.Drawing.FontStyle.Regular,
+            this.contactLabel.AutoSize = true;
+            this.contactLabel.Font = new System.Drawing.Font("Segoe UI", 12F, System.Drawing.FontStyle.Regular,
                 System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label2.ForeColor = System.Drawing.Color.White;
-            this.label2.Location = new System.Drawing.Point(162, 204);
-            this.label2.MaximumSize = new System.Drawing.Size(180, 0);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(171, 126);
-            this.label2.TabIndex = 25;
-            this.label2.Text =
+            this.contactLabel.ForeColor = System.Drawing.Color.White;
+            this.contactLabel.Location = new System.Drawing.Point(162, 204);
+            this.contactLabel.MaximumSize = new System.Drawing.Size(180, 0);
+            this.contactLabel.Name = "contactLabel";
+            this.contactLabel.Size = new System.Drawing.Size(171, 126);
+            this.contactLabel.TabIndex = 25;
+            this.contactLabel.Text =
                 "Feel free to contact me with feature requests and bug reports\r\n\r\nTwitter:\r\nEmail: dev@vendor.example";
             this.twitterLinkLabel.AutoSize = true;
             this.twitterLinkLabel.Font = new System.Drawing.Font("Segoe UI", 12F, System.Drawing.FontStyle.Regular,
@@ -177,7 +177,7 @@ namespace Bramevel.Controls.SettingsPanel
                 ((int)(((byte)(68)))));
             this.Controls.Add(this.updateCheckBox);
             this.Controls.Add(this.twitterLinkLabel);
-            this.Controls.Add(this.label2);
+            this.Controls.Add(this.contactLabel);
             this.Controls.Add(this.homePageLinkLabel);
             this.Controls.Add(this.manualLinkLabel);
             this.Controls.Add(this.versionLabel);
