@@ -81,19 +81,19 @@ namespace Bramevel{
             {
                 // These folders are relative to the working directory and are created before any
                 // data is loaded from or saved to them.
-                if (!Directory.Exists("clips/"))
+                if (!Directory.Exists(GlobalStatic.CLIP_DIRECTORY))
                 {
-                    Directory.CreateDirectory("clips/");
+                    Directory.CreateDirectory(GlobalStatic.CLIP_DIRECTORY);
                 }
 
-                if (!Directory.Exists("clips/thumbnails/"))
+                if (!Directory.Exists(GlobalStatic.THUMBNAIL_DIRECTORY))
                 {
-                    Directory.CreateDirectory("clips/thumbnails/");
+                    Directory.CreateDirectory(GlobalStatic.THUMBNAIL_DIRECTORY);
                 }
 
-                if (!Directory.Exists("sequences/"))
+                if (!Directory.Exists(GlobalStatic.SEQUENCE_DIRECTORY))
                 {
-                    Directory.CreateDirectory("sequences/");
+                    Directory.CreateDirectory(GlobalStatic.SEQUENCE_DIRECTORY);
                 }
             }
 
