@@ -212,7 +212,7 @@ namespace Bramevel{
 
                 // The program actions must be registered before the default-hotkey pass below,
                 // because that pass reads them from commandHandler.ProgramActions.
-                this.PopulatePlaylistActions2();
+                this.RegisterProgramActions();
 
                 this.commandHandler.UserCommands = this.settings.UserCommands;
                 this.settings.UserCommands.ForEach(this.commandHandler.PopulateCommandActions);
@@ -970,7 +970,7 @@ namespace Bramevel{
                 this.commandHandler.Add(action);
             });
         }
-        void PopulatePlaylistActions2()
+        void RegisterProgramActions()
         {
             var actions = new List<global::ZalroRo.ProgramAction>();
             // A playlist number comes as a boxed int from the picker and as a boxed long from
