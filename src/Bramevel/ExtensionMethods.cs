@@ -23,8 +23,8 @@ namespace Bramevel
             else
                 action();
         }
-        public static void SetEnabled(this Control target, bool x) => InvokeIfRequired(target, () => target.Enabled = x);
-        public static void SetVisible(this Control target, bool x) => InvokeIfRequired(target, () => target.Visible = x);
+        public static void SetEnabled(this Control target, bool enabled) => InvokeIfRequired(target, () => target.Enabled = enabled);
+        public static void SetVisible(this Control target, bool visible) => InvokeIfRequired(target, () => target.Visible = visible);
         public static void SetText(this Control target, string text) => InvokeIfRequired(target, () => target.Text = text);
         public static void InvokeHide(this Control target) => InvokeIfRequired(target, target.Hide);
         public static void DisposeWith(this IDisposable disposable, List<IDisposable> disposables) => disposables.Add(disposable);
