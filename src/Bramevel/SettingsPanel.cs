@@ -396,8 +396,8 @@ namespace Bramevel
 
         private void obsEnableCheckBox_CheckedChanged(object sender, EventArgs e)
         {
-            var OW = settings.ObsWebsocket;
-            OW.Enabled = obsAddressLabel.Enabled = obsAddressTextBox.Enabled = obsPortLabel.Enabled = obsPortNumericUpDown.Enabled = 
+            var obsWebsocket = settings.ObsWebsocket;
+            obsWebsocket.Enabled = obsAddressLabel.Enabled = obsAddressTextBox.Enabled = obsPortLabel.Enabled = obsPortNumericUpDown.Enabled = 
                 obsPasswordLabel.Enabled = obsPasswordTextBox.Enabled = obsReplaySceneLabel.Enabled = obsReplaySceneTextBox.Enabled = 
                 obsEnableCheckBox.Checked;
 
