@@ -81,19 +81,19 @@ namespace Bramevel{
             {
                 // These folders are relative to the working directory and are created before any
                 // data is loaded from or saved to them.
-                if (!Directory.Exists("clips/"))
+                if (!Directory.Exists(GlobalStatic.CLIP_DIRECTORY))
                 {
-                    Directory.CreateDirectory("clips/");
+                    Directory.CreateDirectory(GlobalStatic.CLIP_DIRECTORY);
                 }
 
-                if (!Directory.Exists("clips/thumbnails/"))
+                if (!Directory.Exists(GlobalStatic.THUMBNAIL_DIRECTORY))
                 {
-                    Directory.CreateDirectory("clips/thumbnails/");
+                    Directory.CreateDirectory(GlobalStatic.THUMBNAIL_DIRECTORY);
                 }
 
-                if (!Directory.Exists("sequences/"))
+                if (!Directory.Exists(GlobalStatic.SEQUENCE_DIRECTORY))
                 {
-                    Directory.CreateDirectory("sequences/");
+                    Directory.CreateDirectory(GlobalStatic.SEQUENCE_DIRECTORY);
                 }
             }
 
@@ -212,7 +212,7 @@ namespace Bramevel{
 
                 // The program actions must be registered before the default-hotkey pass below,
                 // because that pass reads them from commandHandler.ProgramActions.
-                this.PopulatePlaylistActions2();
+                this.RegisterProgramActions();
 
                 this.commandHandler.UserCommands = this.settings.UserCommands;
                 this.settings.UserCommands.ForEach(this.commandHandler.PopulateCommandActions);
@@ -970,7 +970,7 @@ namespace Bramevel{
                 this.commandHandler.Add(action);
             });
         }
-        void PopulatePlaylistActions2()
+        void RegisterProgramActions()
         {
             var actions = new List<global::ZalroRo.ProgramAction>();
             // A playlist number comes as a boxed int from the picker and as a boxed long from
