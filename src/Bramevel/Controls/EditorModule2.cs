@@ -97,7 +97,7 @@ namespace Bramevel.Controls
 
             Controls.Add(_timeline);
 
-            _timeline.PositionChanged.Subscribe(position => PlayerPositionChanged(position));
+            _timeline.PositionChanged.Subscribe(position => SeekPlayer(position));
             _timeline.InCursorMoved
                 .Where(_ => Clip != null)
                 .Subscribe(p => ActiveIn = GetTimeSpan(p));
@@ -176,7 +176,7 @@ namespace Bramevel.Controls
                 // Taken before the seek restarts the timer, so a request stored after that stays.
                 var position = _deferredPosition.Value;
                 _deferredPosition = null;
-                PlayerPositionChanged(position);
+                SeekPlayer(position);
             });
         }
         private void UpdateTimeLabels()
@@ -187,15 +187,15 @@ namespace Bramevel.Controls
             }
             
             // When no point is set, In shows zero and Out shows the full clip duration.
-            inLabel.SetText("In: " + FormattedTime(TimeSpan.Zero.ToString("mm\\:ss\\.ff"), ActiveIn));
-            outLabel.SetText("Out: " + FormattedTime(Clip.Duration.ToString("mm\\:ss\\.ff"), ActiveOut));
-            cursorPositionLabel.SetText(FormattedTime(TimeSpan.Zero.ToString("mm\\:ss\\.ff"), TimeSpan.FromMilliseconds(_player.Time)));
+            inLabel.SetText("In: " + FormattedTime(TimeSpan.Zero.ToString(GlobalStatic.EDITOR_TIMESPAN_FORMAT), ActiveIn));
+            outLabel.SetText("Out: " + FormattedTime(Clip.Duration.ToString(GlobalStatic.EDITOR_TIMESPAN_FORMAT), ActiveOut));
+            cursorPositionLabel.SetText(FormattedTime(TimeSpan.Zero.ToString(GlobalStatic.EDITOR_TIMESPAN_FORMAT), TimeSpan.FromMilliseconds(_player.Time)));
         }
         /// <summary>
         /// Shows only minutes, seconds and hundredths; for example, 75.5 s gives "01:15.50". The
         /// default text is used when ts is null.
         /// </summary>
-        internal static string FormattedTime(string defaultText, TimeSpan? ts) => ts?.ToString("mm\\:ss\\.ff") ?? defaultText;
+        internal static string FormattedTime(string defaultText, TimeSpan? ts) => ts?.ToString(GlobalStatic.EDITOR_TIMESPAN_FORMAT) ?? defaultText;
         private void UpdateTrimLabel()
         {
             trimSetLabel.SetText($"Trim {_activeTrimSet + 1}/{Clip.TrimSets.Count}");
@@ -214,8 +214,7 @@ namespace Bramevel.Controls
             _activeTrimSet = 0;
 
             Clip = clip;
-            Uri uri = new Uri(Clip.FullPath);
-            _player.Media = new Media(_vlc, uri);
+            _player.Media = new Media(_vlc, new Uri(Clip.FullPath));
 
             // Clips are played without sound.
             _player.Media.AddOption(":no-audio");
@@ -233,7 +232,7 @@ namespace Bramevel.Controls
 
             clipIndexLabel.SetText(clip.Index.ToString());
             clipNameLabel.SetText(clip.CustomName);
-            clipDurationLabel.SetText(clip.Duration.ToString("mm\\:ss\\.ff"));
+            clipDurationLabel.SetText(clip.Duration.ToString(GlobalStatic.EDITOR_TIMESPAN_FORMAT));
 
             UpdateTrimLabel();
 
@@ -254,10 +253,10 @@ namespace Bramevel.Controls
 
             clipIndexLabel.SetText("0");
             clipNameLabel.SetText("N\\A");
-            clipDurationLabel.SetText(TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
-            inLabel.SetText("In: " + TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
-            outLabel.SetText("Out: " + TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
-            cursorPositionLabel.SetText(TimeSpan.Zero.ToString("mm\\:ss\\.ff"));
+            clipDurationLabel.SetText(TimeSpan.Zero.ToString(GlobalStatic.EDITOR_TIMESPAN_FORMAT));
+            inLabel.SetText("In: " + TimeSpan.Zero.ToString(GlobalStatic.EDITOR_TIMESPAN_FORMAT));
+            outLabel.SetText("Out: " + TimeSpan.Zero.ToString(GlobalStatic.EDITOR_TIMESPAN_FORMAT));
+            cursorPositionLabel.SetText(TimeSpan.Zero.ToString(GlobalStatic.EDITOR_TIMESPAN_FORMAT));
         }
         public void TogglePlayback()
         {
@@ -668,7 +667,7 @@ namespace Bramevel.Controls
         #endregion
 
 
-        private void PlayerPositionChanged(float position)
+        private void SeekPlayer(float position)
         {
             // Seeks are throttled: the first request applies at once and starts an 80 ms one-shot
             // timer, and requests arriving while it runs only overwrite the pending value, so the
