@@ -23,7 +23,7 @@ namespace Bramevel.Controls
         public void Show(Image thumbnail, TimeSpan duration)
         {
             thumbnailPictureBox.Image = thumbnail;
-            durationLabel.Text = duration.ToString(@"mm\:ss");
+            durationLabel.Text = duration.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT);
         }
 
         public void Hide()

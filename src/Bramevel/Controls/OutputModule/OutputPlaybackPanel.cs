@@ -75,7 +75,7 @@ namespace Bramevel.Controls.OutputModule
 
 			#region Rx events
 			// Format "mm\:ss" drops hours, so lengths of an hour or more wrap around.
-			output.WhenAnyValue(x => x.OutputFile.Duration).Select(t => t.ToString(@"mm\:ss")).BindTo(durationLabel, l => l.Text);
+			output.WhenAnyValue(x => x.OutputFile.Duration).Select(t => t.ToString(DURATION_TIMESPAN_FORMAT)).BindTo(durationLabel, l => l.Text);
 			output.WhenAnyValue(x => x.AutomaticPlayback).Select(x => x ? (LocalColor.OnColor, LocalColor.OnText) : (LocalColor.OffColor, LocalColor.OffText))
 			.Subscribe(x =>
 			{

@@ -231,7 +231,7 @@ public sealed class PlaylistPanel : Panel
             
             sequence.DurationUpdated
                 .Where(x => _playlist.Sequence.Items.Any())
-                .Select(x => x.ToString(@"mm\:ss"))
+                .Select(x => x.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT))
                 .Select(x => _playlist.Sequence.Encoded ? x : "~" + x)
                 .Subscribe(OnDurationUpdated)
                 .DisposeWith(_sequenceSubscriptions);
@@ -266,7 +266,7 @@ public sealed class PlaylistPanel : Panel
             // item", and "items" for every other count including 0.
             void OnItemCountUpdated(int x) => _itemCountLabel?.SetText($"{_playlist.Sequence.Items.Count} item{(_playlist.Sequence.Items.Count is not 1 ? "s" : string.Empty)}");
 
-            void OnDurationUpdatedZero(TimeSpan x) => _durationLabel?.SetText($"00:00");
+            void OnDurationUpdatedZero(TimeSpan x) => _durationLabel?.SetText("00:00");
             
             void OnDurationUpdated(string x) => _durationLabel?.SetText(x);
         }

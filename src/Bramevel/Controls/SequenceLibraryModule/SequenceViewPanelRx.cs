@@ -141,7 +141,7 @@ namespace Bramevel.Controls.SequenceLibraryModule
 			});
 			// Format "mm\:ss" drops hours: a duration of 1:02:05 shows as "02:05".
 			sequence.WhenAnyValue(x => x.Duration)
-				.Select(x => x.ToString(@"mm\:ss"))
+				.Select(x => x.ToString(DURATION_TIMESPAN_FORMAT))
 			.Subscribe(x =>
 			{
 				durationLabel.InvokeIfRequired(() => durationLabel.Text = x);
