@@ -34,8 +34,6 @@ public sealed class PlaylistModule : Panel
             BackColor = GlobalStatic.LocalColor.HeaderInactive
         };
 
-        _ = new OutputProcessButton();
-
         BackColor = GlobalStatic.LocalColor.HeaderInactive;
         Margin = new(0, 0, 0, 0);
         Padding = new(0, 0, 0, 0);
