@@ -85,7 +85,7 @@ namespace Bramevel.Controls.SettingsPanel
             args.WhenAnyValue(x => x.BitrateMaxEnabled).BindTo(bitrateMaxNumeric, nm => nm.Enabled);
 
             bitrateMaxNumeric.Events().ValueChanged.Subscribe(_ 
-                => args.BitrateMax = (int) (bitrateMaxNumeric.Value));
+                => args.BitrateMax = (int) bitrateMaxNumeric.Value);
                 
             // A stored value above 90000 or below 0 throws when pushed into the control. The value
             // is in Kbps, per the label.

@@ -33,16 +33,16 @@ namespace Bramevel.Controls.SettingsPanel
             Visible = false;
             
             constantRateFactorNumeric.Events().ValueChanged.Subscribe(_ =>
-                args.X264ConstantRateFactor = (int) (constantRateFactorNumeric.Value));
+                args.X264ConstantRateFactor = (int) constantRateFactorNumeric.Value);
             presetComboBox.Events().SelectedIndexChanged.Subscribe(_ 
-                => args.X264Preset = (EncoderArgs.X264Presets) (presetComboBox.SelectedIndex));
+                => args.X264Preset = (EncoderArgs.X264Presets) presetComboBox.SelectedIndex);
 
             // Only the flag is written here. The numeric's Enabled state comes back through the
             // args subscription below.
             threadLimitCheckBox.Events().CheckedChanged.Subscribe(_ 
                 => args.X264ThreadLimitEnabled = threadLimitCheckBox.Checked);
             threadLimitNumeric.Events().ValueChanged.Subscribe(_ 
-                => args.X264ThreadLimit = (int) (threadLimitNumeric.Value));
+                => args.X264ThreadLimit = (int) threadLimitNumeric.Value);
             
             // The initial emissions replace the designer defaults (17 for rate factor, 12 for
             // threads). Values outside the default 0 to 100 range throw on assignment.
