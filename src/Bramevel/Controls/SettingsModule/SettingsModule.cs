@@ -11,7 +11,7 @@ namespace Bramevel.Controls.SettingsModule
 {
     public class SettingsModule : SettingsForm
     {
-        public void Initialize(Settings settings, ObsSceneSwitcher obsPlayback, CommandHandler commandHandler)
+        public void Initialize(Settings settings, ObsSceneSwitcher obsSceneSwitcher, CommandHandler commandHandler)
         {
             Size size = new Size(481, 392);
             // All panels but the hotkey and about panels are forced to 481x392; those two keep
@@ -21,7 +21,7 @@ namespace Bramevel.Controls.SettingsModule
                 new LibrarySubPanel(settings){Size = size},
                 new EncoderSettingsPanel(settings.Encoder){Size = size},
                 new PlaybackSettingsPanel(settings.Playback){Size = size},
-                new WebsocketSettingsPanel(settings, obsPlayback){Size = size},
+                new WebsocketSettingsPanel(settings, obsSceneSwitcher){Size = size},
                 new HotkeySettingsPanel(commandHandler.ProgramActions, settings.Hotkeys),
                 new CommandsSubPanel(settings.UserCommands, commandHandler){Size = size},
                 new AboutPanel(settings)
