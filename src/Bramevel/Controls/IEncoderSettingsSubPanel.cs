@@ -2,9 +2,9 @@ namespace Bramevel.Controls;
 
 public interface IEncoderSettingsSubPanel
 {
+	EncoderArgs.EncoderTypes EncoderType { get; }
 	/// <summary>
 	/// Visible matches Control.Visible, so a control gets it without writing it.
 	/// </summary>
-	EncoderArgs.EncoderTypes EncoderType { get; }
 	bool Visible { get; set; }
 }
