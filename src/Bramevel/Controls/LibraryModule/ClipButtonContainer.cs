@@ -43,14 +43,14 @@ namespace Bramevel.Controls.LibraryModule
 
       public void RemoveClipPage(Category category)
       {
-         var result = _clipButtonPages.FirstOrDefault(p => p.Category == category);
-         if (result == null)
+         var page = _clipButtonPages.FirstOrDefault(p => p.Category == category);
+         if (page == null)
             return;
 
-         _clipButtonPages.Remove(result);
+         _clipButtonPages.Remove(page);
          // Disposing a control also takes it out of its parent's Controls, so it is not removed
          // from Controls here.
-         result.Dispose();
+         page.Dispose();
       }
 
       public void AddClipView(ClipView clip)
