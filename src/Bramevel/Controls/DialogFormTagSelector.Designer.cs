@@ -61,7 +61,7 @@ public class DialogFormTagSelector : Form {
         _currentClip = clip;
         Location     = location;
         Show();
-        // Position of dialog was changing on some PCs after show, setting one again for consistanceco
+        // Position of dialog was changing on some PCs after show, setting one again for consistency
         Location = location;
     }
 }
