@@ -109,7 +109,7 @@ public class ClipButtonPage : FlowLayoutPanel
 
     public Panel GetClipView(ClipView clip)
     {
-        // Any mode other than Details falls back to thumbnails.
+        // Any mode other than List falls back to thumbnails.
         return _viewMode switch
         {
             ViewMode.List => clip.TextView,
