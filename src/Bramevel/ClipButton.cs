@@ -132,7 +132,7 @@ namespace Bramevel
                 // Trimmed length is (OutPoint or Duration) minus (InPoint or zero); with only
                 // InPoint 00:10 on a 01:30 clip it shows 01:20. Minutes wrap past an hour with
                 // "mm".
-                string cut = (clip.InPoint != null || clip.OutPoint != null) ? ((clip.OutPoint ?? clip.Duration) - (clip.InPoint ?? TimeSpan.Zero)).ToString("mm\\:ss") : clip.Duration.ToString("mm\\:ss");
+                string cut = (clip.InPoint != null || clip.OutPoint != null) ? ((clip.OutPoint ?? clip.Duration) - (clip.InPoint ?? TimeSpan.Zero)).ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT) : clip.Duration.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT);
 
                 durationLabel.Text = cut;
                 // Purple marks a clip with any trim point set, even if the trimmed length equals

@@ -97,11 +97,11 @@ public class ClipList : RxList<Clip>
     public void RemoveClip(Clip clip)
     {
         //Delete the thumbnail
-        File.Delete(@"clips/thumbnails/" + Path.GetFileNameWithoutExtension(clip.FileName) + ".png");
+        File.Delete(GlobalStatic.THUMBNAIL_DIRECTORY + Path.GetFileNameWithoutExtension(clip.FileName) + ".png");
 
         //If not a link, delete the video file
         if (clip.FileLocation == FileLocation.Internal)
-            File.Delete(@"clips/" + clip.FileName);
+            File.Delete(GlobalStatic.CLIP_DIRECTORY + clip.FileName);
 
         Remove(clip);
     }

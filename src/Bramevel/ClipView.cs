@@ -77,7 +77,7 @@ namespace Bramevel
                 .Switch()
                 .Subscribe(x =>
                     viewPanel.DurationLabel.InvokeIfRequired(() =>
-                        viewPanel.DurationLabel.Text = _clip.CutDuration.ToString("mm\\:ss") + (_clip.IsCut ? "✂" : string.Empty)));
+                        viewPanel.DurationLabel.Text = _clip.CutDuration.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT) + (_clip.IsCut ? "✂" : string.Empty)));
 
             new List<Control>
             {
