@@ -22,7 +22,7 @@ namespace Bramevel
         public static void ClipTrim(Clip clip)
         {
             TimeSpan? duration = (clip.OutPoint ?? clip.Duration) - (clip.InPoint ?? TimeSpan.Zero);
-            var input = "clips/" + clip.FileName;
+            var input = GlobalStatic.CLIP_DIRECTORY + clip.FileName;
 
             FfmpegRun($"-ss {clip.InPoint ?? TimeSpan.Zero} -i \"{input}\" -t {duration} -c copy -avoid_negative_ts 1 -y \"clips\\_working\\trimmed_{clip.FileName}\"");
         }
@@ -45,11 +45,11 @@ namespace Bramevel
                     fileList += $"file 'clips/_working/trimmed_{clip.FileName}'" + Environment.NewLine;
                 }
             }
-            System.IO.File.WriteAllText(@"clips/_concat.txt", fileList);
+            File.WriteAllText(@"clips/_concat.txt", fileList);
             // -safe 0 lets the concat demuxer accept these paths. -c copy needs all clips to share
             // codec settings.
             FfmpegRun(@"-f concat -safe 0 -i ""clips\_concat.txt"" -c copy -y ""clips\_working\concat.mkv""");
-            System.IO.File.Delete("clips/_concat.txt");
+            File.Delete("clips/_concat.txt");
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Bramevel
                 // Each clip adds its length minus the 0.6s overlap.
                 offset = offset + (clip.Duration - TimeSpan.FromMilliseconds(600));
                 xfade += $"xfade=transition={transitions[n]}:duration=0.6:offset={offset.TotalSeconds.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)}";
-                afade += $"acrossfade=d=0.6";
+                afade += "acrossfade=d=0.6";
                 n++;
             }
 
@@ -111,7 +111,7 @@ namespace Bramevel
                     slowPercent = "1.6";
                     break;
             }
-            FfmpegRun($"-i \"{inputPath}\" " + (nvencEnabled ? $"-c:v h264_nvenc -cq:v 19 -maxrate:v 10000k" : "") + $" -filter:v \"setpts={slowPercent}*PTS\" -an -y \"clips\\_working\\slow.mkv\"");
+            FfmpegRun($"-i \"{inputPath}\" " + (nvencEnabled ? "-c:v h264_nvenc -cq:v 19 -maxrate:v 10000k" : "") + $" -filter:v \"setpts={slowPercent}*PTS\" -an -y \"clips\\_working\\slow.mkv\"");
         }
 
         public static void ClipMute(string inputPath, string outputPath)
@@ -144,7 +144,7 @@ namespace Bramevel
             {
                 // Thumbnails are named after the clip's base name, so only clips without one are
                 // encoded.
-                if (!System.IO.File.Exists(GlobalStatic.THUMBNAIL_DIRECTORY + Path.GetFileNameWithoutExtension(clip.FileName) + ".png"))
+                if (!File.Exists(GlobalStatic.THUMBNAIL_DIRECTORY + Path.GetFileNameWithoutExtension(clip.FileName) + ".png"))
                     GenerateThumbnail(clip.FullPath);
             }
         }
@@ -251,7 +251,7 @@ namespace Bramevel
             if (checkForErrors)
             {
                 string output = process.StandardError.ReadToEnd();
-                System.IO.File.WriteAllText("error.txt", output);
+                File.WriteAllText("error.txt", output);
             }
         }
     }

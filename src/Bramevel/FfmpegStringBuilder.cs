@@ -290,7 +290,7 @@ namespace Bramevel
                 else
                 {
                     ret = ret + " -map:a " + "\"" + endPadAudio + "\"";
-                    ret += (mute ? $" -fflags +shortest -max_interleave_delta 0" : " -shortest");
+                    ret += mute ? " -fflags +shortest -max_interleave_delta 0" : " -shortest";
                 }
 
                 return ret;
