@@ -35,11 +35,11 @@ namespace Bramevel
         private SolidBrush rectBrush = new SolidBrush(Color.DarkGray);
         #endregion
 
-        public ClipEditor(Settings s)
+        public ClipEditor(Settings settings)
         {
             InitializeComponent();
 
-            settings = s;
+            this.settings = settings;
 
             //load all modules
             Core.Initialize("bin\\libvlc");
@@ -173,13 +173,12 @@ namespace Bramevel
 
             // Maps time to pixels. Width 512, cursorTime 5000 ms, duration 20000 ms gives x 128.
             var cursorXFloat = timelinePanel.Width * (cursorTime / (float)player.Media.Duration);
-            var cursor = new Point((int)cursorXFloat, 0);
 
             g.Clear(Color.FromArgb(47, 47, 47));
 
             DrawClipDurationRectangle();
 
-            g.FillRectangle(cursorBrush, new Rectangle(cursor.X, 0, 1, 38));
+            g.FillRectangle(cursorBrush, new Rectangle((int)cursorXFloat, 0, 1, 38));
 
         }
 
@@ -190,14 +189,14 @@ namespace Bramevel
             // gives 51.
             var inPx = (int)(clip.InPoint != null ? (clip.InPoint.Value.TotalMilliseconds / player.Media.Duration) * timelinePanel.Width : 0);
 
-            // durationPx is the x of the out point, or the right edge when there is none. The band
+            // outPx is the x of the out point, or the right edge when there is none. The band
             // width is that x minus inPx. Example: out 10000 ms gives 256, so the width is 205.
-            var durationFloat = clip.OutPoint != null ?
+            var outXFloat = clip.OutPoint != null ?
                 (clip.OutPoint.Value.TotalMilliseconds / player.Media.Duration) * timelinePanel.Width :
                 timelinePanel.Width;
-            var durationPx = (int)durationFloat;
+            var outPx = (int)outXFloat;
 
-            var rect = new Rectangle(inPx, 0, (durationPx - inPx), 37);
+            var rect = new Rectangle(inPx, 0, outPx - inPx, 37);
 
             g.FillRectangle(rectBrush, rect);
         }

@@ -156,7 +156,7 @@ namespace Bramevel
             // TimeSpan.ToString() gives "hh:mm:ss.fffffff" once there is a fraction, e.g.
             // "00:01:23.4560000" becomes "01:23.456"; a whole-second value like "00:00:05" is
             // under 12 characters and is shown as is.
-            cursorPositionLabel.Text = time.ToString().Length < 12 ? time.ToString() : $"{time.ToString().Substring(3, 9)}";
+            cursorPositionLabel.Text = time.ToString().Length < 12 ? time.ToString() : time.ToString().Substring(3, 9);
         }
 
         private void DrawVideoTimeline()
@@ -164,10 +164,9 @@ namespace Bramevel
             // Media.Duration is in milliseconds; cursorTime = 5000 of 20000 on a 512 px panel puts the
             // cursor at x = 128.
             float pixelPos = timelinePanel.Width * ((float)cursorTime / _player.Media.Duration);
-            Point point = new Point((int)pixelPos, 0);
             g.Clear(Color.FromArgb(47, 47, 47));
             DrawClipDurationRectangle();
-            g.FillRectangle(cursorBrush, new Rectangle(point.X, 0, 1, 38));
+            g.FillRectangle(cursorBrush, new Rectangle((int)pixelPos, 0, 1, 38));
         }
 
         private void DrawClipDurationRectangle()
