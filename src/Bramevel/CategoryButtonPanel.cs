@@ -14,11 +14,11 @@ namespace Bramevel
         /// The subscriptions below are never removed, so this panel lives as long as the settings
         /// it watches.
         /// </summary>
-        public CategoryButtonPanel(ClipList c, Settings s)
+        public CategoryButtonPanel(ClipList clips, Settings settings)
         {
             Margin = new Padding(0, 0, 0, 0);
-            clips = c;
-            settings = s;
+            this.clips = clips;
+            this.settings = settings;
 
             settings.ActiveCategoryChanged += (sender, e) => {
                 SetActiveButton();
@@ -82,9 +82,7 @@ namespace Bramevel
         /// </summary>
         private bool AppendOutput()
         {
-            if (settings.NumberOfOutputs > 1) return true;
-
-            return false;
+            return settings.NumberOfOutputs > 1;
         }
 
         private void GenerateCategoryButtons()

@@ -31,7 +31,7 @@ namespace Bramevel
             Margin = new Padding(0, 1, 0, 0);
 
             // Only outputs with Id above 1 show a number.
-            var outputLabel = new Label() { Size = new Size(70, 20), Font = new Font("Arial", 10, FontStyle.Bold), ForeColor = Color.White, Text = ("Output " + (output.Id > 1 ? output.Id.ToString() : "")), Location = new Point(10, 8) };
+            var outputLabel = new Label() { Size = new Size(70, 20), Font = new Font("Arial", 10, FontStyle.Bold), ForeColor = Color.White, Text = "Output " + (output.Id > 1 ? output.Id.ToString() : ""), Location = new Point(10, 8) };
             Controls.Add(outputLabel);
 
             messageLabel = new Label() { Size = new Size(180, 20), Font = new Font("Arial", 10, FontStyle.Regular), ForeColor = Color.White, Location = new Point(90, 5), TextAlign = ContentAlignment.MiddleLeft, Text = "" };
