@@ -60,7 +60,7 @@ namespace ZalroRo {
         public async void Execute(UserCommand command) {
             // Sequential: each action finishes before the next starts. This is async void, so
             // callers can't await the whole command.
-            foreach (var x in command.Actions) await x.Run();
+            foreach (var userAction in command.Actions) await userAction.Run();
         }
     }
 }
