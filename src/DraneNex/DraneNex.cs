@@ -269,12 +269,12 @@ namespace DraneNex
             // ------------------------
 
             var ffmpegSelectVideo =
-                ((ConcatFilterRequired() && !CrossfadeRequired()) ?
+                ConcatFilterRequired() && !CrossfadeRequired() ?
                 $"-map:v [concat]" :
-                (!FilterComplexRequired()) ?
+                !FilterComplexRequired() ?
                 $"-map:v 0:v" :
-                (inputs.Last().VideoPad == "[0:v]") ?
-                $"-map:v 0:v" : $"-map:v {inputs.Last().VideoPad}");
+                inputs.Last().VideoPad == "[0:v]" ?
+                $"-map:v 0:v" : $"-map:v {inputs.Last().VideoPad}";
 
             // ------------------------
             // final FFmpeg command
@@ -467,7 +467,7 @@ namespace DraneNex
         /// </summary>
         internal static string GetXFadeDuration(
             InputFile input)
-        => (((decimal)(input.CrossfadeDuration)) / 1000)
+        => ((decimal)input.CrossfadeDuration / 1000)
             .ToString(CultureInfo.InvariantCulture);
 
         enum AudioMode
