@@ -628,8 +628,8 @@ namespace DraneNex
         {
             foreach (var entries in filters)
             {
-                // IndexOf finds the first equal list, so two inputs with no entries share the
-                // first one's index.
+                // IndexOf compares the lists by reference, and each input has a list of its own, so
+                // this is the input's position.
                 string videoPad = $"[{filters.IndexOf(entries)}:v]";
                 string audioPad = $"[{filters.IndexOf(entries)}:a]";
 
