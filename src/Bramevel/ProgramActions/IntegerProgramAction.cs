@@ -23,7 +23,7 @@ namespace Bramevel.ProgramActions
 
         public DataInputWidget GetWidget()
         {
-            return (DataInputWidget) Activator.CreateInstance(typeof(IntegerInput));
+            return new IntegerInput();
         }
 
         public async Task Run(object value)

@@ -26,9 +26,9 @@ namespace Bramevel.ProgramActions
 
         public DataInputWidget GetWidget()
         {
-            return (DataInputWidget) Activator.CreateInstance(_enableCurrentPlaylistOption
-                ? typeof(PlaylistInputWithCurrent)
-                : typeof(PlaylistInput));
+            return _enableCurrentPlaylistOption
+                ? new PlaylistInputWithCurrent()
+                : new PlaylistInput();
         }
 
         public async Task Run(object value)
