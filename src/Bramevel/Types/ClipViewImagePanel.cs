@@ -80,7 +80,7 @@ namespace Bramevel.Types
             };
             // Sends the clip's current tag with the label's screen position, so a selector can
             // open there.
-            TagLabel.ChildMouseClick.Subscribe(_ => TagSelectorRequested.OnNext((clip.Tag, ClickPointOfTagLabelChild())));
+            TagLabel.ChildMouseClick.Subscribe(_ => TagSelectorRequested.OnNext((clip.Tag, TagLabelScreenLocation())));
 
             HeaderPanel.Controls.AddRange(new Control[] { OrderLabel, NameLabel });
             // TagLabel is added before the thumbnail, so it stays above it in z-order.
@@ -89,7 +89,7 @@ namespace Bramevel.Types
             clip.WhenAnyValue(x => x.CustomName).BindTo(NameLabel, l => l.Text);
             return;
 
-            Point ClickPointOfTagLabelChild()
+            Point TagLabelScreenLocation()
             {
                 // TagLabel.Location is relative to this panel, so converting through the panel
                 // gives its screen position.

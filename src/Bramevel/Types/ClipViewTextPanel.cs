@@ -32,9 +32,9 @@ namespace Bramevel.Types
 
             // A tag click emits the clip's tag with the tag label's screen position, so a selector
             // can open at the tag.
-            TagLabel.ChildMouseClick.Subscribe(_ => TagSelectorRequested.OnNext((clip.Tag,PointContextMenu())));
+            TagLabel.ChildMouseClick.Subscribe(_ => TagSelectorRequested.OnNext((clip.Tag,TagLabelScreenLocation())));
 
-            Point PointContextMenu() => new Point(this.PointToScreen(this.TagLabel.Location).X, this.PointToScreen(TagLabel.Location).Y);
+            Point TagLabelScreenLocation() => new Point(this.PointToScreen(this.TagLabel.Location).X, this.PointToScreen(TagLabel.Location).Y);
 
             // Only non-null in points reach the label, so a cleared in point leaves the last text
             // shown. Out point updates pass null through and blank the label.
