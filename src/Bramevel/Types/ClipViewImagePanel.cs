@@ -61,7 +61,7 @@ namespace Bramevel.Types
                 Location = new Point(95, 93),
                 TextAlign = ContentAlignment.TopRight,
                 ForeColor = Color.White,
-                Text = clip.Duration.ToString("mm\\:ss"),
+                Text = clip.Duration.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT),
             };
 
             // 128 px wide fills the client area inside the single-pixel border on each side.

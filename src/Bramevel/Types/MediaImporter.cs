@@ -195,7 +195,7 @@ namespace Bramevel.Types
             string copyDestinationLibraryFileName = CreateDestinationFileName(clipId, sourceFullPath);
 
             // Store file path in 'clips' subdir relative to application path
-            string storedFilePath = "clips/" + copyDestinationLibraryFileName;
+            string storedFilePath = GlobalStatic.CLIP_DIRECTORY + copyDestinationLibraryFileName;
 
             // Reset before starting the timer, otherwise a flag left by an earlier timeout would
             // end this wait at once.
@@ -264,7 +264,7 @@ namespace Bramevel.Types
         /// Hyphens replace colons in the time because Windows file names cannot contain colons. The
         /// name ends with the first 6 characters of the Id and the source extension.
         /// </summary>
-        private static string CreateDestinationFileName(Guid clipId, string sourceFullPath) => DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss ") + clipId.ToString().Substring(0, 6) + Path.GetExtension(sourceFullPath);
+        private static string CreateDestinationFileName(Guid clipId, string sourceFullPath) => DateTime.Now.ToString(GlobalStatic.FILE_NAME_DATE_FORMAT) + clipId.ToString().Substring(0, 6) + Path.GetExtension(sourceFullPath);
         #endregion
     }
 }

@@ -70,13 +70,13 @@ namespace Bramevel.Types
             inputFiles.ForEach(x => x.Parent = inputFiles);
             
             // Store file path in 'sequences' subdirectory relative to application path
-            string destinationFile = sequence.FileName ??= sequence.Created.ToString("yyyy-MM-dd HH-mm-ss ") + sequence.Id.ToString().Substring(0, 6) + ".mkv";
+            string destinationFile = sequence.FileName ??= sequence.Created.ToString(GlobalStatic.FILE_NAME_DATE_FORMAT) + sequence.Id.ToString().Substring(0, 6) + ".mkv";
 
             // The file name is assigned only when unset, so re-encoding a sequence writes to the
             // same file under "sequences/". The playlist's args bring its mute and music settings;
             // a sequence without a playlist (the replay's) gets defaults. On failure both flags
             // are restored so later requests are accepted.
-            if (!await Methods.FFmpegProcessMedia(inputFiles, sequence.Playlist?.Args ?? new OutputArgs(), _encoderArgs, "sequences/" + destinationFile, runSynchronously))
+            if (!await Methods.FFmpegProcessMedia(inputFiles, sequence.Playlist?.Args ?? new OutputArgs(), _encoderArgs, GlobalStatic.SEQUENCE_DIRECTORY + destinationFile, runSynchronously))
             {
                 sequence.Processing = false;
                 ProcessorReady = true;

@@ -36,7 +36,7 @@ namespace Bramevel.Types
         /// FileName is fixed on first access and serialized, so the path stays stable. It is built
         /// from Created as "yyyy-MM-dd HH-mm-ss ", then the first six Guid characters, then ".mkv".
         /// </summary>
-        public Uri                    Uri      => new Uri(Application.StartupPath + "/sequences/" + (FileName ??= Created.ToString("yyyy-MM-dd HH-mm-ss ") + Id.ToString().Substring(0, 6) + ".mkv"));
+        public Uri                    Uri      => new Uri(Application.StartupPath + "/sequences/" + (FileName ??= Created.ToString(GlobalStatic.FILE_NAME_DATE_FORMAT) + Id.ToString().Substring(0, 6) + ".mkv"));
         public string                 Path     => Uri.LocalPath;
 
         [Reactive] public bool        Processing                { get; set; }

@@ -14,7 +14,7 @@ namespace Bramevel.Types
     /// </summary>
     public class SequenceList : RxList<Sequence>
     {
-        private const string filePath = "sequences/sequences.json";
+        private const string filePath = GlobalStatic.SEQUENCE_DIRECTORY + "sequences.json";
 
         public SequenceList() : base(null)
         {
@@ -59,10 +59,10 @@ namespace Bramevel.Types
         {
             // Runs after pruning, so files of pruned sequences are deleted too. It throws if the
             // sequences folder does not exist.
-            Directory.GetFiles("sequences/", "*.mkv")            // All files (limited to *.mkv)
+            Directory.GetFiles(GlobalStatic.SEQUENCE_DIRECTORY, "*.mkv") // All files (limited to *.mkv)
                 .Select(Path.GetFileName)                        // Get file name
                 .Where(x => !this.Any(seq => seq.FileName == x)) // Exclude files that belongs to a sequence
-                .Select(x => $@"sequences/{x}")                  // The path is only the filename, so we add the directory
+                .Select(x => GlobalStatic.SEQUENCE_DIRECTORY + x) // The path is only the filename, so we add the directory
                 .ForEach(File.Delete);                           // Delete all remaining files
         }
 
