@@ -63,7 +63,7 @@ namespace Bramevel.Types
             Args.WhenAnyValue(x => x.ProjectorOutputEnabled) .Subscribe(x => { _projector.Enabled = x; projectorForm.SetVisible(x); });
             // Hiding or closing the projector window clears the setting, which keeps Args matching
             // the window.
-            projectorForm.Events().VisibleChanged            .Where(_ => projectorForm.Visible == false).Subscribe(_ => Args.ProjectorOutputEnabled = false);
+            projectorForm.Events().VisibleChanged            .Where(_ => !projectorForm.Visible).Subscribe(_ => Args.ProjectorOutputEnabled = false);
             
             _obs.WhenAnyValue(x => x.IsConnected).Subscribe(x => { ObsIsConnected = x; });
             
