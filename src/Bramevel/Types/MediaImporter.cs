@@ -60,7 +60,7 @@ namespace Bramevel.Types
         private ConcurrentQueue<string> importQueue = new ConcurrentQueue<string>();
         // The program will wait 30 seconds for a locked file to become unlocked
         private System.Timers.Timer fileLockedTimeout = new System.Timers.Timer() { Interval = 30000, AutoReset = false };
-        private bool _fileLockTimeoutReached = false;
+        private bool _fileLockTimeoutReached;
 
         // The Queue is checked at a regular interval.
         private System.Windows.Forms.Timer queueCheckTimer = new System.Windows.Forms.Timer() { Interval = 500 };
@@ -71,7 +71,7 @@ namespace Bramevel.Types
         /// When true, files are copied into "clips" relative to the application path. Otherwise the
         /// clip points at the source file.
         /// </summary>
-        public bool CopyImportedFiles = false;
+        public bool CopyImportedFiles;
         #endregion
 
         #region Methods

@@ -28,7 +28,7 @@ namespace Bramevel.Types
         }
 
         [Reactive]
-        public bool ProcessorReady { get; private set; } = false;
+        public bool ProcessorReady { get; private set; }
 
         private readonly EncoderArgs _encoderArgs;
 
@@ -236,11 +236,11 @@ namespace Bramevel.Types
 
         [DataMember]
         [Reactive]
-        public string PlaybackScene { get; set; } = null;
+        public string PlaybackScene { get; set; }
 
         [DataMember]
         [Reactive]
-        public bool AutomaticPlayback { get; set; } = false;
+        public bool AutomaticPlayback { get; set; }
 
         [Reactive]
         public OutputFile OutputFile { get; set; }
@@ -275,7 +275,7 @@ namespace Bramevel.Types
 
     public class OutputList<TOutput> : RxList<TOutput> where TOutput: class, IOutput
     {
-        public TOutput ActiveOutput { get; private set; } = null;
+        public TOutput ActiveOutput { get; private set; }
 
         public Subject<TOutput> ActiveChanged = new Subject<TOutput>();
 
