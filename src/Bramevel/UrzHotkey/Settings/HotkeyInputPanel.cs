@@ -17,8 +17,8 @@ public class HotkeyInputPanel : Panel
 
         // The text box is read-only, so its text only changes through the key handler and the
         // clear label below.
-        TextBox? keyInput = new TextBox { ReadOnly = true, Text = keys != null ? FormatKeys(keys.Value) : string.Empty };
-        Label? clear = new Label
+        TextBox keyInput = new TextBox { ReadOnly = true, Text = keys != null ? FormatKeys(keys.Value) : string.Empty };
+        Label clear = new Label
         {
             Text = "X", ForeColor = Color.White,
             Location = new(keyInput.Right - 26, keyInput.Top + 2), AutoSize = true,
