@@ -114,9 +114,8 @@ namespace Bramevel.Types
                 Formatting = Formatting.Indented,
                 NullValueHandling = NullValueHandling.Ignore
             };
-            var json = JsonConvert.SerializeObject(this, settings);
             // Replaces the whole file. The sequences folder must already exist.
-            File.WriteAllText(filePath, json);
+            File.WriteAllText(filePath, JsonConvert.SerializeObject(this, settings));
         }
     }
 }
