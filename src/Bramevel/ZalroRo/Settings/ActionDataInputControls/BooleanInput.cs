@@ -24,7 +24,7 @@ public class BooleanInput : DataInputWidget
             1 => 2,
             2 => 0
         }));
-        ValueChanged.Subscribe(x =>
+        ValueChanged.Subscribe(_ =>
         {
             button.Text = _value switch
             {
