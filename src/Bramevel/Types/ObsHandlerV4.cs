@@ -30,8 +30,8 @@ public class ObsHandlerV4 : IObsHandler
 
     public void Connect(string url, string password)
     {
-        // This Connect call runs synchronously and may throw on failure. The V5 handler connects
-        // asynchronously instead.
+        // This Connect call runs synchronously and may throw on failure. The V5 handler starts an
+        // asynchronous connect and waits for its handshake instead.
         _obs.Connect(url, password);
     }
 
