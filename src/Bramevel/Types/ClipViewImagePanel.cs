@@ -93,7 +93,7 @@ namespace Bramevel.Types
             {
                 // TagLabel.Location is relative to this panel, so converting through the panel
                 // gives its screen position.
-                return new Point(PointToScreen(TagLabel.Location).X, PointToScreen(TagLabel.Location).Y);
+                return PointToScreen(TagLabel.Location);
             }
         }
 

@@ -34,7 +34,7 @@ namespace Bramevel.Types
             // can open at the tag.
             TagLabel.ChildMouseClick.Subscribe(_ => TagSelectorRequested.OnNext((clip.Tag,TagLabelScreenLocation())));
 
-            Point TagLabelScreenLocation() => new Point(this.PointToScreen(this.TagLabel.Location).X, this.PointToScreen(TagLabel.Location).Y);
+            Point TagLabelScreenLocation() => PointToScreen(TagLabel.Location);
 
             // Only non-null in points reach the label, so a cleared in point leaves the last text
             // shown. Out point updates pass null through and blank the label.
