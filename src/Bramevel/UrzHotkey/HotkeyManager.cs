@@ -134,10 +134,10 @@ namespace Bramevel.UrzHotkey
                 // Registration names are either a user command Guid or a program action int id. A
                 // name that parses as a Guid runs a user command; any other name is read as an
                 // int.
-                string id = Guid.TryParse(e.Name, out Guid result) ? result.ToString() : e.Name;
-                if (result != Guid.Empty)
+                string id = Guid.TryParse(e.Name, out Guid commandId) ? commandId.ToString() : e.Name;
+                if (commandId != Guid.Empty)
                 {
-                    commandHandler.Execute(result);
+                    commandHandler.Execute(commandId);
                 }
                 else
                 {
