@@ -61,7 +61,7 @@ namespace Bramevel.Types
                 Location = new Point(95, 93),
                 TextAlign = ContentAlignment.TopRight,
                 ForeColor = Color.White,
-                Text = clip.Duration.ToString("mm\\:ss"),
+                Text = clip.Duration.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT),
             };
 
             // 128 px wide fills the client area inside the single-pixel border on each side.
@@ -80,7 +80,7 @@ namespace Bramevel.Types
             };
             // Sends the clip's current tag with the label's screen position, so a selector can
             // open there.
-            TagLabel.ChildMouseClick.Subscribe(_ => TagSelectorRequested.OnNext((clip.Tag, ClickPointOfTagLabelChild())));
+            TagLabel.ChildMouseClick.Subscribe(_ => TagSelectorRequested.OnNext((clip.Tag, TagLabelScreenLocation())));
 
             HeaderPanel.Controls.AddRange(new Control[] { OrderLabel, NameLabel });
             // TagLabel is added before the thumbnail, so it stays above it in z-order.
@@ -89,11 +89,11 @@ namespace Bramevel.Types
             clip.WhenAnyValue(x => x.CustomName).BindTo(NameLabel, l => l.Text);
             return;
 
-            Point ClickPointOfTagLabelChild()
+            Point TagLabelScreenLocation()
             {
                 // TagLabel.Location is relative to this panel, so converting through the panel
                 // gives its screen position.
-                return new Point(PointToScreen(TagLabel.Location).X, PointToScreen(TagLabel.Location).Y);
+                return PointToScreen(TagLabel.Location);
             }
         }
 

@@ -23,7 +23,7 @@ namespace Bramevel.Types
             OrderLabel = new Label() {AutoSize = true, MinimumSize = new Size(22, Height), MaximumSize = new Size(32,Height), BackColor = GlobalStatic.LocalColor.Header, ForeColor = GlobalStatic.LocalColor.Text, Font = new Font("Segoe UI", 9, FontStyle.Bold), TextAlign = ContentAlignment.MiddleCenter, Text = clip.Index.ToString() };
             DateLabel = new Label() { AutoSize = true, Location = new Point(OrderLabel.Right + 4, 6), ForeColor = GlobalStatic.LocalColor.Text, Text = clip.Date.ToString("yyyy-MM-dd HH:mm") };
             NameLabel = new Label() { AutoSize = true, Location = new Point(DateLabel.Left + DateLabel.PreferredWidth + 4, DateLabel.Top), ForeColor = GlobalStatic.LocalColor.Text, Font = new Font("Segoe UI", 9, FontStyle.Bold) };
-            DurationLabel = new Label() { AutoSize = true, Location = new Point(240, DateLabel.Top), TextAlign = ContentAlignment.TopRight, ForeColor = GlobalStatic.LocalColor.Text, Text = clip.Duration.ToString("mm\\:ss") };
+            DurationLabel = new Label() { AutoSize = true, Location = new Point(240, DateLabel.Top), TextAlign = ContentAlignment.TopRight, ForeColor = GlobalStatic.LocalColor.Text, Text = clip.Duration.ToString(GlobalStatic.DURATION_TIMESPAN_FORMAT) };
             InPointLabel = new Label() { AutoSize = true, Location = new Point(320, DateLabel.Top), TextAlign = ContentAlignment.TopRight, ForeColor = GlobalStatic.LocalColor.Text, Text = clip.InPoint?.ToString("mm\\:ss") };
             OutPointLabel = new Label() { AutoSize = true, Location = new Point(380, DateLabel.Top), TextAlign = ContentAlignment.TopRight, ForeColor = GlobalStatic.LocalColor.Text, Text = clip.OutPoint?.ToString("mm\\:ss") };
             TagLabel = new Controls.TagLabel(clip.Clip) { Location = new Point(440, 2)};
@@ -32,9 +32,9 @@ namespace Bramevel.Types
 
             // A tag click emits the clip's tag with the tag label's screen position, so a selector
             // can open at the tag.
-            TagLabel.ChildMouseClick.Subscribe(_ => TagSelectorRequested.OnNext((clip.Tag,PointContextMenu())));
+            TagLabel.ChildMouseClick.Subscribe(_ => TagSelectorRequested.OnNext((clip.Tag,TagLabelScreenLocation())));
 
-            Point PointContextMenu() => new Point(this.PointToScreen(this.TagLabel.Location).X, this.PointToScreen(TagLabel.Location).Y);
+            Point TagLabelScreenLocation() => PointToScreen(TagLabel.Location);
 
             // Only non-null in points reach the label, so a cleared in point leaves the last text
             // shown. Out point updates pass null through and blank the label.

@@ -60,7 +60,7 @@ namespace Bramevel.Types
         private ConcurrentQueue<string> importQueue = new ConcurrentQueue<string>();
         // The program will wait 30 seconds for a locked file to become unlocked
         private System.Timers.Timer fileLockedTimeout = new System.Timers.Timer() { Interval = 30000, AutoReset = false };
-        private bool _fileLockTimeoutReached = false;
+        private bool _fileLockTimeoutReached;
 
         // The Queue is checked at a regular interval.
         private System.Windows.Forms.Timer queueCheckTimer = new System.Windows.Forms.Timer() { Interval = 500 };
@@ -71,7 +71,7 @@ namespace Bramevel.Types
         /// When true, files are copied into "clips" relative to the application path. Otherwise the
         /// clip points at the source file.
         /// </summary>
-        public bool CopyImportedFiles = false;
+        public bool CopyImportedFiles;
         #endregion
 
         #region Methods
@@ -195,7 +195,7 @@ namespace Bramevel.Types
             string copyDestinationLibraryFileName = CreateDestinationFileName(clipId, sourceFullPath);
 
             // Store file path in 'clips' subdir relative to application path
-            string storedFilePath = "clips/" + copyDestinationLibraryFileName;
+            string storedFilePath = GlobalStatic.CLIP_DIRECTORY + copyDestinationLibraryFileName;
 
             // Reset before starting the timer, otherwise a flag left by an earlier timeout would
             // end this wait at once.
@@ -264,7 +264,7 @@ namespace Bramevel.Types
         /// Hyphens replace colons in the time because Windows file names cannot contain colons. The
         /// name ends with the first 6 characters of the Id and the source extension.
         /// </summary>
-        private static string CreateDestinationFileName(Guid clipId, string sourceFullPath) => DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss ") + clipId.ToString().Substring(0, 6) + Path.GetExtension(sourceFullPath);
+        private static string CreateDestinationFileName(Guid clipId, string sourceFullPath) => DateTime.Now.ToString(GlobalStatic.FILE_NAME_DATE_FORMAT) + clipId.ToString().Substring(0, 6) + Path.GetExtension(sourceFullPath);
         #endregion
     }
 }
