@@ -118,7 +118,7 @@ namespace Bramevel{
                 // With 2 loaded, ids 3 and 4 are added. More than four are kept as they are.
                 this.playlists = this.settings.Outputs;
 
-                // fill <= 4 playlists
+                // fill up to at least 4 playlists
                 var index = this.playlists.Count;
 
                 while (this.playlists.Count < 4)
