@@ -262,7 +262,7 @@ namespace Bramevel{
                 var innerContainer = new SplitContainer
                 {
                     Orientation = Orientation.Horizontal,
-                    Size = new Size(400, this.libraryModule.Height),
+                    Size = new Size(Controls.OutputModule.OutputModuleValues.MainWidth, this.libraryModule.Height),
                     Location = new Point(this.libraryModule.Right, this.libraryModule.Top),
                     Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right,
                     BorderStyle = BorderStyle.None
