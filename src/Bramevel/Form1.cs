@@ -737,7 +737,7 @@ namespace Bramevel{
         {
             var actions = new List<global::ZalroRo.ProgramAction>();
 
-            void OnGetLibraryProgramActions(int id, string name, Action<object> action, Type dataWidgetType = null,
+            void AddAction(int id, string name, Action<object> action, Type dataWidgetType = null,
                 bool hotkeyEnabled = false, Keys? defaultHotkey = null)
             {
                 actions.Add(new global::ZalroRo.ProgramAction(id,
@@ -751,21 +751,21 @@ namespace Bramevel{
                     hotkeyEnabled, defaultHotkey));
             }
 
-            OnGetLibraryProgramActions(174, "Switch to next Library tab", _ =>
+            AddAction(174, "Switch to next Library tab", _ =>
             {
                 this.categories.SetNextActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
             }, null, true, Keys.Tab | Keys.Control);
-            OnGetLibraryProgramActions(139, "Switch to previous Library tab",  _ =>
+            AddAction(139, "Switch to previous Library tab",  _ =>
             {
                 this.categories.SetPreviousActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
             }, null, true, Keys.Control | Keys.Tab | Keys.Shift);
-            OnGetLibraryProgramActions(149, "Queue all Clips in current Tab",  _ =>
+            AddAction(149, "Queue all Clips in current Tab",  _ =>
             {
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
             }, null, true);
-            OnGetLibraryProgramActions(167, "Queue most recent clip in current Tab", _ =>
+            AddAction(167, "Queue most recent clip in current Tab", _ =>
             {
                 this.playlists.ActiveOutput.QueueClip(this.clips.LastOrDefault(x => x.Category == this.categories.ActiveCategory));
             },null,true);
@@ -780,7 +780,7 @@ namespace Bramevel{
             var actions = new List<global::ZalroRo.ProgramAction>();
             Types.PlaylistOutput GetOutput(object obj) => this.playlists.GetOutput(obj as int? ?? 0);
 
-            void OnGetPlaylistProgramActions(int id, string name, Action<object> action, Type dataWidgetType = null,
+            void AddAction(int id, string name, Action<object> action, Type dataWidgetType = null,
                 bool hotkeyEnabled = false, Keys? defaultHotkey = null)
             {
                 actions.Add(new global::ZalroRo.ProgramAction(id,
@@ -794,32 +794,32 @@ namespace Bramevel{
                     hotkeyEnabled, defaultHotkey));
             }
 
-            OnGetPlaylistProgramActions(231, "Switch to Playlist", x =>
+            AddAction(231, "Switch to Playlist", x =>
             {
                 this.playlists.SetActive(x as int? ?? 0);
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
-            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ =>
+            AddAction(275, "Switch to next Playlist", _ =>
             {
                 this.playlists.SetNextActive();
             }, null, true, Keys.Right | Keys.Alt);
-            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ =>
+            AddAction(230, "Switch to previous Playlist", _ =>
             {
                 this.playlists.SetPreviousActive();
             }, null, true, Keys.Left | Keys.Alt);
 
-            OnGetPlaylistProgramActions(249, "Clear Playlist", x =>
+            AddAction(249, "Clear Playlist", x =>
             {
                 GetOutput(x).Clear();
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput),
                 true, Keys.Control | Keys.Back);
-            OnGetPlaylistProgramActions(258, "Encode Playlist", async x =>
+            AddAction(258, "Encode Playlist", async x =>
             {
                 await this.outputProcessor.Process(GetOutput(x).Sequence, true);
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInputWithCurrent),
                 true, Keys.Control | Keys.Enter);
 
 
-            OnGetPlaylistProgramActions(239, "Set Playlist Mute", x =>
+            AddAction(239, "Set Playlist Mute", x =>
                 {
                     this.playlists.ActiveOutput.Args.Mute = (x as long? ?? 0) switch
                     {
@@ -829,7 +829,7 @@ namespace Bramevel{
                         _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(222, "Set Playlist Slow", x =>
+            AddAction(222, "Set Playlist Slow", x =>
                 {
                     this.playlists.ActiveOutput.Args.Slow = (x as long? ?? 0) switch
                     {
@@ -839,7 +839,7 @@ namespace Bramevel{
                         _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(232, "Toggle Playlist Slow", _ =>
+            AddAction(232, "Toggle Playlist Slow", _ =>
                 {
                 this.playlists.ActiveOutput.Args.Slow = !this.playlists.ActiveOutput.Args.Slow;
             }, null, false, Keys.M);
@@ -914,7 +914,7 @@ namespace Bramevel{
             var actions = new List<global::ZalroRo.ProgramAction>();
             Types.PlaylistOutput GetOutput(object obj) => this.playlists.GetOutput(obj as int? ?? 0);
 
-            void OnGetPlaybackProgramActions(int id, string name, Action<object> action, Type dataWidgetType = null)
+            void AddAction(int id, string name, Action<object> action, Type dataWidgetType = null)
             {
                 actions.Add(new global::ZalroRo.ProgramAction(id,
                     name,
@@ -927,37 +927,37 @@ namespace Bramevel{
             }
 
 
-            OnGetPlaybackProgramActions(492, "Play Playlist", x =>
+            AddAction(492, "Play Playlist", x =>
                 {
                     this.playbackHandler.Start(GetOutput(x));
                 }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInputWithCurrent));
-            OnGetPlaybackProgramActions(413, "Stop Playback", _ =>
+            AddAction(413, "Stop Playback", _ =>
                 {
                     this.playbackHandler.Stop();
                 });
 
-            OnGetPlaybackProgramActions(458, "Toggle OBS Scene Switcher", x =>
+            AddAction(458, "Toggle OBS Scene Switcher", x =>
                 {
                     this.playbackHandler.Args.ObsSceneSwitcherEnabled = (x as long? ?? 0) switch
                     {
                         0 => false, 1 => true, 2 => !this.playbackHandler.Args.ObsSceneSwitcherEnabled, _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaybackProgramActions(431, "Toggle File Playback", x =>
+            AddAction(431, "Toggle File Playback", x =>
                 {
                     this.playbackHandler.Args.FileOutputEnabled = (x as long? ?? 0) switch
                     {
                         0 => false, 1 => true, 2 => !this.playbackHandler.Args.FileOutputEnabled, _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaybackProgramActions(410, "Toggle NDI Playback", x =>
+            AddAction(410, "Toggle NDI Playback", x =>
                 {
                     this.playbackHandler.Args.NdiOutputEnabled = (x as long? ?? 0) switch
                     {
                         0 => false, 1 => true, 2 => !this.playbackHandler.Args.NdiOutputEnabled, _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaybackProgramActions(411, "Toggle Projector Playback", x =>
+            AddAction(411, "Toggle Projector Playback", x =>
                 {
                     this.playbackHandler.Args.ProjectorOutputEnabled = (x as long? ?? 0) switch
                     {
@@ -989,7 +989,7 @@ namespace Bramevel{
 
                 return null;
             }
-            void OnGetPlaylistProgramActions(int id, string name, Action<object> action, Type dataWidgetType = null,
+            void AddAction(int id, string name, Action<object> action, Type dataWidgetType = null,
                 bool hotkeyEnabled = false, Keys? defaultHotkey = null, Func<bool> condition = null)
             {
                 // The category comes from the first digit of the id: 174 gives "Library", 231
@@ -1012,35 +1012,35 @@ namespace Bramevel{
 
             // Actions run on the thread pool; those that change the library's controls run on the
             // library module's thread, and the next action of a command waits for them.
-            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
+            AddAction(174, "Switch to next Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
                 {
                     this.categories.SetNextActive();
                     this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
                 }, wait: true), null, true, Keys.Tab | Keys.Control);
-            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
+            AddAction(139, "Switch to previous Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
             {
                 this.categories.SetPreviousActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
             }, wait: true), null, true, Keys.Control | Keys.Tab | Keys.Shift);
-            OnGetPlaylistProgramActions(149, "Queue all Clips in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(149, "Queue all Clips in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
             }, wait: true), null, true);
 
-            OnGetPlaylistProgramActions(148, "Queue all Clips with Tag", x => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(148, "Queue all Clips with Tag", x => this.playlistModule.InvokeIfRequired(() =>
             {
                 // ElementAtOrDefault returns null for an index outside the tag list instead of
                 // throwing.
                 this.clipViews.QueueAll(this.categories.ActiveCategory, this.settings.Tags.ElementAtOrDefault(Convert.ToInt32(x)));
             }, wait: true), typeof(ZalroRo.Settings.ActionDataInputControls.IntegerInput));
-            OnGetPlaylistProgramActions(167, "Queue most recent clip in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(167, "Queue most recent clip in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.ActiveOutput.QueueClip(this.clips.LastOrDefault(x => x.Category == this.categories.ActiveCategory));
             }, wait: true), null, true);
 
-            OnGetPlaylistProgramActions(194, "Cycle library view mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextViewMode(), wait: true),
+            AddAction(194, "Cycle library view mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextViewMode(), wait: true),
                 null, true);
-            OnGetPlaylistProgramActions(197, "Cycle library sort mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextSortMode(), wait: true),
+            AddAction(197, "Cycle library sort mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextSortMode(), wait: true),
                 null, true);
             #endregion
 
@@ -1048,32 +1048,32 @@ namespace Bramevel{
 
             // Switching playlists shows another playlist panel, so it goes through the playlist
             // module's thread as well.
-            OnGetPlaylistProgramActions(231, "Switch to Playlist", x => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(231, "Switch to Playlist", x => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetActive(Convert.ToInt32(x));
             }, wait: true), typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
-            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(275, "Switch to next Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetNextActive();
             }, wait: true), null, true, Keys.Right | Keys.Alt);
-            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(230, "Switch to previous Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetPreviousActive();
             }, wait: true), null, true, Keys.Left | Keys.Alt);
 
-            OnGetPlaylistProgramActions(249, "Clear Playlist", x =>
+            AddAction(249, "Clear Playlist", x =>
             {
                 GetOutput(x).Clear();
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput),
                 true, Keys.Control | Keys.Back);
-            OnGetPlaylistProgramActions(258, "Encode Playlist", async x =>
+            AddAction(258, "Encode Playlist", async x =>
             {
                 await this.outputProcessor.Process(GetOutput(x).Sequence, true);
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInputWithCurrent),
                 true, Keys.Control | Keys.Enter);
 
 
-            OnGetPlaylistProgramActions(239, "Set Playlist Mute", x =>
+            AddAction(239, "Set Playlist Mute", x =>
             {
                 // Boolean input: 0 sets false, 1 sets true and 2 flips the current value. Any
                 // other number, or an argument that is not a boxed long, sets false. For example,
@@ -1086,7 +1086,7 @@ namespace Bramevel{
                     _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(222, "Set Playlist Slow", x =>
+            AddAction(222, "Set Playlist Slow", x =>
             {
                 this.playlists.ActiveOutput.Args.Slow = (x as long? ?? 0) switch
                 {
@@ -1096,45 +1096,45 @@ namespace Bramevel{
                     _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(232, "Toggle Playlist Slow", _ =>
+            AddAction(232, "Toggle Playlist Slow", _ =>
             {
                 this.playlists.ActiveOutput.Args.Slow = !this.playlists.ActiveOutput.Args.Slow;
             }, null, true, Keys.M);
 
             // Play and Stop are hotkey-enabled but have no default key, so they stay unbound until
             // the user assigns one.
-            OnGetPlaylistProgramActions(492, "Play Playlist", x =>
+            AddAction(492, "Play Playlist", x =>
             {
                 this.playbackHandler.Start(GetOutput(x));
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInputWithCurrent),
                 hotkeyEnabled:true);
-            OnGetPlaylistProgramActions(413, "Stop Playback", _ =>
+            AddAction(413, "Stop Playback", _ =>
             {
                 this.playbackHandler.Stop();
             }, hotkeyEnabled:true);
 
-            OnGetPlaylistProgramActions(458, "Toggle OBS Scene Switcher", x =>
+            AddAction(458, "Toggle OBS Scene Switcher", x =>
             {
                 this.playbackHandler.Args.ObsSceneSwitcherEnabled = (x as long? ?? 0) switch
                 {
                     0 => false, 1 => true, 2 => !this.playbackHandler.Args.ObsSceneSwitcherEnabled, _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(431, "Toggle File Playback", x =>
+            AddAction(431, "Toggle File Playback", x =>
             {
                 this.playbackHandler.Args.FileOutputEnabled = (x as long? ?? 0) switch
                 {
                     0 => false, 1 => true, 2 => !this.playbackHandler.Args.FileOutputEnabled, _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(410, "Toggle NDI Playback", x =>
+            AddAction(410, "Toggle NDI Playback", x =>
             {
                 this.playbackHandler.Args.NdiOutputEnabled = (x as long? ?? 0) switch
                 {
                     0 => false, 1 => true, 2 => !this.playbackHandler.Args.NdiOutputEnabled, _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(411, "Toggle Projector Playback", x =>
+            AddAction(411, "Toggle Projector Playback", x =>
             {
                 this.playbackHandler.Args.ProjectorOutputEnabled = (x as long? ?? 0) switch
                 {
@@ -1145,27 +1145,27 @@ namespace Bramevel{
             // Editor actions run only while editorModule.Visible is true. A WinForms child reports
             // false while its parent form is hidden, so this follows the editor window. Toggle
             // Editor Playback is hotkey-enabled but has no default key.
-            OnGetPlaylistProgramActions(502, "Toggle Editor Playback", _ =>
+            AddAction(502, "Toggle Editor Playback", _ =>
             {
                 this.editorModule.TogglePlayback();
             }, null, true, null, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(513, "Set In Point", _ =>
+            AddAction(513, "Set In Point", _ =>
             {
                 this.editorModule.SetInPoint();
             }, null, true, Keys.I, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(514, "Set Out Point", _ =>
+            AddAction(514, "Set Out Point", _ =>
             {
                 this.editorModule.SetOutPoint();
             }, null, true, Keys.O, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(523, "Go To In Point", _ =>
+            AddAction(523, "Go To In Point", _ =>
             {
                 this.editorModule.GoToInPoint();
             }, null, true, Keys.OemOpenBrackets, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(524, "Go To Out Point", _ =>
+            AddAction(524, "Go To Out Point", _ =>
             {
                 this.editorModule.GoToOutPoint();
             }, null, true, Keys.OemCloseBrackets, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(543, "Advance One Frame", _ =>
+            AddAction(543, "Advance One Frame", _ =>
             {
                 this.editorModule.AdvancePlayerOneFrame();
             }, null, true, Keys.OemPeriod, () => this.editorModule.Visible);
