@@ -65,7 +65,7 @@ namespace Bramevel{
             // The header colour replaces the designer's near-black on the title bar and its
             // buttons.
             this.titlePanel.BackColor = this.closeButton.BackColor = GlobalStatic.LocalColor.Header;
-            this.settingsButton.BackColor = this.editorButton.BackColor = this.titlePanel.BackColor =
+            this.settingsButton.BackColor = this.editorButton.BackColor =
                 GlobalStatic.LocalColor.Header;
 
             this.statusPanel.BackColor = Color.DarkBlue;
