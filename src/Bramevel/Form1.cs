@@ -995,7 +995,7 @@ namespace Bramevel{
                 // The category comes from the first digit of the id: 174 gives "Library", 231
                 // "Playlist", 492 "Playback" and 513 "Editor". A leading 3, 6 to 9, or a minus
                 // sign gives null. New ids must keep this digit scheme to land in the right group.
-                var category = (id.ToString()[0]) switch
+                var category = id.ToString()[0] switch
                 {
                     '1' => "Library",
                     '2' => "Playlist",
