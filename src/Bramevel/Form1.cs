@@ -1207,13 +1207,13 @@ namespace Bramevel{
 
             // The target scene text follows the previewed sequence only while no playback is
             // running and the target scene is not locked.
-            sequence.PlaybackPreviewShown.Where(_ => this.playbackHandler.PlaybackActive == false && this.playbackHandler.Args.ObsTargetSceneLocked == false)
+            sequence.PlaybackPreviewShown.Where(_ => !this.playbackHandler.PlaybackActive && !this.playbackHandler.Args.ObsTargetSceneLocked)
                 .Subscribe(_ =>
                 {
                     this.playbackModule.SetTargetSceneText(sequence.Playlist.PlaybackScene);
                 });
 
-            sequence.PlaybackPreviewHidden.Where(_ => this.playbackHandler.PlaybackActive == false && this.playbackHandler.Args.ObsTargetSceneLocked == false)
+            sequence.PlaybackPreviewHidden.Where(_ => !this.playbackHandler.PlaybackActive && !this.playbackHandler.Args.ObsTargetSceneLocked)
                 .Subscribe(_ => this.playbackModule.SetTargetSceneText(string.Empty));
 
             // A sequence plays only once it is encoded, using its playlist's scene and path.
