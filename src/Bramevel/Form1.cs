@@ -505,9 +505,9 @@ namespace Bramevel{
                 this.settings.ReplayWatcherPaths.Changed.Subscribe(_ => { this.mediaImporter.Populate(this.settings.ReplayWatcherPaths); });
                 this.settings.WhenAnyValue(x => x.CopyImportedFiles).Subscribe(x => this.mediaImporter.CopyImportedFiles = x);
 
-                // UpdateUi keeps view and sort mode in sync both ways, starting from the saved
-                // settings.
-                this.UpdateUi();
+                // BindViewAndSortModes keeps view and sort mode in sync both ways, starting from the
+                // saved settings.
+                this.BindViewAndSortModes();
 
                 // The playlists list holds at least four entries here, so First() always finds
                 // one.
@@ -1265,7 +1265,7 @@ namespace Bramevel{
         /// Each setting and its clip-view counterpart update one another. The setting's current
         /// value is applied first, because WhenAnyValue emits on subscribe.
         /// </summary>
-        void UpdateUi()
+        void BindViewAndSortModes()
         {
             #region Data
 
