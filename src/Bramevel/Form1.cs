@@ -289,7 +289,7 @@ namespace Bramevel{
                 this.editorForm = new Controls.EditorForm(this.editorModule);
 
                 // This list is filled once here from the outputs plus the replay output, and is
-                // then handed to the output settings form. The shown code adds no later playlists
+                // then handed to the output settings form. Playlists added later are not added
                 // to it.
                 var playlistOutputs = new QuaroNix.RxList<Types.OutputBase>();
                 this.settings.Outputs.ForEach(playlistOutputs.Add);
