@@ -14,6 +14,7 @@ using System.Reactive.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using QuaroNix;
+using Bramevel.Controls.OutputModule;
 using static MoreLinq.Extensions.ForEachExtension;
 using Keys = System.Windows.Forms.Keys;
 
@@ -262,7 +263,7 @@ namespace Bramevel{
                 var innerContainer = new SplitContainer
                 {
                     Orientation = Orientation.Horizontal,
-                    Size = new Size(Controls.OutputModule.OutputModuleValues.MainWidth, this.libraryModule.Height),
+                    Size = new Size(OutputModuleValues.MainWidth, this.libraryModule.Height),
                     Location = new Point(this.libraryModule.Right, this.libraryModule.Top),
                     Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right,
                     BorderStyle = BorderStyle.None
