@@ -76,7 +76,7 @@ public class Settings : ReactiveObject
                     // until the next write replaces it.
                     File.Copy(FILE_PATH, "settings.old", true);
                     var newSettings = new Settings();
-                    System.Windows.Forms.MessageBox.Show("Could not parse settings file. A new settings file has been created.\n\n Your existing settings file has been renamed to settings.old.");
+                    MessageBox.Show("Could not parse settings file. A new settings file has been created.\n\n Your existing settings file has been renamed to settings.old.");
                     return newSettings;
                 }
             }
