@@ -77,7 +77,6 @@ public class SettingsJson
             Formatting = Formatting.Indented
         };
 
-        var config = JsonConvert.SerializeObject(settings, serializerSettings);
-        File.WriteAllText(FILE_PATH, config);
+        File.WriteAllText(FILE_PATH, JsonConvert.SerializeObject(settings, serializerSettings));
     }
 }
