@@ -172,7 +172,7 @@ namespace Bramevel
                     settings.Outputs.Add(new Output(i + 1, settings));
                 }
                 // With a single output there is nothing to choose, so the combo stays on 1.
-                catOutputComboBox.Enabled = value > 1 ? true : false;
+                catOutputComboBox.Enabled = value > 1;
 
                 foreach (var cat in settings.Categories)
                 {
@@ -204,8 +204,8 @@ namespace Bramevel
         {
             // Keeps the category count between 1 and 6; this reruns on every change to the
             // collection.
-            categoryAddButton.Enabled = settings.Categories.Count < 6 ? true : false;
-            categoryRemoveButton.Enabled = settings.Categories.Count > 1 ? true : false;
+            categoryAddButton.Enabled = settings.Categories.Count < 6;
+            categoryRemoveButton.Enabled = settings.Categories.Count > 1;
         }
 
         private void inputAddButton_Click(object sender, EventArgs e)
@@ -445,7 +445,7 @@ namespace Bramevel
 
         private void hotkeysButton_Click(object sender, EventArgs e)
         {
-            hotkeysPanel.Visible = hotkeysPanel.Visible ? false : true;
+            hotkeysPanel.Visible = !hotkeysPanel.Visible;
         }
 
         protected override void Dispose(bool disposing)
