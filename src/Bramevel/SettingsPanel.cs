@@ -107,7 +107,6 @@ namespace Bramevel
             obsEnableCheckBox.Checked = obsAddressLabel.Enabled = obsAddressTextBox.Enabled = obsPortLabel.Enabled =
                 obsPortNumericUpDown.Enabled = obsPasswordLabel.Enabled = obsPasswordTextBox.Enabled = obsReplaySceneLabel.Enabled =
                 obsReplaySceneTextBox.Enabled = settings.ObsWebsocket.Enabled;
-            obsEnableCheckBox.Checked = settings.ObsWebsocket.Enabled;
             obsAddressTextBox.Text = settings.ObsWebsocket.Address;
             obsPortNumericUpDown.Value = settings.ObsWebsocket.Port;
             obsPasswordTextBox.Text = settings.ObsWebsocket.Password;
