@@ -338,8 +338,7 @@ namespace Bramevel
         /// </summary>
         private void categoryHotKeyTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            var convert = new KeysConverter();
-            catHotKeyTextBox.Text = convert.ConvertToString(e.KeyData);
+            catHotKeyTextBox.Text = new KeysConverter().ConvertToString(e.KeyData);
         }
         private void catHotKeyTextBox_KeyUp(object sender, KeyEventArgs e)
         {
