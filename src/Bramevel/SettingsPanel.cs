@@ -56,10 +56,10 @@ namespace Bramevel
         private Button hotkeysButton;
         private DragEnabler dragEnabler = new DragEnabler();
 
-        public SettingsPanel(Settings s)
+        public SettingsPanel(Settings settings)
         {
             InitializeComponent();
-            settings = s;
+            this.settings = settings;
             inputBox = new InputPathListBox(settings.ReplayWatcherPaths) { Location = new Point(73, 40) };
             this.Controls.Add(inputBox);
             catBox = new CategoriesListBox(settings.Categories) { Location = new Point(254, 40) };
