@@ -14,6 +14,7 @@ using System.Reactive.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using QuaroNix;
+using Bramevel.Controls.OutputModule;
 using static MoreLinq.Extensions.ForEachExtension;
 using Keys = System.Windows.Forms.Keys;
 
@@ -65,7 +66,7 @@ namespace Bramevel{
             // The header colour replaces the designer's near-black on the title bar and its
             // buttons.
             this.titlePanel.BackColor = this.closeButton.BackColor = GlobalStatic.LocalColor.Header;
-            this.settingsButton.BackColor = this.editorButton.BackColor = this.titlePanel.BackColor =
+            this.settingsButton.BackColor = this.editorButton.BackColor =
                 GlobalStatic.LocalColor.Header;
 
             this.statusPanel.BackColor = Color.DarkBlue;
@@ -118,7 +119,7 @@ namespace Bramevel{
                 // With 2 loaded, ids 3 and 4 are added. More than four are kept as they are.
                 this.playlists = this.settings.Outputs;
 
-                // fill <= 4 playlists
+                // fill up to at least 4 playlists
                 var index = this.playlists.Count;
 
                 while (this.playlists.Count < 4)
@@ -262,7 +263,7 @@ namespace Bramevel{
                 var innerContainer = new SplitContainer
                 {
                     Orientation = Orientation.Horizontal,
-                    Size = new Size(400, this.libraryModule.Height),
+                    Size = new Size(OutputModuleValues.MainWidth, this.libraryModule.Height),
                     Location = new Point(this.libraryModule.Right, this.libraryModule.Top),
                     Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right,
                     BorderStyle = BorderStyle.None
@@ -289,7 +290,7 @@ namespace Bramevel{
                 this.editorForm = new Controls.EditorForm(this.editorModule);
 
                 // This list is filled once here from the outputs plus the replay output, and is
-                // then handed to the output settings form. The shown code adds no later playlists
+                // then handed to the output settings form. Playlists added later are not added
                 // to it.
                 var playlistOutputs = new QuaroNix.RxList<Types.OutputBase>();
                 this.settings.Outputs.ForEach(playlistOutputs.Add);
@@ -505,9 +506,9 @@ namespace Bramevel{
                 this.settings.ReplayWatcherPaths.Changed.Subscribe(_ => { this.mediaImporter.Populate(this.settings.ReplayWatcherPaths); });
                 this.settings.WhenAnyValue(x => x.CopyImportedFiles).Subscribe(x => this.mediaImporter.CopyImportedFiles = x);
 
-                // UpdateUi keeps view and sort mode in sync both ways, starting from the saved
-                // settings.
-                this.UpdateUi();
+                // BindViewAndSortModes keeps view and sort mode in sync both ways, starting from the
+                // saved settings.
+                this.BindViewAndSortModes();
 
                 // The playlists list holds at least four entries here, so First() always finds
                 // one.
@@ -737,7 +738,7 @@ namespace Bramevel{
         {
             var actions = new List<global::ZalroRo.ProgramAction>();
 
-            void OnGetLibraryProgramActions(int id, string name, Action<object> action, Type dataWidgetType = null,
+            void AddAction(int id, string name, Action<object> action, Type dataWidgetType = null,
                 bool hotkeyEnabled = false, Keys? defaultHotkey = null)
             {
                 actions.Add(new global::ZalroRo.ProgramAction(id,
@@ -751,21 +752,21 @@ namespace Bramevel{
                     hotkeyEnabled, defaultHotkey));
             }
 
-            OnGetLibraryProgramActions(174, "Switch to next Library tab", _ =>
+            AddAction(174, "Switch to next Library tab", _ =>
             {
                 this.categories.SetNextActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
             }, null, true, Keys.Tab | Keys.Control);
-            OnGetLibraryProgramActions(139, "Switch to previous Library tab",  _ =>
+            AddAction(139, "Switch to previous Library tab",  _ =>
             {
                 this.categories.SetPreviousActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
             }, null, true, Keys.Control | Keys.Tab | Keys.Shift);
-            OnGetLibraryProgramActions(149, "Queue all Clips in current Tab",  _ =>
+            AddAction(149, "Queue all Clips in current Tab",  _ =>
             {
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
             }, null, true);
-            OnGetLibraryProgramActions(167, "Queue most recent clip in current Tab", _ =>
+            AddAction(167, "Queue most recent clip in current Tab", _ =>
             {
                 this.playlists.ActiveOutput.QueueClip(this.clips.LastOrDefault(x => x.Category == this.categories.ActiveCategory));
             },null,true);
@@ -780,7 +781,7 @@ namespace Bramevel{
             var actions = new List<global::ZalroRo.ProgramAction>();
             Types.PlaylistOutput GetOutput(object obj) => this.playlists.GetOutput(obj as int? ?? 0);
 
-            void OnGetPlaylistProgramActions(int id, string name, Action<object> action, Type dataWidgetType = null,
+            void AddAction(int id, string name, Action<object> action, Type dataWidgetType = null,
                 bool hotkeyEnabled = false, Keys? defaultHotkey = null)
             {
                 actions.Add(new global::ZalroRo.ProgramAction(id,
@@ -794,32 +795,32 @@ namespace Bramevel{
                     hotkeyEnabled, defaultHotkey));
             }
 
-            OnGetPlaylistProgramActions(231, "Switch to Playlist", x =>
+            AddAction(231, "Switch to Playlist", x =>
             {
                 this.playlists.SetActive(x as int? ?? 0);
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
-            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ =>
+            AddAction(275, "Switch to next Playlist", _ =>
             {
                 this.playlists.SetNextActive();
             }, null, true, Keys.Right | Keys.Alt);
-            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ =>
+            AddAction(230, "Switch to previous Playlist", _ =>
             {
                 this.playlists.SetPreviousActive();
             }, null, true, Keys.Left | Keys.Alt);
 
-            OnGetPlaylistProgramActions(249, "Clear Playlist", x =>
+            AddAction(249, "Clear Playlist", x =>
             {
                 GetOutput(x).Clear();
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput),
                 true, Keys.Control | Keys.Back);
-            OnGetPlaylistProgramActions(258, "Encode Playlist", async x =>
+            AddAction(258, "Encode Playlist", async x =>
             {
                 await this.outputProcessor.Process(GetOutput(x).Sequence, true);
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInputWithCurrent),
                 true, Keys.Control | Keys.Enter);
 
 
-            OnGetPlaylistProgramActions(239, "Set Playlist Mute", x =>
+            AddAction(239, "Set Playlist Mute", x =>
                 {
                     this.playlists.ActiveOutput.Args.Mute = (x as long? ?? 0) switch
                     {
@@ -829,7 +830,7 @@ namespace Bramevel{
                         _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(222, "Set Playlist Slow", x =>
+            AddAction(222, "Set Playlist Slow", x =>
                 {
                     this.playlists.ActiveOutput.Args.Slow = (x as long? ?? 0) switch
                     {
@@ -839,7 +840,7 @@ namespace Bramevel{
                         _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(232, "Toggle Playlist Slow", _ =>
+            AddAction(232, "Toggle Playlist Slow", _ =>
                 {
                 this.playlists.ActiveOutput.Args.Slow = !this.playlists.ActiveOutput.Args.Slow;
             }, null, false, Keys.M);
@@ -914,7 +915,7 @@ namespace Bramevel{
             var actions = new List<global::ZalroRo.ProgramAction>();
             Types.PlaylistOutput GetOutput(object obj) => this.playlists.GetOutput(obj as int? ?? 0);
 
-            void OnGetPlaybackProgramActions(int id, string name, Action<object> action, Type dataWidgetType = null)
+            void AddAction(int id, string name, Action<object> action, Type dataWidgetType = null)
             {
                 actions.Add(new global::ZalroRo.ProgramAction(id,
                     name,
@@ -927,37 +928,37 @@ namespace Bramevel{
             }
 
 
-            OnGetPlaybackProgramActions(492, "Play Playlist", x =>
+            AddAction(492, "Play Playlist", x =>
                 {
                     this.playbackHandler.Start(GetOutput(x));
                 }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInputWithCurrent));
-            OnGetPlaybackProgramActions(413, "Stop Playback", _ =>
+            AddAction(413, "Stop Playback", _ =>
                 {
                     this.playbackHandler.Stop();
                 });
 
-            OnGetPlaybackProgramActions(458, "Toggle OBS Scene Switcher", x =>
+            AddAction(458, "Toggle OBS Scene Switcher", x =>
                 {
                     this.playbackHandler.Args.ObsSceneSwitcherEnabled = (x as long? ?? 0) switch
                     {
                         0 => false, 1 => true, 2 => !this.playbackHandler.Args.ObsSceneSwitcherEnabled, _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaybackProgramActions(431, "Toggle File Playback", x =>
+            AddAction(431, "Toggle File Playback", x =>
                 {
                     this.playbackHandler.Args.FileOutputEnabled = (x as long? ?? 0) switch
                     {
                         0 => false, 1 => true, 2 => !this.playbackHandler.Args.FileOutputEnabled, _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaybackProgramActions(410, "Toggle NDI Playback", x =>
+            AddAction(410, "Toggle NDI Playback", x =>
                 {
                     this.playbackHandler.Args.NdiOutputEnabled = (x as long? ?? 0) switch
                     {
                         0 => false, 1 => true, 2 => !this.playbackHandler.Args.NdiOutputEnabled, _ => false
                     };
                 }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaybackProgramActions(411, "Toggle Projector Playback", x =>
+            AddAction(411, "Toggle Projector Playback", x =>
                 {
                     this.playbackHandler.Args.ProjectorOutputEnabled = (x as long? ?? 0) switch
                     {
@@ -989,13 +990,13 @@ namespace Bramevel{
 
                 return null;
             }
-            void OnGetPlaylistProgramActions(int id, string name, Action<object> action, Type dataWidgetType = null,
+            void AddAction(int id, string name, Action<object> action, Type dataWidgetType = null,
                 bool hotkeyEnabled = false, Keys? defaultHotkey = null, Func<bool> condition = null)
             {
                 // The category comes from the first digit of the id: 174 gives "Library", 231
                 // "Playlist", 492 "Playback" and 513 "Editor". A leading 3, 6 to 9, or a minus
                 // sign gives null. New ids must keep this digit scheme to land in the right group.
-                var category = (id.ToString()[0]) switch
+                var category = id.ToString()[0] switch
                 {
                     '1' => "Library",
                     '2' => "Playlist",
@@ -1012,35 +1013,35 @@ namespace Bramevel{
 
             // Actions run on the thread pool; those that change the library's controls run on the
             // library module's thread, and the next action of a command waits for them.
-            OnGetPlaylistProgramActions(174, "Switch to next Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
+            AddAction(174, "Switch to next Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
                 {
                     this.categories.SetNextActive();
                     this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
                 }, wait: true), null, true, Keys.Tab | Keys.Control);
-            OnGetPlaylistProgramActions(139, "Switch to previous Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
+            AddAction(139, "Switch to previous Library tab", _ => this.libraryModule.InvokeIfRequired(() =>
             {
                 this.categories.SetPreviousActive();
                 this.clipViews.SetActiveCategory(this.categories.ActiveCategory);
             }, wait: true), null, true, Keys.Control | Keys.Tab | Keys.Shift);
-            OnGetPlaylistProgramActions(149, "Queue all Clips in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(149, "Queue all Clips in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.clipViews.QueueAll(this.categories.ActiveCategory);
             }, wait: true), null, true);
 
-            OnGetPlaylistProgramActions(148, "Queue all Clips with Tag", x => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(148, "Queue all Clips with Tag", x => this.playlistModule.InvokeIfRequired(() =>
             {
                 // ElementAtOrDefault returns null for an index outside the tag list instead of
                 // throwing.
                 this.clipViews.QueueAll(this.categories.ActiveCategory, this.settings.Tags.ElementAtOrDefault(Convert.ToInt32(x)));
             }, wait: true), typeof(ZalroRo.Settings.ActionDataInputControls.IntegerInput));
-            OnGetPlaylistProgramActions(167, "Queue most recent clip in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(167, "Queue most recent clip in current Tab", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.ActiveOutput.QueueClip(this.clips.LastOrDefault(x => x.Category == this.categories.ActiveCategory));
             }, wait: true), null, true);
 
-            OnGetPlaylistProgramActions(194, "Cycle library view mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextViewMode(), wait: true),
+            AddAction(194, "Cycle library view mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextViewMode(), wait: true),
                 null, true);
-            OnGetPlaylistProgramActions(197, "Cycle library sort mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextSortMode(), wait: true),
+            AddAction(197, "Cycle library sort mode", _ => this.libraryModule.InvokeIfRequired(() => this.clipViews.SetNextSortMode(), wait: true),
                 null, true);
             #endregion
 
@@ -1048,32 +1049,32 @@ namespace Bramevel{
 
             // Switching playlists shows another playlist panel, so it goes through the playlist
             // module's thread as well.
-            OnGetPlaylistProgramActions(231, "Switch to Playlist", x => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(231, "Switch to Playlist", x => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetActive(Convert.ToInt32(x));
             }, wait: true), typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput));
-            OnGetPlaylistProgramActions(275, "Switch to next Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(275, "Switch to next Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetNextActive();
             }, wait: true), null, true, Keys.Right | Keys.Alt);
-            OnGetPlaylistProgramActions(230, "Switch to previous Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
+            AddAction(230, "Switch to previous Playlist", _ => this.playlistModule.InvokeIfRequired(() =>
             {
                 this.playlists.SetPreviousActive();
             }, wait: true), null, true, Keys.Left | Keys.Alt);
 
-            OnGetPlaylistProgramActions(249, "Clear Playlist", x =>
+            AddAction(249, "Clear Playlist", x =>
             {
                 GetOutput(x).Clear();
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInput),
                 true, Keys.Control | Keys.Back);
-            OnGetPlaylistProgramActions(258, "Encode Playlist", async x =>
+            AddAction(258, "Encode Playlist", async x =>
             {
                 await this.outputProcessor.Process(GetOutput(x).Sequence, true);
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInputWithCurrent),
                 true, Keys.Control | Keys.Enter);
 
 
-            OnGetPlaylistProgramActions(239, "Set Playlist Mute", x =>
+            AddAction(239, "Set Playlist Mute", x =>
             {
                 // Boolean input: 0 sets false, 1 sets true and 2 flips the current value. Any
                 // other number, or an argument that is not a boxed long, sets false. For example,
@@ -1086,7 +1087,7 @@ namespace Bramevel{
                     _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(222, "Set Playlist Slow", x =>
+            AddAction(222, "Set Playlist Slow", x =>
             {
                 this.playlists.ActiveOutput.Args.Slow = (x as long? ?? 0) switch
                 {
@@ -1096,45 +1097,45 @@ namespace Bramevel{
                     _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(232, "Toggle Playlist Slow", _ =>
+            AddAction(232, "Toggle Playlist Slow", _ =>
             {
                 this.playlists.ActiveOutput.Args.Slow = !this.playlists.ActiveOutput.Args.Slow;
             }, null, true, Keys.M);
 
             // Play and Stop are hotkey-enabled but have no default key, so they stay unbound until
             // the user assigns one.
-            OnGetPlaylistProgramActions(492, "Play Playlist", x =>
+            AddAction(492, "Play Playlist", x =>
             {
                 this.playbackHandler.Start(GetOutput(x));
             }, typeof(Controls.SettingsModule.ActionDataInputControls.PlaylistInputWithCurrent),
                 hotkeyEnabled:true);
-            OnGetPlaylistProgramActions(413, "Stop Playback", _ =>
+            AddAction(413, "Stop Playback", _ =>
             {
                 this.playbackHandler.Stop();
             }, hotkeyEnabled:true);
 
-            OnGetPlaylistProgramActions(458, "Toggle OBS Scene Switcher", x =>
+            AddAction(458, "Toggle OBS Scene Switcher", x =>
             {
                 this.playbackHandler.Args.ObsSceneSwitcherEnabled = (x as long? ?? 0) switch
                 {
                     0 => false, 1 => true, 2 => !this.playbackHandler.Args.ObsSceneSwitcherEnabled, _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(431, "Toggle File Playback", x =>
+            AddAction(431, "Toggle File Playback", x =>
             {
                 this.playbackHandler.Args.FileOutputEnabled = (x as long? ?? 0) switch
                 {
                     0 => false, 1 => true, 2 => !this.playbackHandler.Args.FileOutputEnabled, _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(410, "Toggle NDI Playback", x =>
+            AddAction(410, "Toggle NDI Playback", x =>
             {
                 this.playbackHandler.Args.NdiOutputEnabled = (x as long? ?? 0) switch
                 {
                     0 => false, 1 => true, 2 => !this.playbackHandler.Args.NdiOutputEnabled, _ => false
                 };
             }, typeof(ZalroRo.Settings.ActionDataInputControls.BooleanInput));
-            OnGetPlaylistProgramActions(411, "Toggle Projector Playback", x =>
+            AddAction(411, "Toggle Projector Playback", x =>
             {
                 this.playbackHandler.Args.ProjectorOutputEnabled = (x as long? ?? 0) switch
                 {
@@ -1145,27 +1146,27 @@ namespace Bramevel{
             // Editor actions run only while editorModule.Visible is true. A WinForms child reports
             // false while its parent form is hidden, so this follows the editor window. Toggle
             // Editor Playback is hotkey-enabled but has no default key.
-            OnGetPlaylistProgramActions(502, "Toggle Editor Playback", _ =>
+            AddAction(502, "Toggle Editor Playback", _ =>
             {
                 this.editorModule.TogglePlayback();
             }, null, true, null, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(513, "Set In Point", _ =>
+            AddAction(513, "Set In Point", _ =>
             {
                 this.editorModule.SetInPoint();
             }, null, true, Keys.I, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(514, "Set Out Point", _ =>
+            AddAction(514, "Set Out Point", _ =>
             {
                 this.editorModule.SetOutPoint();
             }, null, true, Keys.O, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(523, "Go To In Point", _ =>
+            AddAction(523, "Go To In Point", _ =>
             {
                 this.editorModule.GoToInPoint();
             }, null, true, Keys.OemOpenBrackets, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(524, "Go To Out Point", _ =>
+            AddAction(524, "Go To Out Point", _ =>
             {
                 this.editorModule.GoToOutPoint();
             }, null, true, Keys.OemCloseBrackets, () => this.editorModule.Visible);
-            OnGetPlaylistProgramActions(543, "Advance One Frame", _ =>
+            AddAction(543, "Advance One Frame", _ =>
             {
                 this.editorModule.AdvancePlayerOneFrame();
             }, null, true, Keys.OemPeriod, () => this.editorModule.Visible);
@@ -1207,13 +1208,13 @@ namespace Bramevel{
 
             // The target scene text follows the previewed sequence only while no playback is
             // running and the target scene is not locked.
-            sequence.PlaybackPreviewShown.Where(_ => this.playbackHandler.PlaybackActive == false && this.playbackHandler.Args.ObsTargetSceneLocked == false)
+            sequence.PlaybackPreviewShown.Where(_ => !this.playbackHandler.PlaybackActive && !this.playbackHandler.Args.ObsTargetSceneLocked)
                 .Subscribe(_ =>
                 {
                     this.playbackModule.SetTargetSceneText(sequence.Playlist.PlaybackScene);
                 });
 
-            sequence.PlaybackPreviewHidden.Where(_ => this.playbackHandler.PlaybackActive == false && this.playbackHandler.Args.ObsTargetSceneLocked == false)
+            sequence.PlaybackPreviewHidden.Where(_ => !this.playbackHandler.PlaybackActive && !this.playbackHandler.Args.ObsTargetSceneLocked)
                 .Subscribe(_ => this.playbackModule.SetTargetSceneText(string.Empty));
 
             // A sequence plays only once it is encoded, using its playlist's scene and path.
@@ -1265,7 +1266,7 @@ namespace Bramevel{
         /// Each setting and its clip-view counterpart update one another. The setting's current
         /// value is applied first, because WhenAnyValue emits on subscribe.
         /// </summary>
-        void UpdateUi()
+        void BindViewAndSortModes()
         {
             #region Data
 

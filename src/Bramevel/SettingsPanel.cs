@@ -56,10 +56,10 @@ namespace Bramevel
         private Button hotkeysButton;
         private DragEnabler dragEnabler = new DragEnabler();
 
-        public SettingsPanel(Settings s)
+        public SettingsPanel(Settings settings)
         {
             InitializeComponent();
-            settings = s;
+            this.settings = settings;
             inputBox = new InputPathListBox(settings.ReplayWatcherPaths) { Location = new Point(73, 40) };
             this.Controls.Add(inputBox);
             catBox = new CategoriesListBox(settings.Categories) { Location = new Point(254, 40) };
@@ -107,7 +107,6 @@ namespace Bramevel
             obsEnableCheckBox.Checked = obsAddressLabel.Enabled = obsAddressTextBox.Enabled = obsPortLabel.Enabled =
                 obsPortNumericUpDown.Enabled = obsPasswordLabel.Enabled = obsPasswordTextBox.Enabled = obsReplaySceneLabel.Enabled =
                 obsReplaySceneTextBox.Enabled = settings.ObsWebsocket.Enabled;
-            obsEnableCheckBox.Checked = settings.ObsWebsocket.Enabled;
             obsAddressTextBox.Text = settings.ObsWebsocket.Address;
             obsPortNumericUpDown.Value = settings.ObsWebsocket.Port;
             obsPasswordTextBox.Text = settings.ObsWebsocket.Password;
@@ -172,7 +171,7 @@ namespace Bramevel
                     settings.Outputs.Add(new Output(i + 1, settings));
                 }
                 // With a single output there is nothing to choose, so the combo stays on 1.
-                catOutputComboBox.Enabled = value > 1 ? true : false;
+                catOutputComboBox.Enabled = value > 1;
 
                 foreach (var cat in settings.Categories)
                 {
@@ -204,8 +203,8 @@ namespace Bramevel
         {
             // Keeps the category count between 1 and 6; this reruns on every change to the
             // collection.
-            categoryAddButton.Enabled = settings.Categories.Count < 6 ? true : false;
-            categoryRemoveButton.Enabled = settings.Categories.Count > 1 ? true : false;
+            categoryAddButton.Enabled = settings.Categories.Count < 6;
+            categoryRemoveButton.Enabled = settings.Categories.Count > 1;
         }
 
         private void inputAddButton_Click(object sender, EventArgs e)
@@ -339,8 +338,7 @@ namespace Bramevel
         /// </summary>
         private void categoryHotKeyTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            var convert = new KeysConverter();
-            catHotKeyTextBox.Text = convert.ConvertToString(e.KeyData);
+            catHotKeyTextBox.Text = new KeysConverter().ConvertToString(e.KeyData);
         }
         private void catHotKeyTextBox_KeyUp(object sender, KeyEventArgs e)
         {
@@ -445,7 +443,7 @@ namespace Bramevel
 
         private void hotkeysButton_Click(object sender, EventArgs e)
         {
-            hotkeysPanel.Visible = hotkeysPanel.Visible ? false : true;
+            hotkeysPanel.Visible = !hotkeysPanel.Visible;
         }
 
         protected override void Dispose(bool disposing)
