@@ -19,30 +19,30 @@ namespace Bramevel
         /// positively impacted and appear smoother by using this.
         /// <para>NOTE: Must be sure to also call <c>ResumeDrawing</c> on the same control when done.</para>
         /// </summary>
-        /// <param name="parent">The parent control from which you're drawing from.</param>
-        public static void SuspendDrawing(this Control parent)
+        /// <param name="control">The control that stops drawing.</param>
+        public static void SuspendDrawing(this Control control)
         {
             // A control with no window yet draws nothing; asking for its Handle would create the
             // window before the control has a parent, and Mono then never moves it into one.
-            if (!parent.IsHandleCreated)
+            if (!control.IsHandleCreated)
                 return;
             // Suspend is marshalled to the UI thread, but ResumeDrawing is not, so it must be
             // called from the UI thread.
-            parent.InvokeIfRequired(() => SendMessage(parent.Handle, WM_SETREDRAW, false, 0));
+            control.InvokeIfRequired(() => SendMessage(control.Handle, WM_SETREDRAW, false, 0));
         }
 
         /// <summary>
         /// Resumes the re-drawing of a control.
         /// </summary>
-        /// <param name="parent">The parent control from which you're drawing from.</param>
-        public static void ResumeDrawing(this Control parent)
+        /// <param name="control">The control that draws again.</param>
+        public static void ResumeDrawing(this Control control)
         {
-            if (!parent.IsHandleCreated)
+            if (!control.IsHandleCreated)
                 return;
-            SendMessage(parent.Handle, WM_SETREDRAW, true, 0);
+            SendMessage(control.Handle, WM_SETREDRAW, true, 0);
             // Re-enabling redraw does not repaint what changed meanwhile, so Refresh forces a full
             // repaint.
-            parent.Refresh();
+            control.Refresh();
         }
     }
 }
